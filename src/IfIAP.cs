@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class IfIAP : MonoBehaviour 
+{	
+	void OnEnable()
+	{
+	}
+
+	void Awake()
+	{
+	}
+
+	void Start()
+	{
+		OnEnable();
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[RequireComponent(typeof(UIRadios))]
+public class ResolutionInitializer : MonoBehaviour {
+	void Awake () {
+
+	}
+}

@@ -8,7 +8,7 @@ public class ChargeFailedWindow : MonoBehaviour {
 	void Start () {
 	}
 	
-	void Enable (){
+	void OnEnable (){
         // These channels show a contact message instead of the default failure text.
         if (GameCommon.curQDType == EQDTYPE.ET_migu || GameCommon.curQDType == EQDTYPE.ET_unicom
             || GameCommon.curQDType == EQDTYPE.ET_MM || GameCommon.curQDType == EQDTYPE.ET_egame

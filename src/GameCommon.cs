@@ -244,9 +244,9 @@ public class GameCommon
     /// <returns></returns>
     public static MyCommonData getViewByDiamond(int needDiamond, out int result)
     {
-        MyCommonData Data = commonData[0];
+        MyCommonData Data = getDataByOrder((int)payType.Diamond_2550);
 
-        // Unlike getDataByDiamond, a need above 2550 leaves Data at the first row.
+        // As in getDataByDiamond, a need above 2550 gets the largest pack.
         for (int i = 0; i < commonData.Length; i++)
         {
             if (commonData[i].diamondCount >= needDiamond)

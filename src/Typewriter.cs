@@ -25,7 +25,7 @@ public class Typewriter : MonoBehaviour
 			if (mLabel == null)
 			{
 				mLabel = GetComponent<UILabel>();
-				mText = mLabel.font.WrapText(mLabel.text, mLabel.lineWidth / mLabel.cachedTransform.localScale.x, 1, true);
+				mText = mLabel.font.WrapText(mLabel.text, mLabel.lineWidth / mLabel.cachedTransform.localScale.x, 0, true);
 			}
 
 			if (mOffset < mText.Length && mNextChar <= Time.time)

@@ -1,0 +1,79 @@
+// What a player does on the screen: touches (clicks), typing into an input, keys, waiting, and reading the screen.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine;
+
+namespace Start
+{
+    public static class Player
+    {
+        /// <summary>The active object at a path from a root, or null; a path may also name a unique active object.</summary>
+        public static GameObject Find(string path)
+        {
+            GameObject go = GameObject.Find(path.Trim());
+            return go != null && go.activeInHierarchy ? go : null;
+        }
+
+        /// <summary>A touch on an active object, as NGUI's camera sends it: press, release, click.</summary>
+        public static bool Click(string path)
+        {
+            GameObject go = Find(path);
+            if (go == null) return false;
+            UICamera.Notify(go, "OnPress", true);
+            UICamera.Notify(go, "OnPress", false);
+            UICamera.Notify(go, "OnClick", null);
+            Engine.Frame();
+            return true;
+        }
+
+        /// <summary>Types text into the active input whose path starts the line, then submits it.</summary>
+        public static bool Type(string pathAndText)
+        {
+            for (int cut = pathAndText.Length; cut > 0; cut = pathAndText.LastIndexOf(' ', cut - 1))
+            {
+                GameObject go = Find(pathAndText.Substring(0, cut));
+                UIInput input = go == null ? null : go.GetComponent<UIInput>();
+                if (input == null) continue;
+                input.text = cut < pathAndText.Length ? pathAndText.Substring(cut + 1) : "";
+                input.Submit();
+                Engine.Frame();
+                return true;
+            }
+            return false;
+        }
+
+        public static void Key(string name)
+        {
+            Input.Press(name);
+            Engine.Frame();
+        }
+
+        public static void Wait(float seconds)
+        {
+            Engine.Run(seconds);
+        }
+
+        /// <summary>Each visible label's path and text, and each visible sprite's path and sprite, in tree order.</summary>
+        public static string Screen()
+        {
+            StringBuilder sb = new StringBuilder();
+            foreach (GameObject root in Engine.Roots()) Show(root, sb);
+            return sb.ToString();
+        }
+
+        static void Show(GameObject go, StringBuilder sb)
+        {
+            if (!go.activeInHierarchy) return;
+            foreach (UIWidget w in go.GetComponents<UIWidget>())
+            {
+                if (!w.enabled || w.alpha <= 0f) continue;
+                UILabel label = w as UILabel;
+                UISprite sprite = w as UISprite;
+                if (label != null) sb.Append(SceneKit.PathOf(go)).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
+                else if (sprite != null) sb.Append(SceneKit.PathOf(go)).Append(" [").Append(sprite.spriteName).Append("]\n");
+            }
+            foreach (Transform child in go.transform) Show(child.gameObject, sb);
+        }
+    }
+}

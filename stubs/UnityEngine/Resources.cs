@@ -1,0 +1,56 @@
+// Stand-in for Unity's Resources: text assets are read from the game's Resources folder (copied beside the program);
+// prefabs come from builders registered with Engine; missing art is a blank placeholder.
+using System;
+using System.IO;
+
+namespace UnityEngine
+{
+    public static class Resources
+    {
+        static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".csv", ".bytes", ".html", ".htm", ".yaml" };
+
+        public static string Folder
+        {
+            get { return Path.Combine(AppContext.BaseDirectory, "Resources"); }
+        }
+
+        public static Object Load(string path)
+        {
+            return Load(path, typeof(Object));
+        }
+
+        public static T Load<T>(string path) where T : Object
+        {
+            return Load(path, typeof(T)) as T;
+        }
+
+        public static Object Load(string path, Type type)
+        {
+            if (type == typeof(GameObject) || type == typeof(Object))
+            {
+                GameObject prefab = Engine.Prefab(path);
+                if (prefab != null || type == typeof(GameObject)) return prefab;
+            }
+            if (type == typeof(TextAsset) || type == typeof(Object))
+            {
+                foreach (string ext in textExtensions)
+                {
+                    string file = Path.Combine(Folder, path + ext);
+                    if (File.Exists(file)) return new TextAsset(Path.GetFileName(path), File.ReadAllBytes(file));
+                }
+                return null;
+            }
+            if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type))
+            {
+                Object placeholder = (Object)Activator.CreateInstance(type, true);
+                placeholder.name = Path.GetFileName(path);
+                return placeholder;
+            }
+            return null;
+        }
+
+        public static void UnloadUnusedAssets()
+        {
+        }
+    }
+}

@@ -44,7 +44,7 @@ namespace AnimationOrTween
 }
 
 /// <summary>Sends functionName to target (itself when unset) on a click.</summary>
-public class UIButtonMessage : MonoBehaviour
+public partial class UIButtonMessage : MonoBehaviour
 {
     public enum Trigger
     {
@@ -86,7 +86,7 @@ public class UIButtonMessage : MonoBehaviour
 }
 
 /// <summary>Plays the tweens on tweenTarget on a click, forward, in reverse or toggled.</summary>
-public class UIButtonTween : MonoBehaviour
+public partial class UIButtonTween : MonoBehaviour
 {
     public GameObject tweenTarget;
     public int tweenGroup;
@@ -130,7 +130,7 @@ public class UIButtonTween : MonoBehaviour
 }
 
 /// <summary>Moves its factor from 0 to 1 (or back) over duration once delay has passed, then reports onFinished.</summary>
-public abstract class UITweener : MonoBehaviour
+public abstract partial class UITweener : MonoBehaviour
 {
     public delegate void OnFinished(UITweener tween);
 
@@ -195,7 +195,7 @@ public abstract class UITweener : MonoBehaviour
     protected abstract void OnUpdate(float f, bool isFinished);
 }
 
-public class TweenPosition : UITweener
+public partial class TweenPosition : UITweener
 {
     public Vector3 from;
     public Vector3 to;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
 
-public class UIWidget : MonoBehaviour
+public partial class UIWidget : MonoBehaviour
 {
     [SerializeField] protected Color mColor = Color.white;
     [SerializeField] protected int mDepth;
@@ -40,7 +40,7 @@ public class UIWidget : MonoBehaviour
     }
 }
 
-public class UILabel : UIWidget
+public partial class UILabel : UIWidget
 {
     [SerializeField] string mText = "";
     [SerializeField] UIFont mFont;
@@ -65,7 +65,7 @@ public class UILabel : UIWidget
     }
 }
 
-public class UISprite : UIWidget
+public partial class UISprite : UIWidget
 {
     [SerializeField] string mSpriteName = "";
 
@@ -77,7 +77,7 @@ public class UISprite : UIWidget
 }
 
 /// <summary>Glyphs are taken as half the font size wide (a whole size for CJK), so wrapping follows the text's length.</summary>
-public class UIFont : MonoBehaviour
+public partial class UIFont : MonoBehaviour
 {
     public int size = 20;
 
@@ -117,7 +117,7 @@ public class UIFont : MonoBehaviour
     }
 }
 
-public class UIDraggablePanel : MonoBehaviour
+public partial class UIDraggablePanel : MonoBehaviour
 {
     /// <summary>Lays the panel's contents out again; public so a caller can redo it.</summary>
     public void Start()
@@ -125,7 +125,7 @@ public class UIDraggablePanel : MonoBehaviour
     }
 }
 
-public class UISlider : MonoBehaviour
+public partial class UISlider : MonoBehaviour
 {
     public GameObject eventReceiver;
     public string functionName = "OnSliderChange";
@@ -146,7 +146,7 @@ public class UISlider : MonoBehaviour
     }
 }
 
-public class UICheckbox : MonoBehaviour
+public partial class UICheckbox : MonoBehaviour
 {
     public delegate void OnStateChange(bool state);
 
@@ -175,11 +175,11 @@ public class UICheckbox : MonoBehaviour
     }
 }
 
-public class UIButton : MonoBehaviour
+public partial class UIButton : MonoBehaviour
 {
 }
 
-public class UIGrid : MonoBehaviour
+public partial class UIGrid : MonoBehaviour
 {
     public float cellWidth = 200f;
     public float cellHeight = 200f;
@@ -208,12 +208,12 @@ public class UIGrid : MonoBehaviour
     }
 }
 
-public static class NGUITools
+public static partial class NGUITools
 {
     public static bool mute;
 }
 
-public static class UICamera
+public static partial class UICamera
 {
     /// <summary>Sends an event to an object as a touch does (OnPress, OnClick, OnSubmit...).</summary>
     public static void Notify(GameObject go, string funcName, object obj)
@@ -223,7 +223,7 @@ public static class UICamera
 }
 
 /// <summary>A text field: typed text is kept in text (and shown on its label); a submit is sent to eventReceiver's functionName.</summary>
-public class UIInput : MonoBehaviour
+public partial class UIInput : MonoBehaviour
 {
     public UILabel label;
     public GameObject eventReceiver;

@@ -4,7 +4,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public static class Application
+    public static partial class Application
     {
         /// <summary>The setting that names the data folder; without it, a folder under the user's local data.</summary>
         public const string DataFolderSetting = "GAME_DATA_DIR";

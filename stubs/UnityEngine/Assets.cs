@@ -3,7 +3,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public class TextAsset : Object
+    public partial class TextAsset : Object
     {
         readonly byte[] data;
 
@@ -33,13 +33,13 @@ namespace UnityEngine
         }
     }
 
-    public class Texture : Object
+    public partial class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
     }
 
-    public class Texture2D : Texture
+    public partial class Texture2D : Texture
     {
         Color[] pixels;
 
@@ -74,18 +74,18 @@ namespace UnityEngine
         }
     }
 
-    public class AudioClip : Object
+    public partial class AudioClip : Object
     {
         public float length { get { return 0f; } }
     }
 
-    public class Material : Object
+    public partial class Material : Object
     {
         public Color color = Color.white;
         public Texture mainTexture;
     }
 
-    public class Shader : Object
+    public partial class Shader : Object
     {
         public static Shader Find(string name)
         {
@@ -95,7 +95,7 @@ namespace UnityEngine
         }
     }
 
-    public class Font : Object
+    public partial class Font : Object
     {
     }
 }

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public class Component : Object
+    public partial class Component : Object
     {
         internal GameObject owner;
 
@@ -63,7 +63,7 @@ namespace UnityEngine
         public Renderer renderer { get { return owner.renderer; } }
     }
 
-    public class Behaviour : Component
+    public partial class Behaviour : Component
     {
         internal bool enabledFlag = true;
 

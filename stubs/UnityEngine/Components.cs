@@ -3,13 +3,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class GUITexture : Behaviour
+    public partial class GUITexture : Behaviour
     {
         public Texture texture;
         public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
     }
 
-    public class AudioSource : Behaviour
+    public partial class AudioSource : Behaviour
     {
         public AudioClip clip;
         public float volume = 1f;
@@ -48,7 +48,7 @@ namespace UnityEngine
         }
     }
 
-    public class AnimationState
+    public partial class AnimationState
     {
         public string name;
         public float speed = 1f;
@@ -58,7 +58,7 @@ namespace UnityEngine
         public float weight;
     }
 
-    public class Animation : Behaviour
+    public partial class Animation : Behaviour
     {
         readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
         string current;
@@ -113,23 +113,23 @@ namespace UnityEngine
         }
     }
 
-    public class AnimationClip : Object
+    public partial class AnimationClip : Object
     {
     }
 
-    public class Collider : Component
+    public partial class Collider : Component
     {
         public bool enabled = true;
         public bool isTrigger;
     }
 
-    public class BoxCollider : Collider
+    public partial class BoxCollider : Collider
     {
         public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 
-    public class Renderer : Component
+    public partial class Renderer : Component
     {
         public bool enabled = true;
         public Material material = new Material();

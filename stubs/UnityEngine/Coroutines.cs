@@ -4,11 +4,11 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class YieldInstruction
+    public partial class YieldInstruction
     {
     }
 
-    public class WaitForSeconds : YieldInstruction
+    public partial class WaitForSeconds : YieldInstruction
     {
         internal float seconds;
 
@@ -18,16 +18,16 @@ namespace UnityEngine
         }
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    public sealed partial class WaitForEndOfFrame : YieldInstruction
     {
     }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction
+    public sealed partial class WaitForFixedUpdate : YieldInstruction
     {
     }
 
     /// <summary>A running coroutine: a stack of enumerators stepped by the frame loop.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed partial class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
         internal string methodName;
@@ -45,7 +45,7 @@ namespace UnityEngine
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    public partial class AsyncOperation : YieldInstruction
     {
         internal bool done;
 

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public static class Debug
+    public static partial class Debug
     {
         /// <summary>Set by the start to keep the console quiet; the messages are still counted.</summary>
         public static bool quiet;

@@ -5,7 +5,7 @@ using System.Text.Json;
 
 namespace UnityEngine
 {
-    public static class PlayerPrefs
+    public static partial class PlayerPrefs
     {
         class Store
         {

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace UnityEngine
 {
-    public static class Resources
+    public static partial class Resources
     {
         static readonly string[] textExtensions = { ".txt", ".xml", ".json", ".csv", ".bytes", ".html", ".htm", ".yaml" };
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public static class Screen
+    public static partial class Screen
     {
         public static int width = 1280;
         public static int height = 720;
@@ -11,7 +11,7 @@ namespace UnityEngine
         public static int sleepTimeout;
     }
 
-    public static class Input
+    public static partial class Input
     {
         internal static readonly HashSet<string> down = new HashSet<string>();
         internal static readonly HashSet<string> held = new HashSet<string>();

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Time: game time advances one fixed step a frame, set by the frame loop in Engine.
 namespace UnityEngine
 {
-    public static class Time
+    public static partial class Time
     {
         internal static float step = 1f / 30f;
         internal static float scaledTime;

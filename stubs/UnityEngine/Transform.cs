@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public partial class Transform : Component, IEnumerable
     {
         internal Transform mParent;
         internal readonly List<Transform> children = new List<Transform>();
@@ -228,7 +228,7 @@ namespace UnityEngine
         Self
     }
 
-    public class RectTransform : Transform
+    public partial class RectTransform : Transform
     {
         public Vector2 sizeDelta = new Vector2(100f, 100f);
         public Vector2 anchoredPosition;

@@ -3,7 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-    public struct Vector2
+    public partial struct Vector2
     {
         public float x;
         public float y;
@@ -28,7 +28,7 @@ namespace UnityEngine
         public override string ToString() { return string.Format("({0:F1}, {1:F1})", x, y); }
     }
 
-    public struct Vector3
+    public partial struct Vector3
     {
         public float x;
         public float y;
@@ -96,7 +96,7 @@ namespace UnityEngine
         public override string ToString() { return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z); }
     }
 
-    public struct Vector4
+    public partial struct Vector4
     {
         public float x;
         public float y;
@@ -106,7 +106,7 @@ namespace UnityEngine
         public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
     }
 
-    public struct Quaternion
+    public partial struct Quaternion
     {
         public float x;
         public float y;
@@ -184,7 +184,7 @@ namespace UnityEngine
         public override int GetHashCode() { return x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode() ^ w.GetHashCode(); }
     }
 
-    public struct Color
+    public partial struct Color
     {
         public float r;
         public float g;
@@ -219,7 +219,7 @@ namespace UnityEngine
         public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
     }
 
-    public struct Rect
+    public partial struct Rect
     {
         public float x;
         public float y;

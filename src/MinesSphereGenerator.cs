@@ -437,7 +437,7 @@ public class MinesSphereGenerator : IGroundGenerator
 	}
 	
 	/// <summary>
-	/// Depths and heights are in blocks. HellDepth is also used as an x bound in GenerateBlock.
+	/// Depths and heights are in blocks. HellDepth also bounds the water in GenerateBlock.
 	/// </summary>
 	private const int HellDepth = -300, MoriaDepth = -150, ForgottenSkyHeight = 150, ForgottenSkyThickness = 3;
 	private const float HEIGHTDENSITYADJUST = -0.05f;
@@ -836,11 +836,12 @@ public class MinesSphereGenerator : IGroundGenerator
 		}
 		else if( y < area.waterHeight )
 		{
-			if( x < HellDepth )
+			// The bounds are on the depth y: water stands above HellDepth, ice in the band below it.
+			if( y > HellDepth )
 			{
 				return this.Hidrosphere( x, y, z, ref area );
 			}
-			else if( ( x > HellDepth )&&( x < -305 ) )
+			else if( ( y <= HellDepth )&&( y > -305 ) )
 			{
 				return new Block( BlockTypes.Ice );
 			}

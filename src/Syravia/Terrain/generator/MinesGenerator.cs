@@ -75,6 +75,7 @@ namespace Syravia.Terrain.generator
 			CalculateLayer(y1, out this.groundGenerator, out this.mapGenerator, out this.yadj);
 			this.staticRunLengthX.Reset();
 			this.staticRunLengthZ.Reset();
+			this.staticLightRunLengthX.Reset();
 			HashSet<Vector3i> spawners = new HashSet<Vector3i>(new Vector3iEqualityComparer());
 			int x2 = x1 + blocks.GetLength(0);
 			int y2 = y1 + blocks.GetLength(1);
@@ -114,6 +115,7 @@ namespace Syravia.Terrain.generator
 						sun -= (b.Opacity + 1);
 						sun = sun.max(b.light);
 						b.light = sun;
+						this.staticLightRunLengthX.Add(j, k, b.light, 1);
 						
 						if (bt.spawner)
 						{
@@ -126,7 +128,7 @@ namespace Syravia.Terrain.generator
 				}
 			}
 			//返回区块
-			return new Chunk(x1, y1, z1, blocks, this.staticRunLengthX.compress(), this.staticRunLengthZ.compress(), this.staticLightRunLengthX, spawners, persisted)
+			return new Chunk(x1, y1, z1, blocks, this.staticRunLengthX.compress(), this.staticRunLengthZ.compress(), this.staticLightRunLengthX.compress(), spawners, persisted)
 				{
 					empty = !empty
 				};

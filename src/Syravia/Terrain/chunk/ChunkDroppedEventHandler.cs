@@ -1,0 +1,5 @@
+namespace Syravia.Terrain.chunk
+{
+	/// <summary>Raised when a chunk is unloaded.</summary>
+	public delegate void ChunkDroppedEventHandler(Chunk chunk);
+}

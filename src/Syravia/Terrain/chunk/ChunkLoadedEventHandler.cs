@@ -1,0 +1,5 @@
+namespace Syravia.Terrain.chunk
+{
+	/// <summary>Raised when a chunk has been generated or loaded.</summary>
+	public delegate void ChunkLoadedEventHandler(Chunk chunk);
+}

@@ -50,7 +50,7 @@ public class PetNames : MonoBehaviour
 	{
         string result = String.Empty;
         // Rejected names keep the old name and show the filter message for two seconds.
-        if (!FilterHelper.Checking(petInputLabel.text, out result))
+        if (!FilterHelper.Checking(petInputLabel.text, ref result))
         {
             Notify.Notification(result, Color.red, 2f);
         }

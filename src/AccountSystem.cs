@@ -25,16 +25,6 @@ public class AccountSystem : MonoBehaviour {
 
   private StatusExchangeCallback scb;
 
-  public enum UploadStatusEnum
-  {
-    Start,
-    Compressing,
-    Uploading,
-    Success,
-    Error_CompressError,
-    Error_NetError,
-  }
-
     public static AccountSystem GetInstance()
     {
 			if (instance == null)

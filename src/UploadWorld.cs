@@ -542,9 +542,11 @@ public class UploadWorld : MonoBehaviour {
 
 public enum UploadStatusEnum
 {
+    Start,
     Compressing,
     Uploading,
     Verifying,
     Success,
+    Error_CompressError,
     Error_NetError
 }

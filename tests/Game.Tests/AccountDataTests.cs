@@ -91,5 +91,13 @@ namespace Game.Tests
             Assert.Equal(0, UserDataPrefs.GetInstance().getDiamond());
             Assert.Equal(string.Empty, UserDataPrefs.GetInstance().GetWorldDataName());
         }
+
+        [Fact]
+        public void TextsStandForThemselvesUnlessTheirSheetNamesThem()
+        {
+            Assert.Equal("Day {0}", T.translate(SheetTitle.UI, "Day {0}"));
+            Assert.Equal("Character: Steve, already exists!", T.UI("Character: {0}, already exists!", "Steve"));
+            Assert.Equal("Not enough room in inventory for 3 Bread.", T.Items("Collect_Failed", 3, "Bread"));
+        }
     }
 }

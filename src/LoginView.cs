@@ -446,7 +446,7 @@ public class LoginView : MonoBehaviour
 			AccountModel.GetInstance().getUploadRecord(getUploadRecordResult);
 			notificationPanel.SetActive(true);
 			setSecretSuccessPanel.SetActive(true);
-			// Shows the value under the "AccountSecret" pref, not the password just entered.
+			// Shows the "AccountSecret" pref, where LDUtil keeps the password LoginSuccess just stored.
 			setSecretSuccessUilabel.text = "设置成功，请牢记密码：\n" + PlayerPrefs.GetString("AccountSecret",string.Empty);
 		}else
 		{//修改失败

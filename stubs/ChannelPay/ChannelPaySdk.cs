@@ -5,14 +5,12 @@ using System;
 
 namespace ChannelPay
 {
-    /// <summary>A payment result: Cancelled, Failed or Paid, the order's trade number and the channel.</summary>
+    /// <summary>A payment result (-1 cancelled, 0 failed, 1 paid), the order's trade number and the channel.</summary>
     public delegate void PayResultHandler(int result, string tradeId, int channel);
 
     public static class ChannelPaySdk
     {
-        public const int Cancelled = -1;
         public const int Failed = 0;
-        public const int Paid = 1;
 
         static bool initialised;
 

@@ -249,7 +249,7 @@ public class Health : HealthBase
 			{
 				if (effect.id == type)
 				{
-					if (effect.modifier == InvEffect.Modifier.FlatBonus)
+					if (effect.modifier == InvEffect.Modifier.Added)
 					{
 						adj += effect.amount;
 					}

@@ -141,7 +141,7 @@ public class RecipeManager : MonoBehaviour
             // conversion.
             float time_factor = 1f;
             
-            recipe.minutes = output.timed.minutes * time_factor;
+            recipe.minutes = (float)(output.timed.minutes * time_factor);
             recipe.cost = output.timed.cost;
         }
         // Already unlocked recipes get no lock list even if the XML declares one.

@@ -48,7 +48,7 @@ public class FurnaceItemStorage : ItemStorage
 	}
 
 	/// <summary>
-	/// Without a loaded world the storage keeps its items in memory only.
+	/// Without a loaded world the storage keeps its items in memory, as they are.
 	/// </summary>
 	static IWorld World()
 	{
@@ -65,9 +65,11 @@ public class FurnaceItemStorage : ItemStorage
 	{
 		this.location = location;
 		IWorld world = World();
+		if (world == null)
+			return;
 
 		lootList = new List<LootItem>();
-		List<LootItem> content = world != null ? world.GetChestContent(location) : null;
+		List<LootItem> content = world.GetChestContent(location);
 		if (content != null)
 			lootList.AddRange(content);
 		while (lootList.Count < size)
@@ -84,7 +86,7 @@ public class FurnaceItemStorage : ItemStorage
 		mOutput = null;
 		mStart = DateTime.Now;
 		mTick = DateTime.Now;
-		ReadState(world != null ? world.GetData(location) as string : null);
+		ReadState(world.GetData(location) as string);
 		loaded = true;
 	}
 

@@ -61,7 +61,7 @@ public partial class UIButtonMessage : MonoBehaviour
     public Trigger trigger = Trigger.OnClick;
     public bool includeChildren;
 
-    void OnClick()
+    public void OnClick()
     {
         if (enabled && trigger == Trigger.OnClick) Send();
     }
@@ -166,6 +166,13 @@ public abstract partial class UITweener : MonoBehaviour
     {
         factor = direction > 0f ? 0f : 1f;
         Sample(factor, false);
+    }
+
+    /// <summary>Puts the tween back where it starts and starts its time again, so it plays over from the start.</summary>
+    public void toStartState()
+    {
+        Reset();
+        startTime = Time.time + delay;
     }
 
     void Start()

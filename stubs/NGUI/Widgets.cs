@@ -42,6 +42,7 @@ public partial class UIWidget : MonoBehaviour
 
 public partial class UILabel : UIWidget
 {
+    public Color effectColor = Color.black;
     [SerializeField] string mText = "";
     [SerializeField] UIFont mFont;
     [SerializeField] int mLineWidth;
@@ -67,13 +68,62 @@ public partial class UILabel : UIWidget
 
 public partial class UISprite : UIWidget
 {
+    public enum Type
+    {
+        Simple,
+        Sliced,
+        Tiled,
+        Filled
+    }
+
     [SerializeField] string mSpriteName = "";
+    [SerializeField] UIAtlas mAtlas;
+    [SerializeField] Type mType = Type.Simple;
+    [SerializeField] float mFillAmount = 1f;
 
     public string spriteName
     {
         get { return mSpriteName; }
         set { mSpriteName = value; }
     }
+
+    public UIAtlas atlas
+    {
+        get { return mAtlas; }
+        set { mAtlas = value; }
+    }
+
+    public virtual Type type
+    {
+        get { return mType; }
+        set { mType = value; }
+    }
+
+    /// <summary>How much of a filled sprite shows, from 0 to 1.</summary>
+    public float fillAmount
+    {
+        get { return mFillAmount; }
+        set { mFillAmount = Mathf.Clamp01(value); }
+    }
+}
+
+/// <summary>A sprite drawn as nine slices; it keeps the same state as any sprite.</summary>
+public partial class UISlicedSprite : UISprite
+{
+    public override Type type
+    {
+        get { return Type.Sliced; }
+    }
+}
+
+/// <summary>A set of sprites in one texture; sprites name the atlas they come from. The art is not here.</summary>
+public partial class UIAtlas : MonoBehaviour
+{
+}
+
+/// <summary>Holds the widgets under it; nothing is drawn.</summary>
+public partial class UIPanel : MonoBehaviour
+{
 }
 
 /// <summary>Glyphs are taken as half the font size wide (a whole size for CJK), so wrapping follows the text's length.</summary>
@@ -81,9 +131,61 @@ public partial class UIFont : MonoBehaviour
 {
     public int size = 20;
 
+    public enum SymbolStyle
+    {
+        None,
+        Uncolored,
+        Colored
+    }
+
     float Width(char c)
     {
         return c > 0x2E80 ? size : size * 0.5f;
+    }
+
+    /// <summary>
+    /// The printed text's width (its widest line) and height (its line count) in units of the font size, as a
+    /// label scaled to the font size shows it; with encoding, colour tags ([FF0000], [-]) take no room.
+    /// </summary>
+    public Vector2 CalculatePrintedSize(string text, bool encoding, SymbolStyle symbolStyle)
+    {
+        if (string.IsNullOrEmpty(text)) return Vector2.zero;
+        if (encoding) text = StripColors(text);
+        float widest = 0f;
+        string[] lines = text.Split('\n');
+        foreach (string line in lines)
+        {
+            float w = 0f;
+            foreach (char c in line) w += Width(c);
+            if (w > widest) widest = w;
+        }
+        return new Vector2(size > 0 ? widest / size : 0f, lines.Length);
+    }
+
+    static string StripColors(string text)
+    {
+        StringBuilder sb = new StringBuilder();
+        for (int i = 0; i < text.Length; i++)
+        {
+            int skip = ColorTagLength(text, i);
+            if (skip > 0) i += skip - 1;
+            else sb.Append(text[i]);
+        }
+        return sb.ToString();
+    }
+
+    /// <summary>The length of a colour tag at i ("[-]" or "[RRGGBB]"), or 0.</summary>
+    static int ColorTagLength(string text, int i)
+    {
+        if (text[i] != '[') return 0;
+        if (i + 2 < text.Length && text[i + 1] == '-' && text[i + 2] == ']') return 3;
+        if (i + 7 < text.Length && text[i + 7] == ']')
+        {
+            for (int k = 1; k < 7; k++)
+                if (!System.Uri.IsHexDigit(text[i + k])) return 0;
+            return 8;
+        }
+        return 0;
     }
 
     /// <summary>Breaks text into lines no wider than maxWidth; maxLineCount above zero keeps only that many lines.</summary>
@@ -169,7 +271,7 @@ public partial class UICheckbox : MonoBehaviour
         }
     }
 
-    void OnClick()
+    public void OnClick()
     {
         if (enabled) isChecked = !isChecked;
     }
@@ -213,18 +315,12 @@ public static partial class NGUITools
     public static bool mute;
 }
 
-public static partial class UICamera
-{
-    /// <summary>Sends an event to an object as a touch does (OnPress, OnClick, OnSubmit...).</summary>
-    public static void Notify(GameObject go, string funcName, object obj)
-    {
-        if (go != null) go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-    }
-}
-
 /// <summary>A text field: typed text is kept in text (and shown on its label); a submit is sent to eventReceiver's functionName.</summary>
 public partial class UIInput : MonoBehaviour
 {
+    /// <summary>The input that last took the focus.</summary>
+    public static UIInput current;
+
     public UILabel label;
     public GameObject eventReceiver;
     public string functionName = "OnSubmit";
@@ -238,6 +334,17 @@ public partial class UIInput : MonoBehaviour
             mText = value ?? "";
             if (label != null) label.text = mText;
         }
+    }
+
+    /// <summary>Whether the input has the focus (it is the selected object).</summary>
+    public bool selected
+    {
+        get { return UICamera.selectedObject == gameObject; }
+    }
+
+    void OnSelect(bool isSelected)
+    {
+        if (isSelected) current = this;
     }
 
     public void Submit()

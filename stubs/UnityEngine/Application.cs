@@ -102,9 +102,13 @@ namespace UnityEngine
         OSXEditor = 0,
         OSXPlayer = 1,
         WindowsPlayer = 2,
+        OSXWebPlayer = 3,
+        WindowsWebPlayer = 5,
         WindowsEditor = 7,
         IPhonePlayer = 8,
         Android = 11,
-        LinuxPlayer = 13
+        NaCl = 12,
+        LinuxPlayer = 13,
+        FlashPlayer = 15
     }
 }

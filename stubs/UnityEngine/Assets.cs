@@ -83,6 +83,14 @@ namespace UnityEngine
     {
         public Color color = Color.white;
         public Texture mainTexture;
+        readonly System.Collections.Generic.Dictionary<string, Color> colors = new System.Collections.Generic.Dictionary<string, Color>();
+
+        /// <summary>Sets a named colour of the shader; "_Color" is the main colour.</summary>
+        public void SetColor(string propertyName, Color value)
+        {
+            if (propertyName == "_Color") color = value;
+            else colors[propertyName] = value;
+        }
     }
 
     public partial class Shader : Object

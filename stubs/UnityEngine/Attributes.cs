@@ -42,6 +42,13 @@ namespace UnityEngine
         public TooltipAttribute(string tooltip) { }
     }
 
+    /// <summary>Names an editor menu entry that runs the method; a player has no such menu.</summary>
+    [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+    public sealed partial class ContextMenu : Attribute
+    {
+        public ContextMenu(string itemName) { }
+    }
+
     [AttributeUsage(AttributeTargets.Field)]
     public sealed partial class HeaderAttribute : Attribute
     {

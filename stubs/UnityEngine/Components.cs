@@ -48,6 +48,12 @@ namespace UnityEngine
         }
     }
 
+    public partial class AudioListener : Behaviour
+    {
+        /// <summary>The master volume of everything heard.</summary>
+        public static float volume = 1f;
+    }
+
     public partial class AnimationState
     {
         public string name;

@@ -94,6 +94,7 @@ namespace UnityEngine
             RunStarts();
             CallAll("FixedUpdate");
             CallAll("Update");
+            WWW.AwaitPending(Time.step);
             RunCoroutines(false);
             RunInvokes();
             CallAll("LateUpdate");
@@ -668,6 +669,7 @@ namespace UnityEngine
                 if (w is WaitForSeconds && Time.scaledTime + 1e-5f < c.resumeTime) continue;
                 if (w is Coroutine && !((Coroutine)w).finished) continue;
                 if (w is AsyncOperation && !((AsyncOperation)w).isDone) continue;
+                if (w is WWW && !((WWW)w).isDone) continue;
                 Step(c);
             }
             coroutines.RemoveAll(delegate(Coroutine c) { return c.finished; });

@@ -68,6 +68,12 @@ namespace UnityEngine
             Engine.QueueDestroy(obj, t);
         }
 
+        /// <summary>The old name of Destroy.</summary>
+        public static void DestroyObject(Object obj)
+        {
+            Destroy(obj, 0f);
+        }
+
         public static void DestroyImmediate(Object obj)
         {
             if (ReferenceEquals(obj, null)) return;

@@ -49,8 +49,22 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>Loads at once; the request is done from the start.</summary>
+        public static ResourceRequest LoadAsync(string path)
+        {
+            ResourceRequest r = new ResourceRequest();
+            r.asset = Load(path);
+            r.done = true;
+            return r;
+        }
+
         public static void UnloadUnusedAssets()
         {
         }
+    }
+
+    public partial class ResourceRequest : AsyncOperation
+    {
+        public Object asset;
     }
 }

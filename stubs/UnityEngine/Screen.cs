@@ -9,6 +9,14 @@ namespace UnityEngine
         public static int height = 720;
         public static float dpi = 160f;
         public static int sleepTimeout;
+        public static bool fullScreen = true;
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            Screen.width = width;
+            Screen.height = height;
+            fullScreen = fullscreen;
+        }
     }
 
     public static partial class Input
@@ -17,6 +25,8 @@ namespace UnityEngine
         internal static readonly HashSet<string> held = new HashSet<string>();
 
         public static Vector3 mousePosition;
+        /// <summary>The device's tilt; this machine has no accelerometer, so it stays as the start sets it.</summary>
+        public static Vector3 acceleration;
         public static int touchCount { get { return 0; } }
 
         /// <summary>Used by the start: the key counts as pressed for the next frame.</summary>
@@ -39,6 +49,8 @@ namespace UnityEngine
         public static bool GetKeyUp(KeyCode key) { return false; }
         public static bool GetButtonDown(string name) { return down.Contains(name.ToLowerInvariant()); }
         public static bool GetButton(string name) { return held.Contains(name.ToLowerInvariant()); }
+        /// <summary>A pressed button is a tap: it goes down and comes up in the same frame.</summary>
+        public static bool GetButtonUp(string name) { return down.Contains(name.ToLowerInvariant()); }
         public static float GetAxis(string name) { return 0f; }
         public static bool GetMouseButtonDown(int button) { return false; }
         public static bool GetMouseButton(int button) { return false; }
@@ -50,6 +62,7 @@ namespace UnityEngine
         UpArrow, DownArrow, RightArrow, LeftArrow,
         A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        Menu, Mouse0, Mouse1
+        Menu, Mouse0, Mouse1,
+        LeftShift, LeftControl, LeftAlt
     }
 }

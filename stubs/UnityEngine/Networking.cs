@@ -31,7 +31,18 @@ namespace UnityEngine
         /// <summary>With postData the request is a POST (form encoded unless the headers say otherwise), else a GET.</summary>
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+            HttpRequestMessage request;
+            try
+            {
+                request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
+            }
+            catch (Exception e)
+            {
+                mError = e.Message;
+                done = true;
+                task = Task.CompletedTask;
+                return;
+            }
             if (postData != null)
             {
                 request.Content = new ByteArrayContent(postData);

@@ -12,6 +12,20 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public RenderTexture targetTexture;
 
+        /// <summary>The first enabled camera on an active object tagged "MainCamera".</summary>
+        public static Camera main
+        {
+            get
+            {
+                foreach (GameObject go in GameObject.FindGameObjectsWithTag("MainCamera"))
+                {
+                    Camera c = go.GetComponent<Camera>();
+                    if (c != null && c.enabled) return c;
+                }
+                return null;
+            }
+        }
+
         /// <summary>Width over height of what the camera renders into: its target texture, else the screen.</summary>
         public float aspect
         {

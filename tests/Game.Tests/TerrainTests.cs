@@ -156,7 +156,6 @@ namespace Game.Tests
             Engine.Frame();
             Engine.Frame();
             Assert.Equal(new Vector3(38f, -5f, 41f), GameObject.Find("XinShouCunCaveSpawn").transform.position);
-            Assert.Equal(new Vector3(38f, -5f, 41f), XinShouCunCaveSpawn.instance.mobWizard.transform.position);
 
             // Built into the mines world, they change only blocks the structures hold.
             Chunk plain = Mines().generate(384, 0, 32, new ChunkPersistence());

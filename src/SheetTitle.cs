@@ -8,5 +8,7 @@ public enum SheetTitle
     Items,
     ItemNames,
     Mobs,
-    NPC_Speak
+    NPC_Speak,
+    Wizard,
+    Miner
 }

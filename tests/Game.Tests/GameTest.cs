@@ -21,9 +21,13 @@ namespace Game.Tests
             Engine.RethrowErrors = true;
             Engine.Reset();
             Scenes.RegisterAll();
+            // The game keeps the world, the user data and the character in statics across scenes.
+            Syravia.Terrain.chunk.TerrainLoader.GlobalPersistence = null;
+            UserDataPrefs.ReleaseInstance();
+            CharPrefs.Load("Default");
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Engine.Reset();
             if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);

@@ -64,5 +64,45 @@ namespace Game.Tests
             Assert.Equal(0, DiamondManager.value);
             Assert.StartsWith("请支持正版", menu.msgTipLabel.text);
         }
+
+        [Fact]
+        public void ABagRowIsPaidForOnlyWhileARowIsLeftToUnlock()
+        {
+            CharPrefs.Create("Steve");
+            StorageRowPurchase offer = Build(delegate
+            {
+                InventoryCollector inventory = InventoryTests.BuildInventory();
+                new GameObject("PurchaseSounds").AddComponent<AudioSource>().gameObject.tag = "PurchaseSounds";
+                GameObject notice = SceneKit.Path(Scenes.UIRoot + "/Notify");
+                SceneKit.Fill(notice.AddComponent<Notify>());
+                GameObject go = SceneKit.Path(Scenes.UIRoot + "/Bag/BuyRow");
+                StorageRowPurchase row = go.AddComponent<StorageRowPurchase>();
+                SceneKit.Fill(row);
+                row.number = go.AddComponent<NumberExperiment>();
+                row.number.Value = 30f;
+                row.askName = "Diamond";
+                row.unlockCount = 2;
+                row.storage = (InventoryStorage)inventory.storage[1];
+                row.storage.unlocked = 2;
+                return row;
+            });
+            Engine.Frame();
+            DiamondManager.Award(50);
+            Assert.Equal("30", offer.price.text);
+
+            offer.CheckPurchase();
+            Assert.Equal(20, DiamondManager.value);
+            Assert.Equal(4, offer.storage.unlocked);
+            Assert.False(offer.gameObject.activeSelf);
+            CharPrefs.Load("Steve");
+            Assert.Equal(4, CharPrefs.Current().GetInt("Player_unlocked"));
+
+            DiamondManager.Award(30);
+            offer.gameObject.SetActive(true);
+            offer.CheckPurchase();
+            Assert.Equal(50, DiamondManager.value);
+            Engine.Frame();
+            Assert.Contains(Scenes.UIRoot + "/Notify/label: 扩充失败", Player.Screen());
+        }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using Syravia.Terrain.chunk;
 using UnityEngine;
@@ -38,6 +39,10 @@ namespace Game.Tests
             Assert.Equal(3, prefs.GetInt("Level"));
             Assert.Equal(5f, prefs.GetFloat("Speed"));
             Assert.Equal("Rex", prefs.GetString("Pet"));
+
+            Exception taken = Assert.Throws<Exception>(delegate { CharPrefs.Create("Steve"); });
+            Assert.Equal("Character: [FF0000]Steve[-], already exists!", taken.Message);
+            Assert.Same(prefs, CharPrefs.Current());
         }
 
         [Fact]

@@ -1,5 +1,5 @@
 // Stand-in for Unity's Resources: text assets are read from the game's Resources folder (copied beside the program);
-// prefabs come from builders registered with Engine; missing art is a blank placeholder.
+// prefabs (and a component on a prefab) come from builders registered with Engine; missing art is a blank placeholder.
 using System;
 using System.IO;
 
@@ -40,7 +40,12 @@ namespace UnityEngine
                 }
                 return null;
             }
-            if (typeof(Object).IsAssignableFrom(type) && !typeof(Component).IsAssignableFrom(type))
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                GameObject prefab = Engine.Prefab(path);
+                return prefab == null ? null : prefab.GetComponent(type);
+            }
+            if (typeof(Object).IsAssignableFrom(type))
             {
                 Object placeholder = (Object)Activator.CreateInstance(type, true);
                 placeholder.name = Path.GetFileName(path);

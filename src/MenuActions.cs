@@ -65,13 +65,24 @@ public class MenuActions : MonoBehaviour
     }
 
     /// <summary>
-    /// With gameOver the game cannot go on, and it closes when the tip is dismissed.
+    /// With gameOver the game cannot go on: the tip is left alone on its screen, so nothing behind
+    /// it takes a touch, and the game closes when the tip is dismissed.
     /// </summary>
     public void ShowMsgTip(string message, bool gameOver)
     {
         msgTipLabel.text = message;
         quitOnTipClosed = gameOver;
         msgTip.SetActive(true);
+        if (gameOver)
+        {
+            foreach (Transform other in msgTip.transform.parent)
+            {
+                if (other.gameObject != msgTip)
+                {
+                    other.gameObject.SetActive(false);
+                }
+            }
+        }
     }
 
     /// <summary>

@@ -8,10 +8,11 @@ namespace Start
 {
     public static class Player
     {
-        /// <summary>The active object at a path from a root, or null; a path may also name a unique active object.</summary>
+        /// <summary>The active object at a path from a root (as the screen writes it), or null; a path may also name a unique active object.</summary>
         public static GameObject Find(string path)
         {
-            GameObject go = GameObject.Find(path.Trim());
+            path = path.Trim();
+            GameObject go = path.Contains("/") ? SceneKit.AtPath(path) : GameObject.Find(path);
             return go != null && go.activeInHierarchy ? go : null;
         }
 
@@ -54,7 +55,7 @@ namespace Start
             Engine.Run(seconds);
         }
 
-        /// <summary>Each visible label's path and text, and each visible sprite's path and sprite, in tree order.</summary>
+        /// <summary>Each visible label's (or uGUI text's) path and text, and each visible sprite's path and sprite, in tree order.</summary>
         public static string Screen()
         {
             StringBuilder sb = new StringBuilder();
@@ -70,9 +71,12 @@ namespace Start
                 if (!w.enabled || w.alpha <= 0f) continue;
                 UILabel label = w as UILabel;
                 UISprite sprite = w as UISprite;
+                if (label != null && label.text.Length == 0) continue;
                 if (label != null) sb.Append(SceneKit.PathOf(go)).Append(": ").Append(label.text.Replace("\n", " ")).Append('\n');
                 else if (sprite != null) sb.Append(SceneKit.PathOf(go)).Append(" [").Append(sprite.spriteName).Append("]\n");
             }
+            foreach (UnityEngine.UI.Text text in go.GetComponents<UnityEngine.UI.Text>())
+                if (text.enabled && text.text.Length > 0) sb.Append(SceneKit.PathOf(go)).Append(": ").Append(text.text.Replace("\n", " ")).Append('\n');
             foreach (Transform child in go.transform) Show(child.gameObject, sb);
         }
     }

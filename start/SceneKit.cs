@@ -1,6 +1,7 @@
 // Builds objects the way a scene file would hold them: by path, with components, and with a component's unset
 // UI fields filled by new children named after the field.
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 
@@ -28,6 +29,14 @@ namespace Start
                 current = child.gameObject;
             }
             return current;
+        }
+
+        /// <summary>A new child of an object, for prefabs, which are not in the scene that Path searches.</summary>
+        public static GameObject Child(GameObject parent, string name)
+        {
+            GameObject go = new GameObject(name);
+            go.transform.parent = parent.transform;
+            return go;
         }
 
         public static T Add<T>(string path) where T : Component
@@ -58,11 +67,74 @@ namespace Start
             return message;
         }
 
+        /// <summary>
+        /// The object's path from its root; where siblings share a name (the rows of a list), the second and later
+        /// carry their place among them: "List/Profile(Clone)[2]".
+        /// </summary>
         public static string PathOf(GameObject go)
         {
-            string path = go.name;
-            for (Transform t = go.transform.parent; t != null; t = t.parent) path = t.name + "/" + path;
+            string path = NameOf(go.transform);
+            for (Transform t = go.transform.parent; t != null; t = t.parent) path = NameOf(t) + "/" + path;
             return path;
+        }
+
+        static string NameOf(Transform t)
+        {
+            int place = 1;
+            foreach (Transform sibling in Siblings(t))
+            {
+                if (sibling == t) break;
+                if (sibling.name == t.name) place++;
+            }
+            return place > 1 ? t.name + "[" + place + "]" : t.name;
+        }
+
+        /// <summary>The object at a path as PathOf writes it, or null.</summary>
+        public static GameObject AtPath(string path)
+        {
+            Transform current = null;
+            foreach (string part in path.Split('/'))
+            {
+                string name = part;
+                int place = 1;
+                int open = part.LastIndexOf('[');
+                if (open > 0 && part.EndsWith("]") && int.TryParse(part.Substring(open + 1, part.Length - open - 2), out place))
+                    name = part.Substring(0, open);
+                else
+                    place = 1;
+                Transform found = null;
+                foreach (Transform t in current == null ? RootTransforms() : Children(current))
+                {
+                    if (t.name != name) continue;
+                    if (--place == 0)
+                    {
+                        found = t;
+                        break;
+                    }
+                }
+                if (found == null) return null;
+                current = found;
+            }
+            return current == null ? null : current.gameObject;
+        }
+
+        static List<Transform> Siblings(Transform t)
+        {
+            return t.parent == null ? RootTransforms() : Children(t.parent);
+        }
+
+        static List<Transform> Children(Transform t)
+        {
+            List<Transform> list = new List<Transform>();
+            foreach (Transform child in t) list.Add(child);
+            return list;
+        }
+
+        static List<Transform> RootTransforms()
+        {
+            List<Transform> list = new List<Transform>();
+            foreach (GameObject root in Engine.Roots()) list.Add(root.transform);
+            return list;
         }
 
         /// <summary>Gives each unset UI field of the component a new child named after the field.</summary>

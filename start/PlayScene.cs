@@ -1,0 +1,1 @@
+namespace Start { public static class PlayScene { public static void Build() { } } }

@@ -19,10 +19,11 @@ public class LDGameState
     public static float ThirdTimeSum;
 
     /// <summary>
-    /// Title and first info line of the first quest in the journal, for the action log.
+    /// Title and first info line of the first quest in the journal, for the action log; empty until
+    /// the journal is first shown.
     /// </summary>
-    public static string Quest1;
-    public static string Quest2;
+    public static string Quest1 = string.Empty;
+    public static string Quest2 = string.Empty;
 
     /// <summary>
     /// Set when the player enters the first, second and third activity (dungeon) in a session.

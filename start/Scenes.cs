@@ -10,6 +10,7 @@ namespace Start
         public static void RegisterAll()
         {
             Engine.RegisterScene("Menu", MenuScene.Build);
+            Engine.RegisterScene("PlayingMobile", PlayScene.Build);
         }
     }
 }

@@ -1,4 +1,6 @@
 using UnityEngine;
+using Syravia.MathLib;
+using Syravia.Terrain.generator;
 
 namespace Syravia.Terrain.chunk
 {
@@ -24,10 +26,83 @@ namespace Syravia.Terrain.chunk
 		}
 
 		public IWorld world;
+		/// <summary>The structures the generator builds into the world.</summary>
+		public XinShouCun structures;
+
+		IChunkGenerator generator;
+		Transform player;
 
 		public IWorld getWorld()
 		{
 			return world;
+		}
+
+		/// <summary>
+		/// A scene loaded from the menu finds no world set: it plays the one named under
+		/// "DefaultWorld", or, while none was made, the chosen character's own world, through the
+		/// JsonWorldManager beside it. The chunks come from the mines generator with the world's seed.
+		/// </summary>
+		void Awake()
+		{
+			if (globalPersistence == null)
+			{
+				string worldName = PlayerPrefs.GetString(LDGameState.KEY_DEFAULT_WORLD);
+				if (string.IsNullOrEmpty(worldName))
+				{
+					worldName = PlayerPrefs.GetString("DefaultCharacter", "Default");
+				}
+				globalPersistence = GetComponent<JsonWorldManager>().Load(worldName);
+			}
+			generator = new MinesGenerator(globalPersistence.Seed, structures.GetStructs());
+			world = new World(generator, globalPersistence);
+		}
+
+		/// <summary>
+		/// The player starts on the surface above the world's origin, with the ground around loaded;
+		/// then the world follows the player.
+		/// </summary>
+		void Update()
+		{
+			if (player == null)
+			{
+				GameObject go = GameObject.FindWithTag("Player");
+				if (go == null)
+				{
+					return;
+				}
+				player = go.transform;
+				Vector3i start = new Vector3i(0, 0, 0);
+				int y = Mathf.CeilToInt(generator.GetTerrainHeight(start.X, start.Z));
+				world.InitPlayer(new Vector3i(start.X, y, start.Z));
+				while (world[start.X, y, start.Z].IsSolid || world[start.X, y + 1, start.Z].IsSolid)
+				{
+					y++;
+				}
+				player.position = new Vector3(start.X + 0.5f, y + 1f, start.Z + 0.5f);
+			}
+			world.FollowPlayer(Vector3i.Floor(player.position));
+		}
+
+		void OnApplicationQuit()
+		{
+			world.Save();
+		}
+
+		/// <summary>
+		/// Leaving the scene saves the world; GlobalPersistence is let go unless the game already set
+		/// the next scene's world.
+		/// </summary>
+		void OnDestroy()
+		{
+			if (world == null)
+			{
+				return;
+			}
+			world.Stop();
+			if (globalPersistence == world.persistence)
+			{
+				globalPersistence = null;
+			}
 		}
 	}
 }

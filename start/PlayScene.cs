@@ -127,8 +127,9 @@ namespace Start
             UICamera settingsInput = settingsCamera.AddComponent<UICamera>();
             GameObject saveExit = SceneKit.Path("UI Root (2D)/SettingsCamera/SaveExit");
             SceneKit.Button("UI Root (2D)/SettingsCamera/SaveExit", settings, "Save");
-            saveExit.AddComponent<UIButtonMessage>().target = settings;
-            saveExit.GetComponents<UIButtonMessage>()[1].functionName = "ExitToMenu";
+            UIButtonMessage exit = saveExit.AddComponent<UIButtonMessage>();
+            exit.target = settings;
+            exit.functionName = "ExitToMenu";
             SceneKit.Label("UI Root (2D)/SettingsCamera/SaveExit/Label", "Save and Exit");
             SceneKit.Button("UI Root (2D)/SettingsCamera/Back", settings, "GameMode");
             SceneKit.Label("UI Root (2D)/SettingsCamera/Back/Label", "Back");

@@ -1,5 +1,7 @@
 using System.IO;
 using Start;
+using Syravia.MathLib;
+using Syravia.Terrain.chunk;
 using UnityEngine;
 using Xunit;
 
@@ -68,6 +70,9 @@ namespace Game.Tests
             string characters = Path.Combine(dataDir, "characters");
             string[] saves = { "Hero.chr", "config.dat", "diamond.dat" };
             foreach (string file in saves) File.Delete(Path.Combine(characters, file));
+            Vector3i feet = Vector3i.Floor(GameObject.FindWithTag("Player").transform.position);
+            Vector3i beside = new Vector3i(feet.X + 2, feet.Y, feet.Z);
+            MasterDatabase.instance.terrain.world[beside] = new Block(BlockTypes.Glass);
 
             Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
             Assert.True(Player.Click("UI Root (2D)/SettingsCamera/SaveExit"));
@@ -81,6 +86,12 @@ namespace Game.Tests
             Assert.True(File.Exists(Path.Combine(characters, "config.dat")));
             // With a network the diamond ledger goes to the game server first and is written on its answer.
             if (!LDUtil.HasNet()) Assert.True(File.Exists(Path.Combine(characters, "diamond.dat")));
+
+            // Played again, as when the character is picked in the menu: the world kept the change.
+            PlayerPrefs.SetString("DefaultCharacter", "Hero");
+            Engine.LoadScene("PlayingMobile");
+            Player.Wait(1f);
+            Assert.Equal(BlockTypes.Glass, MasterDatabase.instance.terrain.world[beside].type);
         }
     }
 }

@@ -71,14 +71,13 @@ namespace Syravia.Terrain.chunk
 					return;
 				}
 				player = go.transform;
-				Vector3i start = new Vector3i(0, 0, 0);
-				int y = Mathf.CeilToInt(generator.GetTerrainHeight(start.X, start.Z));
-				world.InitPlayer(new Vector3i(start.X, y, start.Z));
-				while (world[start.X, y, start.Z].IsSolid || world[start.X, y + 1, start.Z].IsSolid)
+				int y = Mathf.CeilToInt(generator.GetTerrainHeight(0, 0));
+				world.InitPlayer(new Vector3i(0, y, 0));
+				while (world[0, y, 0].IsSolid || world[0, y + 1, 0].IsSolid)
 				{
 					y++;
 				}
-				player.position = new Vector3(start.X + 0.5f, y + 1f, start.Z + 0.5f);
+				player.position = new Vector3(0.5f, y + 1f, 0.5f);
 			}
 			world.FollowPlayer(Vector3i.Floor(player.position));
 		}

@@ -79,7 +79,8 @@ namespace Game.Tests
             Player.Wait(6f);
 
             Assert.Equal("Menu", Application.loadedLevelName);
-            Assert.Contains("UI Root/Camera/Logo/Image [logo]", Player.Screen());
+            MenuTests.OpenCharacterPanel();
+            Assert.Contains(MenuScene.Menu + "/Characters/List/Profile(Clone)/Label: Hero", Player.Screen());
             // The character file holds what was played: the tutorial quest was taken on.
             CharPrefs.Load("Hero");
             Assert.Equal("ask_break2", CharPrefs.Current().GetString("Quest: Tutorial"));

@@ -166,7 +166,7 @@ namespace Start
             FillHidden(inventory);
         }
 
-        static StructureSpec Structures(params string[] names)
+        public static StructureSpec Structures(params string[] names)
         {
             StructureSpec spec = new StructureSpec();
             spec.placements = new StructurePlacement[names.Length];

@@ -118,18 +118,6 @@ namespace Game.Tests
             Assert.Equal(BlockTypes.None, world[4, 0, 4].type);
         }
 
-        static StructureSpec Spec(params string[] names)
-        {
-            StructureSpec spec = new StructureSpec();
-            spec.placements = new StructurePlacement[names.Length];
-            for (int i = 0; i < names.Length; i++)
-            {
-                spec.placements[i] = new StructurePlacement();
-                spec.placements[i].structure = Resources.Load<TextAsset>("Structures/XinShouCun/" + names[i]);
-            }
-            return spec;
-        }
-
         [Fact]
         public void TutorialStructuresLoadAndArePicked()
         {
@@ -139,9 +127,9 @@ namespace Game.Tests
             XinShouCun village = Build(delegate
             {
                 XinShouCun x = new GameObject("XinShouCun").AddComponent<XinShouCun>();
-                x.fangwu = Spec("house", "hut");
-                x.appleTrees = Spec("appletrees");
-                x.village = Spec("village");
+                x.fangwu = Start.PlayScene.Structures("house", "hut");
+                x.appleTrees = Start.PlayScene.Structures("appletrees");
+                x.village = Start.PlayScene.Structures("village");
                 return x;
             });
             StructInXinShouCun index = village.GetStructs();

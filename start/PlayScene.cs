@@ -193,9 +193,7 @@ namespace Start
 
         static T Child<T>(GameObject parent, string name) where T : Component
         {
-            GameObject go = new GameObject(name);
-            go.transform.parent = parent.transform;
-            return go.AddComponent<T>();
+            return SceneKit.Child(parent, name).AddComponent<T>();
         }
 
         static GameObject ItemSlot()

@@ -15,18 +15,12 @@ namespace Start
             string[] parts = path.Split('/');
             GameObject current = null;
             foreach (GameObject root in Engine.Roots())
-                if (root.name == parts[0] && !root.destroyed()) { current = root; break; }
+                if (root.name == parts[0]) { current = root; break; }
             if (current == null) current = new GameObject(parts[0]);
             for (int i = 1; i < parts.Length; i++)
             {
                 Transform child = current.transform.Find(parts[i]);
-                if (child == null)
-                {
-                    GameObject go = new GameObject(parts[i]);
-                    go.transform.parent = current.transform;
-                    child = go.transform;
-                }
-                current = child.gameObject;
+                current = child != null ? child.gameObject : Child(current, parts[i]);
             }
             return current;
         }
@@ -145,17 +139,11 @@ namespace Start
                 if (f.GetValue(c) as UnityEngine.Object != null) continue;
                 Type type = f.FieldType;
                 if (type != typeof(GameObject) && !typeof(UIWidget).IsAssignableFrom(type) && type != typeof(Transform)) continue;
-                GameObject child = new GameObject(f.Name);
-                child.transform.parent = c.transform;
+                GameObject child = Child(c.gameObject, f.Name);
                 if (type == typeof(GameObject)) f.SetValue(c, child);
                 else if (type == typeof(Transform)) f.SetValue(c, child.transform);
                 else f.SetValue(c, child.AddComponent(type));
             }
-        }
-
-        static bool destroyed(this GameObject go)
-        {
-            return go == null;
         }
     }
 }

@@ -92,12 +92,14 @@ namespace UnityEngine
             Time.unscaledTime += Time.step;
 
             RunStarts();
-            CallAll("FixedUpdate");
-            CallAll("Update");
+            // Objects made during this frame have not started, so they get no updates until the next one.
+            List<GameObject> scene = SceneObjects();
+            CallAll(scene, "FixedUpdate");
+            CallAll(scene, "Update");
             WWW.AwaitPending(Time.step);
             RunCoroutines(false);
             RunInvokes();
-            CallAll("LateUpdate");
+            CallAll(scene, "LateUpdate");
             RunCoroutines(true);
             RunDestroys();
             Input.EndFrame();
@@ -172,7 +174,7 @@ namespace UnityEngine
 
         internal static void Quit()
         {
-            CallAll("OnApplicationQuit");
+            CallAll(SceneObjects(), "OnApplicationQuit");
             PlayerPrefs.Save();
             quitRequested = true;
         }
@@ -562,9 +564,9 @@ namespace UnityEngine
             return received;
         }
 
-        static void CallAll(string name)
+        static void CallAll(List<GameObject> scene, string name)
         {
-            foreach (GameObject go in SceneObjects())
+            foreach (GameObject go in scene)
             {
                 if (!go.activeInHierarchy) continue;
                 foreach (Component c in go.components.ToArray())

@@ -6,8 +6,8 @@ using Syravia.Terrain;
 using Syravia.Terrain.chunk;
 
 /// <summary>
-/// The worlds of WorldManager with their seed and mode kept in a small JSON file in each world's
-/// folder. Loading a world that does not exist yet creates it with a new seed.
+/// The worlds of WorldManager with their seed kept in a small JSON file in each world's folder.
+/// Loading a world that does not exist yet creates it with a new seed and the default mode.
 /// </summary>
 public class JsonWorldManager : WorldManager
 {
@@ -22,25 +22,19 @@ public class JsonWorldManager : WorldManager
         string file = Path.Combine(path, DescriptionFile);
 
         string seed = null;
-        WorldMode mode = defaultMode;
         if (File.Exists(file))
         {
             Dictionary<string, object> values = Json.Deserialize(File.ReadAllText(file)) as Dictionary<string, object>;
-            if (values != null)
-            {
-                object value;
-                if (values.TryGetValue("seed", out value))
-                    seed = value as string;
-                if (values.TryGetValue("mode", out value) && value is string)
-                    mode = (WorldMode)Enum.Parse(typeof(WorldMode), (string)value);
-            }
+            object value;
+            if (values != null && values.TryGetValue("seed", out value))
+                seed = value as string;
         }
-        if (string.IsNullOrEmpty(seed))
+        bool created = string.IsNullOrEmpty(seed);
+        if (created)
         {
             seed = UIInputSeed.GetUniqueKey(15);
             Dictionary<string, object> values = new Dictionary<string, object>();
             values["seed"] = seed;
-            values["mode"] = mode.ToString();
             File.WriteAllText(file, Json.Serialize(values));
         }
 
@@ -48,8 +42,10 @@ public class JsonWorldManager : WorldManager
         Directory.SetLastWriteTime(path, DateTime.Now);
         loadedWorldName = worldName;
 
+        // The persistence keeps the mode from then on, so a mode changed in play is the one found next time.
         FSWorldPersistence persistence = new FSWorldPersistence(new DirectoryInfo(path), seed);
-        persistence.Mode = mode;
+        if (created)
+            persistence.Mode = defaultMode;
         return persistence;
     }
 }

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Start
 {
-    public static class MenuScene
+    public static partial class MenuScene
     {
         public const string Menu = Scenes.UIRoot + "/Menu";
         public const string ProfileRow = "Menu/Profile";

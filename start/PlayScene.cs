@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace Start
 {
-    public static class PlayScene
+    public static partial class PlayScene
     {
         const string UI = "UI Root (2D)/Camera";
         const string SlotPrefab = "UI/ItemSlot";

@@ -11,8 +11,8 @@ namespace UnityEngine
 {
     public partial class WWW
     {
-        // The default handler reads http_proxy / https_proxy / no_proxy from the environment.
-        static readonly HttpClient client = new HttpClient();
+        // The proxy is read from the http_proxy setting at each request, so a setting made at run time takes effect.
+        static readonly HttpClient client = new HttpClient(new HttpClientHandler { Proxy = new SettingProxy() });
         static readonly List<WWW> pending = new List<WWW>();
 
         readonly Task task;
@@ -133,6 +133,31 @@ namespace UnityEngine
                 for (int i = 0; i < pending.Count; i++) tasks[i] = pending[i].task ?? Task.CompletedTask;
             }
             Task.WhenAll(tasks).Wait(TimeSpan.FromSeconds(seconds));
+        }
+    }
+
+    /// <summary>http_proxy (or HTTP_PROXY) for http URLs, https_proxy for https ones; none set means a direct request.</summary>
+    class SettingProxy : IWebProxy
+    {
+        public ICredentials Credentials { get; set; }
+
+        static string Setting(Uri destination)
+        {
+            string name = destination.Scheme == "https" ? "https_proxy" : "http_proxy";
+            string value = Environment.GetEnvironmentVariable(name) ?? Environment.GetEnvironmentVariable(name.ToUpperInvariant());
+            if (string.IsNullOrEmpty(value)) return null;
+            return value.Contains("://") ? value : "http://" + value;
+        }
+
+        public Uri GetProxy(Uri destination)
+        {
+            string proxy = Setting(destination);
+            return proxy == null ? null : new Uri(proxy);
+        }
+
+        public bool IsBypassed(Uri host)
+        {
+            return Setting(host) == null;
         }
     }
 

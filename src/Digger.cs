@@ -16,6 +16,9 @@ public class Digger : MonoBehaviour
 
     void UseButton()
     {
+        // The use opened a chest or a station (BlockUse on the Tools object comes first).
+        if (Inventory.Instance != null && Inventory.Instance.isWindowOpen())
+            return;
         Transform from = view != null ? view : transform;
         Vector3 start = from.position;
         Vector3 ray = from.forward * reach;

@@ -64,7 +64,7 @@ namespace Start
             quick.size = 10;
             InventoryStorage bag = SceneKit.Add<InventoryStorage>("Player/Inventory/Bag");
             bag.storageName = "Inventory";
-            bag.size = 8;
+            bag.size = 16;
             InventoryCollector collector = carried.AddComponent<InventoryCollector>();
             collector.storage.Add(quick);
             collector.storage.Add(bag);
@@ -104,7 +104,6 @@ namespace Start
 
             // The inventory window: the bag and a close button.
             SceneKit.Label(UI + "/Inventory/Title", "Inventory");
-            Grid(SceneKit.Add<UIItemStorage>(UI + "/Inventory/Bag"), bag, 8, 2, 4);
             SceneKit.Button(UI + "/Inventory/Close", settings, "GameMode");
             SceneKit.Label(UI + "/Inventory/Close/Label", "Close");
 
@@ -163,6 +162,7 @@ namespace Start
             inventory.purchaseVipWindow = Hidden<PurchaseVipWindow>(settings, "purchaseVipWindow");
             inventory.verifyPurchaseWindow = Hidden<VerifyPurchase>(settings, "verifyPurchaseWindow");
             inventory.messageWindow = Hidden<MessageWindowModifier>(settings, "messageWindow");
+            World(inventory, collector, bag, quickSlots);
             FillHidden(inventory);
         }
 

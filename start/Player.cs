@@ -28,6 +28,54 @@ namespace Start
             return true;
         }
 
+        /// <summary>
+        /// A drag from one active object to another, as NGUI sends it: press on the first, a move, the drop on the
+        /// second (on "-", outside every object: the fallthrough), release.
+        /// </summary>
+        public static bool Drag(string fromAndTo)
+        {
+            GameObject from, to;
+            if (!Pair(fromAndTo, out from, out to)) return false;
+            UICamera.Notify(from, "OnPress", true);
+            UICamera.Notify(from, "OnDrag", new Vector2(20f, 0f));
+            UICamera.Notify(to, "OnDrop", from);
+            UICamera.Notify(from, "OnPress", false);
+            Engine.Frame();
+            return true;
+        }
+
+        /// <summary>Two fingers: the first holds the first object while the second taps the second one.</summary>
+        public static bool Split(string fromAndTo)
+        {
+            GameObject from, to;
+            if (!Pair(fromAndTo, out from, out to)) return false;
+            UICamera.currentTouchID = 0;
+            UICamera.Notify(from, "OnPress", true);
+            UICamera.currentTouchID = 1;
+            UICamera.Notify(to, "OnPress", true);
+            UICamera.Notify(to, "OnPress", false);
+            UICamera.Notify(to, "OnClick", null);
+            UICamera.currentTouchID = 0;
+            UICamera.Notify(from, "OnPress", false);
+            UICamera.currentTouchID = -1;
+            Engine.Frame();
+            return true;
+        }
+
+        /// <summary>Two paths on a line (each may hold spaces), the second may be "-" for the fallthrough.</summary>
+        static bool Pair(string line, out GameObject from, out GameObject to)
+        {
+            for (int cut = line.IndexOf(' '); cut > 0; cut = line.IndexOf(' ', cut + 1))
+            {
+                from = Find(line.Substring(0, cut));
+                string rest = line.Substring(cut + 1).Trim();
+                to = rest == "-" ? UICamera.fallThrough : rest.Length > 0 ? Find(rest) : null;
+                if (from != null && to != null) return true;
+            }
+            from = to = null;
+            return false;
+        }
+
         /// <summary>Types text into the active input whose path starts the line, then submits it.</summary>
         public static bool Type(string pathAndText)
         {

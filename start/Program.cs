@@ -7,7 +7,7 @@ namespace Start
 {
     public static class Program
     {
-        const string Help = "commands: click <path> | type <path> <text> | key <name> | wait <seconds> | show | quit";
+        const string Help = "commands: click <path> | type <path> <text> | drag <path> <path or -> | split <path> <path> | key <name> | wait <seconds> | show | quit";
 
         public static int Main(string[] args)
         {
@@ -32,6 +32,12 @@ namespace Start
                         break;
                     case "type":
                         if (!Player.Type(rest)) Console.WriteLine("no active input at the start of " + rest);
+                        break;
+                    case "drag":
+                        if (!Player.Drag(rest)) Console.WriteLine("drag takes two active paths (or - for outside): " + rest);
+                        break;
+                    case "split":
+                        if (!Player.Split(rest)) Console.WriteLine("split takes two active paths: " + rest);
                         break;
                     case "key":
                         Player.Key(rest);

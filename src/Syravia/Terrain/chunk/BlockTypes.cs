@@ -75,6 +75,14 @@ namespace Syravia.Terrain.chunk
 		public static readonly BlockType CactusPlant = Add("CactusPlant", Plant, 0);
 		public static readonly BlockType PalmPlant = Add("PalmPlant", Plant, 0);
 
+		// Blocks the player places and uses: named after their items without the spaces.
+		public static readonly BlockType Chest = Add("Chest", Ground, 15);
+		public static readonly BlockType CraftTable = Add("CraftTable", Ground, 15);
+		public static readonly BlockType Furnace = Add("Furnace", Ground, 15);
+		public static readonly BlockType Cauldron = Add("Cauldron", Ground, 15);
+		public static readonly BlockType Anvil = Add("Anvil", Ground, 15);
+		public static readonly BlockType ColoringBlock = Add("ColoringBlock", Ground, 15);
+
 		static BlockType Add(string name, int flags, int opacity)
 		{
 			return Add(name, flags, opacity, BlockLight.DARK);

@@ -1,0 +1,72 @@
+using UnityEngine;
+using Syravia.MathLib;
+using Syravia.Terrain;
+using Syravia.Terrain.block;
+using Syravia.Terrain.chunk;
+
+/// <summary>
+/// On the "Tools" object: the Use button on a chest or a workstation block within reach opens its
+/// panel through the Inventory on the "Settings" object. A chest's items are loaded into the chest
+/// storage first; the stations load their own slots from the BlockHit.
+/// </summary>
+public class BlockUse : MonoBehaviour
+{
+	public float reach = 4f;
+	/// <summary>The view the use follows (the camera); this object's when unset.</summary>
+	public Transform view;
+	/// <summary>The object of the chest panel's storage; it takes "LoadData" and "CloseChest".</summary>
+	public GameObject chest;
+
+	void UseButton()
+	{
+		Vector3i hit, before;
+		if (!Aim(view != null ? view : transform, reach, out hit, out before))
+			return;
+
+		BlockType type = MasterDatabase.instance.terrain.world[hit].type;
+		GameObject settings = GameObject.FindWithTag("Settings");
+		if (type == BlockTypes.Chest)
+		{
+			chest.SendMessage("LoadData", hit);
+			settings.SendMessage("ShowChest", chest);
+			return;
+		}
+
+		string show = null;
+		if (type == BlockTypes.CraftTable) show = "ShowCraft";
+		else if (type == BlockTypes.Furnace) show = "ShowFurnace";
+		else if (type == BlockTypes.Cauldron) show = "ShowCauldron";
+		else if (type == BlockTypes.Anvil) show = "ShowAnvil";
+		else if (type == BlockTypes.ColoringBlock) show = "ShowColoringBlock";
+		if (show == null)
+			return;
+		BlockHit block = new BlockHit();
+		block.location = hit;
+		settings.SendMessage(show, block);
+	}
+
+	/// <summary>
+	/// The first solid block within reach along the view, and the cell the view passed just before
+	/// it (where a placed block goes). False when nothing solid is in reach.
+	/// </summary>
+	public static bool Aim(Transform from, float reach, out Vector3i hit, out Vector3i before)
+	{
+		Vector3 start = from.position;
+		float reach2 = reach * reach;
+		hit = before = Vector3i.Floor(start);
+		foreach (RayTracer.Hit h in RayTracer.trace(start, from.forward * reach))
+		{
+			Vector3 centre = new Vector3(h.x + 0.5f, h.y + 0.5f, h.z + 0.5f);
+			if ((centre - start).sqrMagnitude > reach2)
+				return false;
+			Vector3i cell = new Vector3i(h.x, h.y, h.z);
+			if (MasterDatabase.instance.terrain.world[cell].IsSolid)
+			{
+				hit = cell;
+				return true;
+			}
+			before = cell;
+		}
+		return false;
+	}
+}

@@ -116,6 +116,17 @@ namespace Start
                 selector.slots[i] = quickSlots[i].GetComponent<UIItemSlot>();
             }
 
+            // The HUD's quick-slot bar slides up to the inventory window while it is open and back down after.
+            TweenPosition slide = inventory.quickSlotBar.AddComponent<TweenPosition>();
+            slide.from = inventory.quickSlotBar.transform.localPosition;
+            slide.to = slide.from + new Vector3(0f, 240f, 0f);
+            slide.duration = 0.3f;
+            slide.enabled = false;
+            HUDController hudController = SceneKit.Add<HUDController>(UI + "/HUDController");
+            hudController.tweens = new TweenPosition[] { slide };
+            SceneKit.Button(UI + "/PlayerHUD/InventoryButton", hudController.gameObject, "Hide");
+            SceneKit.Button(UI + "/Inventory/Close", hudController.gameObject, "Show");
+
             // The inventory window: the bag, whose rows past the first two are sold.
             typeof(InventoryStorage).GetField("mUnlocked", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(bag, 8);
             UIInventoryItemStorage bagGrid = SceneKit.Add<UIInventoryItemStorage>(UI + "/Inventory/Bag");

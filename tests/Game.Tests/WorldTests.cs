@@ -98,6 +98,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheQuickSlotBarSlidesUpWithTheInventoryAndBackWhenItCloses()
+        {
+            Enter();
+            Transform bar = SceneKit.AtPath(UI + "/QuickSlots").transform;
+            Vector3 home = bar.localPosition;
+            OpenInventory();
+            Player.Wait(1f);
+            Assert.Equal(home + new Vector3(0f, 240f, 0f), bar.localPosition);
+            Assert.True(Player.Click(UI + "/Inventory/Close"));
+            Player.Wait(1f);
+            Assert.Equal(home, bar.localPosition);
+        }
+
+        [Fact]
         public void DraggedStacksSwapAndTwoOfOneKindMerge()
         {
             Enter();

@@ -44,3 +44,14 @@ public partial class UIRadios : MonoBehaviour
         }
     }
 }
+
+public partial class UICheckbox : MonoBehaviour
+{
+    /// <summary>The state the checkbox starts with (a saved one included) is reported once to its receiver, so the
+    /// receiver starts in step with what the checkbox shows.</summary>
+    void Start()
+    {
+        if (eventReceiver != null && !string.IsNullOrEmpty(functionName))
+            eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
+    }
+}

@@ -9,6 +9,7 @@ public class IfNotFull : MonoBehaviour
     /// </summary>
     void Start () {
 		stat.OnValueChanged += OnChanged;
+		OnChanged(0);
 	}
 	
 	void OnDestroy () {

@@ -14,8 +14,7 @@ public class StatValueDisplay : MonoBehaviour {
 
 
     void Start () {
-        // The bar starts at zero width until the first value change.
-        transform.localScale = new Vector3(0f, 1f, 1f);
+        UpdateStat(0);
         stat.OnValueChanged += UpdateStat;
         if (redFlash != null) {
             stat.OnValueChanged += ShowRedFlash;

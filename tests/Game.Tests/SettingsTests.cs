@@ -131,6 +131,8 @@ namespace Game.Tests
             PlayerHealth health = PlayerHealth.instance;
             Transform bar = Player.Find(UI + "/PlayerHUD/Health/Bar").transform;
             Assert.Equal(3f, Player.Find(UI + "/PlayerHUD/Health").transform.localScale.x);
+            Assert.Equal(3f, bar.localScale.x);
+            Assert.DoesNotContain("Health/Hurt", Player.Screen());
 
             health.Attacked(-30f, null, null);
             Assert.Equal(2.1f, bar.localScale.x, 3);

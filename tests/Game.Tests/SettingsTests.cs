@@ -30,6 +30,14 @@ namespace Game.Tests
             Player.Wait(1.1f);
         }
 
+        public override void Dispose()
+        {
+            // The device's attitude and the pointer belong to the machine, not to the engine the base resets.
+            Input.acceleration = Vector3.zero;
+            Input.mousePosition = Vector3.zero;
+            base.Dispose();
+        }
+
         static T At<T>(string path) where T : Component
         {
             return Player.Find(path).GetComponent<T>();
@@ -104,7 +112,6 @@ namespace Game.Tests
             Input.acceleration = control.tilt.calibrate + new Vector3(0f, -0.3f, 0f);
             Player.Wait(0.5f);
             Assert.NotEqual(facing, body.rotation);
-            Input.acceleration = Vector3.zero;
         }
 
         [Fact]

@@ -163,6 +163,7 @@ namespace Start
             inventory.verifyPurchaseWindow = Hidden<VerifyPurchase>(settings, "verifyPurchaseWindow");
             inventory.messageWindow = Hidden<MessageWindowModifier>(settings, "messageWindow");
             World(inventory, collector, bag, quickSlots);
+            Settings(settings, inventory);
             FillHidden(inventory);
         }
 

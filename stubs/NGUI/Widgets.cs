@@ -340,6 +340,11 @@ public partial class UIInput : MonoBehaviour
     public bool selected
     {
         get { return UICamera.selectedObject == gameObject; }
+        set
+        {
+            if (value) UICamera.selectedObject = gameObject;
+            else if (UICamera.selectedObject == gameObject) UICamera.selectedObject = null;
+        }
     }
 
     void OnSelect(bool isSelected)

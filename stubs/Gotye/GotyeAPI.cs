@@ -116,7 +116,6 @@ namespace gotye
                 if (!receivers.Contains(this)) receivers.Add(this);
             }
             message.Sender = loginUser.Copy();
-            message.Date = DateTime.Now;
             foreach (GotyeAPI client in receivers) client.Receive(message);
             return (int)GotyeStatusCode.GotyeStatusCodeOK;
         }

@@ -1,6 +1,5 @@
 // Stand-in for the gotye chat SDK's data types: chat targets (users and rooms), text messages, status codes and
 // the listener interfaces through which GotyeAPI hands its results to the game.
-using System;
 
 namespace gotye
 {
@@ -60,7 +59,6 @@ namespace gotye
         /// <summary>The sender as the service knew it when the message was sent; set by SendMessage.</summary>
         public GotyeUser Sender;
         public string Text = string.Empty;
-        public DateTime Date;
 
         public static GotyeMessage CreateTextMessage(GotyeChatTarget receiver, string text)
         {

@@ -164,6 +164,7 @@ namespace Start
             inventory.messageWindow = Hidden<MessageWindowModifier>(settings, "messageWindow");
             World(inventory, collector, bag, quickSlots);
             Settings(settings, inventory);
+            BuildChat(inventory);
             FillHidden(inventory);
         }
 

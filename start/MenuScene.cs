@@ -139,6 +139,7 @@ namespace Start
             SceneKit.Label(Menu + "/AboutPanel/MoreGames/Label", "More games");
             gameDef.AccountId = SceneKit.Label(Menu + "/AboutPanel/AccountId", "");
             MenuButton(Menu + "/AboutPanel/Back", "Back", aboutPanel, title);
+            BuildAccount(menu, title);
 
             GameObject confirmObject = SceneKit.Path(Scenes.UIRoot + "/Confirm");
             UIConfirm confirm = confirmObject.AddComponent<UIConfirm>();

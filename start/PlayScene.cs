@@ -30,6 +30,7 @@ namespace Start
             SceneKit.Path("MasterDatabase/DiamondMineDrop").tag = "DiamondMineDrop";
             SceneKit.Add<ItemDropLoot>("MasterDatabase/DiamondMineDrop");
             SceneKit.Add<MysteriousMines_temp>("MysteriousMines");
+            SceneKit.Add<ErrorEye>("MasterDatabase/ErrorEye");
             SceneKit.Add<UICustomCursor>(UI + "/Cursor");
 
             // The player: motor, terrain controller, health and stats, and the inventory it carries.

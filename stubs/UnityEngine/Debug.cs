@@ -22,6 +22,7 @@ namespace UnityEngine
         static void Write(string kind, object message)
         {
             if (!quiet) Console.Error.WriteLine(kind + message);
+            Application.ReportLog(kind, message);
         }
     }
 }

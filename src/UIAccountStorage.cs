@@ -157,8 +157,7 @@ public class UIAccountStorage : MonoBehaviour
 	
 	void checkAccountPwdCallback (Dictionary<string, object> table)
 	{
-		// In this callback a result of "0" means login proceeds, while the other handlers in this
-		// class treat "1" as success.
+		// Here "0" (no password) signs in at once and "1" (a password) asks for it first.
 		if (table ["result"].ToString () == "0") {
 			LDUtil.UserID = userId;
 			LDUtil.Pwd = password;
@@ -167,6 +166,11 @@ public class UIAccountStorage : MonoBehaviour
 			LoginAccountPanel.SetActive (false);
 			LoginingPanel.SetActive (false);
 			SendMessage ("OnClick", SendMessageOptions.DontRequireReceiver);
+		} else if (table ["result"].ToString () == "1") {
+			// An account with a password asks for it; OnLoginAccount signs in with it.
+			AccountID.text = userId;
+			AccountPwd.text = string.Empty;
+			LoginAccountPanel.SetActive (true);
 		} else if (table ["result"].ToString () == "10002") {
 			LoginAccountPanel.SetActive (false);
 			LoginingPanel.SetActive (false);
@@ -176,6 +180,13 @@ public class UIAccountStorage : MonoBehaviour
 			LoginingPanel.SetActive (false);
 			Notify.Notification ("登录失败，请稍后再试", Color.red, 2);
 		}
+	}
+
+	void OnLoginAccount ()
+	{
+		userId = AccountID.text;
+		password = AccountPwd.text;
+		AccountSystem.GetInstance ().Login (userId, password, LoginResult);
 	}
 
 	void OnNewAccount (string str)
@@ -240,6 +251,7 @@ public class UIAccountStorage : MonoBehaviour
 			LoginAccountPanel.SetActive (false);
 			LoginingPanel.SetActive (true);
 			loginUilabel.text = "正在下载地图,请稍后...";
+			SendMessage ("OnClick", SendMessageOptions.DontRequireReceiver);
 		} else if (table ["result"].ToString () == "10002") {
 			LoginAccountPanel.SetActive (false);
 			LoginingPanel.SetActive (false);

@@ -90,8 +90,12 @@ namespace Start
             storage.newAccountTemplate = Resources.Load<AccountDisplay>(NewAccountRow);
             storage.defaultKey = SceneKit.Add<UIAutoButtonKey>(Menu + "/AccountsBack");
             storage.LoginAccountPanel = SceneKit.Path(Menu + "/AccountsLogin");
+            storage.AccountID = Input(Menu + "/AccountsLogin/Id");
+            storage.AccountPwd = Input(Menu + "/AccountsLogin/Secret");
+            Button(Menu + "/AccountsLogin/Ok", "OK", picker, "OnLoginAccount");
             storage.LoginingPanel = SceneKit.Path(Menu + "/AccountsLogining");
             storage.loginUilabel = SceneKit.Label(Menu + "/AccountsLogining/Label", "");
+            picker.AddComponent<UIButtonTweenMenu>().closeMenu = storage.LoginingPanel;
             ShowManager show = menu.AddComponent<ShowManager>();
             show.mainMenu = title;
             show.panel_AccountSystem = picker;

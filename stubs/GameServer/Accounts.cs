@@ -10,10 +10,12 @@ namespace GameServer
 {
     public static class Accounts
     {
-        // The codes the game's callers tell apart: 1 done, -1 a wrong id or password, 10001 no such account.
+        // The codes the game's callers tell apart: 1 done; for a password change -1 a wrong password and 10001 no
+        // such account; for a sign-in 10002 a wrong id or password.
         const int Done = 1;
         const int Wrong = -1;
         const int NoAccount = 10001;
+        const int WrongLogin = 10002;
 
         public static void Map(WebApplication app, ServerState state)
         {
@@ -34,8 +36,8 @@ namespace GameServer
                 lock (state.sync)
                 {
                     Account account = state.Find(GameServerHost.Param(request, "userId"));
-                    if (account == null) return Results.Json(new { result = NoAccount });
-                    if (Decode(GameServerHost.Param(request, "pwd")) != account.pwd) return Results.Json(new { result = Wrong });
+                    if (account == null || Decode(GameServerHost.Param(request, "pwd")) != account.pwd)
+                        return Results.Json(new { result = WrongLogin });
                     state.Bind(GameServerHost.Param(request, "uid"), account.userId);
                     return Results.Json(new { result = Done });
                 }

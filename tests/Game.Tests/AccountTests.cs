@@ -149,10 +149,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void PickersListTheDevicesAccounts()
+        public void PickersListTheDevicesAccountsAndAskForAPassword()
         {
             Account first = ServerAccount("", true);
-            Account second = ServerAccount("", true);
+            Account second = ServerAccount("second1", true);
             StartMenu();
             Assert.Equal(first.userId, LDUtil.UserID);
 
@@ -165,13 +165,27 @@ namespace Game.Tests
 
             // Back in the Menu with the device's accounts known, the picker comes first.
             StartMenu();
+            string picker = MenuScene.Menu + "/Accounts";
             screen = Player.Screen();
-            Assert.Contains(MenuScene.Menu + "/Accounts/Account(Clone)[2]/Label: " + second.userId, screen);
-            Assert.Contains(MenuScene.Menu + "/Accounts/NewAccount(Clone)/Label: New account", screen);
-            Assert.True(Player.Click(MenuScene.Menu + "/Accounts/Account(Clone)[2]"));
+            Assert.Contains(picker + "/Account(Clone)[2]/Label: " + second.userId, screen);
+            Assert.Contains(picker + "/NewAccount(Clone)/Label: New account", screen);
+            Assert.True(Player.Click(picker + "/Account(Clone)[2]"));
+            Player.Wait(1f);
+            Assert.Contains(picker + "Login/Id/Label: " + second.userId, Player.Screen());
+            Type(picker + "Login/Secret", "wrong12");
+            Assert.True(Player.Click(picker + "Login/Ok"));
+            Player.Wait(1f);
+            Assert.Contains(Notice + "账号或密码错误", Player.Screen());
+            Assert.Equal(first.userId, LDUtil.UserID);
+
+            Assert.True(Player.Click(picker + "/Account(Clone)[2]"));
+            Player.Wait(1f);
+            Type(picker + "Login/Secret", "second1");
+            Assert.True(Player.Click(picker + "Login/Ok"));
             Player.Wait(1f);
             Assert.Equal(second.userId, LDUtil.UserID);
-            Assert.Null(Player.Find(MenuScene.Menu + "/Accounts"));
+            Assert.Null(Player.Find(picker));
+            Assert.Null(Player.Find(picker + "Logining"));
             Assert.NotNull(Player.Find(Title + "/Start"));
         }
 

@@ -27,6 +27,7 @@ namespace GameServer
                 {
                     Account account = state.NewAccount();
                     state.Bind(GameServerHost.Param(request, "uid"), account.userId);
+                    state.SaveAccounts();
                     return Results.Json(new { result = Done, userId = account.userId });
                 }
             });
@@ -39,6 +40,7 @@ namespace GameServer
                     if (account == null || Decode(GameServerHost.Param(request, "pwd")) != account.pwd)
                         return Results.Json(new { result = WrongLogin });
                     state.Bind(GameServerHost.Param(request, "uid"), account.userId);
+                    state.SaveAccounts();
                     return Results.Json(new { result = Done });
                 }
             });
@@ -75,6 +77,7 @@ namespace GameServer
                     if (Decode(GameServerHost.Param(request, "pwd")) != account.pwd || string.IsNullOrEmpty(newPwd))
                         return Results.Json(new { result = Wrong });
                     account.pwd = newPwd;
+                    state.SaveAccounts();
                     return Results.Json(new { result = Done });
                 }
             });
@@ -93,6 +96,7 @@ namespace GameServer
                         if (other != account && other.nickName == nickName) return Results.Json(new { result = 0 });
                     }
                     account.nickName = nickName;
+                    state.SaveAccounts();
                     return Results.Json(new { result = Done });
                 }
             });

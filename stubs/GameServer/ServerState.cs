@@ -1,6 +1,9 @@
-// What the game server stand-in keeps: the accounts and the devices they were used on, the logs sent to it. Other
-// areas add their own part of the state in their own file (the class is partial). Every access holds `sync`.
+// What the game server stand-in keeps: the accounts and the devices they were used on (in accounts.json in its
+// folder, so a restarted server still knows the ids the game has stored), the logs sent to it. Other areas add their
+// own part of the state in their own file (the class is partial). Every access holds `sync`.
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 namespace GameServer
 {
@@ -31,9 +34,34 @@ namespace GameServer
 
         int nextId = 100001;
 
+        static readonly JsonSerializerOptions fields = new JsonSerializerOptions { IncludeFields = true };
+
         public ServerState(string folder)
         {
             this.folder = folder;
+            string file = Path.Combine(folder, "accounts.json");
+            if (!File.Exists(file)) return;
+            Saved saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(file), fields);
+            foreach (Account account in saved.accounts) accounts[account.userId] = account;
+            foreach (KeyValuePair<string, List<string>> device in saved.devices) deviceAccounts[device.Key] = device.Value;
+            nextId = saved.nextId;
+        }
+
+        class Saved
+        {
+            public List<Account> accounts = new List<Account>();
+            public Dictionary<string, List<string>> devices = new Dictionary<string, List<string>>();
+            public int nextId;
+        }
+
+        /// <summary>Writes the accounts and the devices' lists to the folder.</summary>
+        public void SaveAccounts()
+        {
+            Saved saved = new Saved();
+            saved.accounts.AddRange(accounts.Values);
+            foreach (KeyValuePair<string, List<string>> device in deviceAccounts) saved.devices[device.Key] = device.Value;
+            saved.nextId = nextId;
+            File.WriteAllText(Path.Combine(folder, "accounts.json"), JsonSerializer.Serialize(saved, fields));
         }
 
         public Account NewAccount()

@@ -257,7 +257,12 @@ public class LDIAP : MonoBehaviour
     //处理上次游戏退出后未处理完毕的交易
     public void getTradeItemsFromUnfinishedConsume(string tradeId, int channel)
     {
-        AccountSystem.GetInstance().GetTradeItems(tradeId, channel, getTradeItemsCallback);
+        // The delivery logs the trade it delivers, not the one last paid in this session.
+        AccountSystem.GetInstance().GetTradeItems(tradeId, channel, delegate(Dictionary<string, object> table)
+        {
+            LDGameState.CurrentTradeId = tradeId;
+            getTradeItemsCallback(table);
+        });
     }
 
 

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 
-public class QDAndroidCallBAck : MonoBehaviour {
+public class QDAndroidCallBack : MonoBehaviour {
 	/// <summary>
 	/// json: typ,itemID,channel,tip
 	///typ:支付结果类型 type:1 支付成功;type:2 支付失败;type:3 支付取消

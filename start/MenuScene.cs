@@ -19,6 +19,7 @@ namespace Start
         public static void Build()
         {
             RegisterPrefabs();
+            BuildPay();
 
             GameObject camera = SceneKit.Path(Scenes.UIRoot);
             UICamera uiCamera = camera.AddComponent<UICamera>();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using ChannelPay;
 using UnityEngine;
 
@@ -81,20 +82,24 @@ public class SDKService : MonoBehaviour
         }
         GameCommon.MyCommonData data = GameCommon.getDataByOrder(orderId);
         LDGameState.CurrentOrder = orderId;
-        // The server matches the channel's payment notice to the player by this number.
-        LDGameState.CurrentTradeId = LDUtil.UserID + "_" + DateTime.Now.Ticks;
         if (WaitingWindow.Instance != null)
         {
             WaitingWindow.Instance.show(GameCommon.TIMEOUT, "正在创建订单中...");
         }
-        if (smsPay)
+        // The server gives the trade number (pay type 1 online, 0 text message), by which it matches
+        // the channel's payment notice to the player and the order.
+        AccountSystem.GetInstance().GetTradeId(orderId, smsPay ? 0 : 1, delegate(Dictionary<string, object> table)
         {
-            ChannelPaySdk.Pay(LDGameState.CurrentTradeId, data.qdOrderID, data.name, data.price, (int)GameCommon.curQDType, true, SmsPayAnswered);
-        }
-        else
-        {
-            ChannelPaySdk.Pay(LDGameState.CurrentTradeId, data.qdOrderID, data.name, data.price, (int)GameCommon.curQDType, false, NetPayAnswered);
-        }
+            LDGameState.CurrentTradeId = table["tradeId"].ToString();
+            if (smsPay)
+            {
+                ChannelPaySdk.Pay(LDGameState.CurrentTradeId, data.qdOrderID, data.name, data.price, (int)GameCommon.curQDType, true, SmsPayAnswered);
+            }
+            else
+            {
+                ChannelPaySdk.Pay(LDGameState.CurrentTradeId, data.qdOrderID, data.name, data.price, (int)GameCommon.curQDType, false, NetPayAnswered);
+            }
+        });
     }
 
     void SmsPayAnswered(int result, string tradeId, int channel)

@@ -39,9 +39,10 @@ namespace Start
             // The HUD's openers.
             HudButton("Shop", "Buy diamonds", settings, "ShowPurchaseDiamond");
             HudButton("Gifts", "Gift packs", settings, "ShowGiftBag");
-            GameObject vip = HudButton("VIP", "VIP", null, "AddVIPAsk");
-            vip.GetComponent<UIButtonMessage>().target = vip;
+            GameObject vip = SceneKit.Path(UI + "/PlayerHUD/VIP");
+            SceneKit.Label(UI + "/PlayerHUD/VIP/Label", "VIP");
             vip.AddComponent<AddVIP>();
+            vip.AddComponent<PayBtnController>().orderId = GameCommon.payType.VIP;
 
             // The diamond window: a pay button for each pack, online or by text message.
             GameObject shop = SceneKit.Path(Shop + "/PurchaseDiamonds");

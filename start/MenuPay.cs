@@ -1,4 +1,4 @@
-// The "Menu" scene's billing: Unibill started at launch, and the billing callbacks on the object the Android side
+// The "Menu" scene's billing: Unibill started at launch, the payment delivery (LDIAP), and the billing callbacks on the object the Android side
 // sends payment results to (SDKService's, kept across scenes).
 using UnityEngine;
 
@@ -9,6 +9,8 @@ namespace Start
         static void BuildPay()
         {
             SceneKit.Add<InitUnibiller>("InitUnibiller");
+            // The menu's shop is paid through LDIAP too, which closes it when the payment ends.
+            SceneKit.Add<LDIAP>("LDIAP").gameObject.AddComponent<AddVIP>();
             BillingCallbacks();
         }
 

@@ -71,6 +71,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MenuShopOffersAPackForTheCostAndARefusedPaymentClosesIt()
+        {
+            LDUtil.UserID = server.state.NewAccount().userId;
+            CharPrefs.Create("Ann");
+            CharPrefs.Create("Bob");
+            Engine.LoadScene("Menu");
+            Player.Wait(1f);
+            MenuTests.OpenCharacterPanel();
+            Assert.True(Player.Click(MenuScene.Menu + "/Characters/List/NewProfile(Clone)"));
+            Assert.True(Player.Type(MenuScene.Menu + "/NewCharacter/Name Cara"));
+            Assert.True(Player.Click(MenuScene.Menu + "/NewCharacter/Create"));
+            Assert.True(Player.Click(MenuScene.Menu + "/CostPanel/Yes"));
+            Assert.Contains(MenuScene.Menu + "/BuyDiamond/Panel/Tip: 花费68元购买1650钻石", Player.Screen());
+
+            Assert.True(Player.Click(MenuScene.Menu + "/BuyDiamond/Panel/Pay"));
+            Player.Wait(1f);
+            string screen = Player.Screen();
+            Assert.Contains("UI Root/Camera/Notify/Label: Pay failed", screen);
+            Assert.DoesNotContain("BuyDiamond/Panel", screen);
+            Assert.Equal(0, DiamondManager.value);
+        }
+
+        [Fact]
         public void PaidDiamondPackIsDeliveredWithTheFirstPurchaseBonusOnce()
         {
             EnterWorld();

@@ -166,6 +166,7 @@ namespace Start
             World(inventory, collector, bag, quickSlots);
             Settings(settings, inventory);
             BuildChat(inventory);
+            BuildPay(inventory, settings, collector);
             FillHidden(inventory);
         }
 

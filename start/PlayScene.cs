@@ -163,6 +163,7 @@ namespace Start
             inventory.purchaseVipWindow = Hidden<PurchaseVipWindow>(settings, "purchaseVipWindow");
             inventory.verifyPurchaseWindow = Hidden<VerifyPurchase>(settings, "verifyPurchaseWindow");
             inventory.messageWindow = Hidden<MessageWindowModifier>(settings, "messageWindow");
+            Fx(inventory, quests, master.terrain);
             FillHidden(inventory);
         }
 

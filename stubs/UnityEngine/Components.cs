@@ -27,6 +27,7 @@ namespace UnityEngine
         public void Play()
         {
             playing = true;
+            Record(clip);
         }
 
         public void Stop()
@@ -41,10 +42,12 @@ namespace UnityEngine
 
         public void PlayOneShot(AudioClip c)
         {
+            Record(c);
         }
 
         public void PlayOneShot(AudioClip c, float volumeScale)
         {
+            Record(c);
         }
     }
 

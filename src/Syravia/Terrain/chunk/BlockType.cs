@@ -17,6 +17,23 @@ namespace Syravia.Terrain.chunk
 		public readonly byte opacity;
 		/// <summary>Light the block gives off by itself.</summary>
 		public readonly BlockLight light;
+		/// <summary>Tools can break it.</summary>
+		public bool diggable;
+		/// <summary>What digging it, and stepping on it, sounds like (set in BlockTypes).</summary>
+		public DigSound digSound;
+
+		public enum DigSound
+		{
+			Grass,
+			Soil,
+			Stone,
+			Sand,
+			Wood,
+			Snow,
+			Glass,
+			Ice,
+			Metal
+		}
 
 		public BlockType(byte id, string name, bool solid, bool visible, bool spawner, bool interactive, byte opacity, BlockLight light)
 		{

@@ -75,6 +75,23 @@ namespace Syravia.Terrain.chunk
 		public static readonly BlockType CactusPlant = Add("CactusPlant", Plant, 0);
 		public static readonly BlockType PalmPlant = Add("PalmPlant", Plant, 0);
 
+		// Runs after the kinds above are made: what breaks, and how each ground kind sounds.
+		static BlockTypes()
+		{
+			foreach (BlockType t in byId)
+			{
+				t.diggable = t.solid && t != UndiggableRock;
+				t.digSound = t.solid ? BlockType.DigSound.Stone : BlockType.DigSound.Grass;
+			}
+			Sod.digSound = BlockType.DigSound.Grass;
+			Dirt.digSound = BlockType.DigSound.Soil;
+			Sand.digSound = SandStone.digSound = BlockType.DigSound.Sand;
+			Snow.digSound = BlockType.DigSound.Snow;
+			Ice.digSound = BlockType.DigSound.Ice;
+			Glass.digSound = BlockType.DigSound.Glass;
+			Iron.digSound = Gold.digSound = BlockType.DigSound.Metal;
+		}
+
 		static BlockType Add(string name, int flags, int opacity)
 		{
 			return Add(name, flags, opacity, BlockLight.DARK);

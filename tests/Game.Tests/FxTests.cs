@@ -1,0 +1,226 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using Start;
+using Syravia.MathLib;
+using Syravia.Terrain.chunk;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class FxTests : GameTest
+    {
+        const string UI = "UI Root (2D)/Camera";
+        const string Entry = UI + "/Quests/Journal/QuestEntry(Clone)";
+
+        static void EnterWorldAs(string name, params string[] prefs)
+        {
+            TerrainLoader.GlobalPersistence = null;
+            UserDataPrefs.ReleaseInstance();
+            DiamondDataPrefs.Reload();
+            CharPrefs.Create(name);
+            for (int i = 0; i < prefs.Length; i += 2) CharPrefs.Current().SetString(prefs[i], prefs[i + 1]);
+            PlayerPrefs.SetString("DefaultCharacter", name);
+            Engine.LoadScene("PlayingMobile");
+            Player.Wait(3f);
+        }
+
+        [Fact]
+        public void TheJournalListsTheActiveQuestAndTypesItsLineOut()
+        {
+            EnterWorldAs("Hero");
+            Player.Key("quests");
+            Player.Wait(0.1f);
+            string screen = Player.Screen();
+            Assert.Contains(Entry + "/Title: Tutorial", screen);
+            Assert.DoesNotContain(Entry + "/Tween/Contents/QuestLabelInfo(Clone): Walk to the arrow", screen);
+            Player.Wait(1f);
+            Assert.Contains(Entry + "/Tween/Contents/QuestLabelInfo(Clone): Walk to the arrow", Player.Screen());
+            Assert.Equal("Tutorial", LDGameState.Quest1);
+
+            // The goal met, the journal opened again lists the step that follows.
+            Player.Key("quests");
+            GameObject.FindWithTag("Player").transform.position = new Vector3(16.5f, 4f, 12.5f);
+            Player.Wait(1.5f);
+            Player.Key("quests");
+            Player.Wait(4f);
+            screen = Player.Screen();
+            Assert.Contains(Entry + "/Tween/Contents/QuestLabelInfo(Clone): Break the tree at the arrow to get bark", screen);
+            Assert.DoesNotContain("Walk to the arrow", screen);
+        }
+
+        [Fact]
+        public void ADailyQuestDoneYesterdayIsOfferedAgainButNotOneDoneToday()
+        {
+            string yesterday = DateTime.Now.Date.AddDays(-1).ToShortDateString();
+            EnterWorldAs("Hero", "Quest: Tutorial", "#end", "Quest: Dragon Master", "#end", "Quest: Mining Master", "#end",
+                "Quest: Daily Coal", "#end", "Daily: Daily Coal", yesterday);
+            Quest daily = QuestManager.instance.FindQuest("Daily Coal");
+            Assert.True(daily.isActive);
+            Assert.False(daily.IsComplete());
+
+            EnterWorldAs("Miner", "Quest: Tutorial", "#end", "Quest: Dragon Master", "#end", "Quest: Mining Master", "#end",
+                "Quest: Daily Coal", "#end", "Daily: Daily Coal", DateTime.Now.Date.ToShortDateString());
+            daily = QuestManager.instance.FindQuest("Daily Coal");
+            Assert.True(daily.IsComplete());
+            Assert.False(daily.isActive);
+        }
+
+        [Fact]
+        public void ThePlayerAtZeroHealthSeesTheFadeAndTheDiePanel()
+        {
+            EnterWorldAs("Hero");
+            PlayerHealth.instance.Attacked(-1000f, null, null);
+            Player.Wait(0.5f);
+            string screen = Player.Screen();
+            Assert.Contains(UI + "/Die/Title: You died", screen);
+            Assert.Contains(UI + "/Die/Respawn/Label: Respawn", screen);
+            Assert.DoesNotContain(UI + "/PlayerHUD/", screen);
+            float half = FadeDie.fade.GetComponent<GUITexture>().color.a;
+            Assert.InRange(half, 0.1f, 0.9f);
+            Player.Wait(2f);
+            Assert.Equal(1f, FadeDie.fade.GetComponent<GUITexture>().color.a);
+            Assert.Equal(Color.black, FadeDie.fade.GetComponent<GUITexture>().texture is Texture2D
+                ? ((Texture2D)FadeDie.fade.GetComponent<GUITexture>().texture).GetPixel(0, 0) : Color.clear);
+        }
+
+        [Fact]
+        public void TheScreenshotButtonWritesAPngWhoseQrCodeHoldsTheSharedLink()
+        {
+            EnterWorldAs("Hero");
+            AudioSource.played.Clear();
+            Player.Key("screenshot");
+            Player.Wait(0.2f);
+
+            string[] shots = Directory.GetFiles(Path.Combine(dataDir, "DCIM"), "*.png");
+            Assert.Single(shots);
+            Assert.Contains("Shutter", AudioSource.played);
+            Assert.Contains(UI + "/Picture/Path: Picture saved to " + shots[0], Player.Screen());
+            int width, height;
+            byte[] rgba = ReadPng(File.ReadAllBytes(shots[0]), out width, out height);
+            Assert.Equal(1024, width);
+            Assert.Equal(576, height);
+            ZXing.BarcodeReaderGeneric reader = new ZXing.BarcodeReaderGeneric();
+            reader.Options.TryHarder = true;
+            ZXing.Result result = reader.Decode(new ZXing.RGBLuminanceSource(rgba, width, height, ZXing.RGBLuminanceSource.BitmapFormat.RGBA32));
+            Assert.NotNull(result);
+            string shared = GameObject.Find("UI Root (2D)").transform.Find("Camera/Picture").GetComponent<SharePicture>().GetURLByQD();
+            Assert.Equal(shared, result.Text);
+            Assert.StartsWith("http://", shared);
+        }
+
+        [Fact]
+        public void TheEquippedPickaxeLoadsInTheHandAndHangsFromThePivotInThirdPerson()
+        {
+            EnterWorldAs("Hero");
+            GameObject carried = GameObject.FindWithTag("Inventory");
+            InvEquipment equipment = carried.GetComponent<InvEquipment>();
+            if (equipment == null)
+            {
+                // Equipment worn and held, as the world's inventory holds it.
+                equipment = Build(delegate
+                {
+                    InventoryStorage worn = SceneKit.Add<InventoryStorage>("Player/Inventory/Equipment");
+                    worn.size = (int)InvBaseItem.Slot._LastDoNotUse;
+                    InvEquipment e = carried.AddComponent<InvEquipment>();
+                    e.storage = worn;
+                    return e;
+                });
+            }
+            ItemSlot slot = carried.GetComponent<InventoryCollector>().storage[0][0];
+            slot.item = InvDatabase.CreateItem("Iron Dig", 0, 1);
+            Assert.True(equipment.Equip(slot));
+            Player.Wait(0.2f);
+            GameObject model = Player.Find("Player/Camera/HandTools/PickaxeHolder(Clone)/Pickaxe/Pickaxe(Clone)");
+            Assert.NotNull(model.GetComponent<MeshRenderer>());
+
+            // In third person the holder leaves the camera for the model's right hand.
+            LDBthirdViewControl third = Build(delegate
+            {
+                LDBthirdViewControl view = SceneKit.Add<LDBthirdViewControl>("Player/Camera/ThirdView");
+                view.gameObject.AddComponent<Camera>();
+                SceneKit.Fill(view);
+                return view;
+            });
+            Player.Wait(0.1f);
+            third.first = false;
+            equipment.Unequip(InvBaseItem.Slot.Weapon);
+            Engine.Frame();
+            Assert.Null(Player.Find("Player/Camera/HandTools/PickaxeHolder(Clone)"));
+            Assert.True(equipment.Equip(slot));
+            Player.Wait(0.2f);
+            GameObject held = Player.Find("Player/Model/RightHand/PickaxeHolder(Clone)/Pickaxe");
+            Assert.NotNull(held.transform.Find("Pickaxe(Clone)"));
+            Assert.False(held.GetComponent<HandTools>().enabled);
+            Assert.Equal(new Vector3(0.157f, -0.137f, 0.030f), held.transform.parent.localPosition);
+        }
+
+        [Fact]
+        public void StepsOnStoneAndOnSandSoundApartAndTheDoorClicks()
+        {
+            EnterWorldAs("Hero");
+            Assert.Equal(new string[0], Walk(BlockTypes.Rock, 0));
+            Assert.Contains("StoneStep", Walk(BlockTypes.Rock, 3));
+            string[] onSand = Walk(BlockTypes.Sand, 3);
+            Assert.Contains("SandStep", onSand);
+            Assert.DoesNotContain("StoneStep", onSand);
+
+            AudioSource.played.Clear();
+            Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
+            Assert.Equal(new string[] { "Door" }, AudioSource.played.ToArray());
+        }
+
+        /// <summary>Lays the ground under a straight walk and walks it; the clips played on the way.</summary>
+        static string[] Walk(BlockType ground, float distance)
+        {
+            Transform player = GameObject.FindWithTag("Player").transform;
+            IWorld world = MasterDatabase.instance.terrain.world;
+            Vector3i feet = Vector3i.Floor(player.position);
+            for (int x = -1; x <= 5; x++)
+            {
+                world[new Vector3i(feet.X + x, feet.Y - 1, feet.Z)] = new Block(ground);
+                world[new Vector3i(feet.X + x, feet.Y, feet.Z)] = new Block(BlockTypes.None);
+                world[new Vector3i(feet.X + x, feet.Y + 1, feet.Z)] = new Block(BlockTypes.None);
+            }
+            Player.Wait(0.5f);
+            AudioSource.played.Clear();
+            Vector3 start = player.position;
+            for (float walked = 0f; walked < distance; walked += 0.1f)
+            {
+                player.position = start + new Vector3(walked, 0f, 0f);
+                Engine.Frame();
+            }
+            string[] played = AudioSource.played.ToArray();
+            player.position = start;
+            Player.Wait(0.5f);
+            return played;
+        }
+
+        /// <summary>The pixels of a PNG as the engine stand-in writes it (8-bit RGBA, no row filters), top row first.</summary>
+        static byte[] ReadPng(byte[] png, out int width, out int height)
+        {
+            width = BigEndian(png, 16);
+            height = BigEndian(png, 20);
+            MemoryStream packed = new MemoryStream();
+            for (int at = 8; at < png.Length; )
+            {
+                int length = BigEndian(png, at);
+                if (System.Text.Encoding.ASCII.GetString(png, at + 4, 4) == "IDAT") packed.Write(png, at + 8, length);
+                at += 12 + length;
+            }
+            packed.Position = 0;
+            MemoryStream raw = new MemoryStream();
+            using (ZLibStream z = new ZLibStream(packed, CompressionMode.Decompress)) z.CopyTo(raw);
+            byte[] rows = raw.ToArray();
+            byte[] rgba = new byte[width * height * 4];
+            for (int y = 0; y < height; y++) Array.Copy(rows, y * (width * 4 + 1) + 1, rgba, y * width * 4, width * 4);
+            return rgba;
+        }
+
+        static int BigEndian(byte[] b, int at)
+        {
+            return (b[at] << 24) | (b[at + 1] << 16) | (b[at + 2] << 8) | b[at + 3];
+        }
+    }
+}

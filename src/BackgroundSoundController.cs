@@ -18,7 +18,8 @@ public class BackgroundSoundController : MonoBehaviour
     /// </summary>
     public SoundSet[] biomes;
 
-    private Syravia.Terrain.Biome previousBiome;
+    // No biome yet, so the first check plays the music of whatever biome the player starts in.
+    private Syravia.Terrain.Biome previousBiome = (Syravia.Terrain.Biome)(-1);
 
     public AudioSource backgroundSoundsSource;
 

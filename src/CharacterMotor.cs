@@ -73,6 +73,7 @@ public class CharacterMotor : MonoBehaviour
     private bool inputJump;
     private int inputElevate;
     private bool blockedSides;
+    private bool underwater;
 
     protected virtual void Awake()
     {
@@ -118,7 +119,14 @@ public class CharacterMotor : MonoBehaviour
         if (inputMoveDirection.sqrMagnitude > 1f)
             inputMoveDirection.Normalize();
 
-        swimming.swimming = InWater();
+        // The player's sounds hear of water and jumps through these messages.
+        bool wasSwimming = swimming.swimming, wasUnderwater = underwater;
+        swimming.swimming = InWater(0);
+        underwater = InWater(1);
+        if (swimming.swimming != wasSwimming)
+            SendMessage(swimming.swimming ? "OnEnterWater" : "OnLeaveWater", SendMessageOptions.DontRequireReceiver);
+        if (underwater != wasUnderwater)
+            SendMessage(underwater ? "OnWaterDive" : "OnWaterSurface", SendMessageOptions.DontRequireReceiver);
         Vector3 velocity = movement.velocity;
 
         Vector3 desired = DesiredVelocity(inputMoveDirection);
@@ -144,6 +152,8 @@ public class CharacterMotor : MonoBehaviour
             {
                 velocity.y = Mathf.Sqrt(2f * jumping.baseHeight * movement.gravity);
                 climb.climb = stepUp && !inputJump;
+                if (inputJump)
+                    SendMessage("OnJumped", SendMessageOptions.DontRequireReceiver);
             }
         }
 
@@ -184,11 +194,12 @@ public class CharacterMotor : MonoBehaviour
         return CollisionFlags.None;
     }
 
-    private bool InWater()
+    /// <summary>Water at the feet, or at the head one block up.</summary>
+    private bool InWater(int up)
     {
         if (MasterDatabase.instance == null || MasterDatabase.instance.terrain == null)
             return false;
         Vector3i feet = Vector3i.Floor(transform.position);
-        return MasterDatabase.instance.terrain.world[feet.X, feet.Y, feet.Z].type == BlockTypes.Water;
+        return MasterDatabase.instance.terrain.world[feet.X, feet.Y + up, feet.Z].type == BlockTypes.Water;
     }
 }

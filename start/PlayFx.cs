@@ -9,10 +9,15 @@ namespace Start
     {
         const string HeldPickaxe = "Held/Pickaxe";
 
-        static void Fx(Inventory inventory, QuestManager quests, TerrainLoader terrain)
+        /// <summary>The held items' prefabs, registered before the item list that names them is first read.</summary>
+        public static void HeldItems()
         {
             Engine.RegisterPrefab(HeldPickaxe, delegate { return HeldItem("Pickaxe"); });
             Engine.RegisterPrefab("ToolsPrefab/Pickaxe", delegate { return Model("Pickaxe"); });
+        }
+
+        static void Fx(Inventory inventory, QuestManager quests, TerrainLoader terrain)
+        {
             GameObject player = SceneKit.Path("Player");
             GameObject eye = SceneKit.Path("Player/Camera");
 
@@ -20,6 +25,9 @@ namespace Start
             BackgroundSoundController music = player.AddComponent<BackgroundSoundController>();
             music.terrain = terrain;
             music.backgroundSoundsSource = Source("Player/Music", null);
+            // Silent until the first track fades in.
+            music.backgroundSoundsSource.volume = 0f;
+            music.backgroundSoundsSource.loop = true;
             music.bossSounds = new AudioClip[] { Clip("Music/Boss") };
             string[] biomes = Enum.GetNames(typeof(Syravia.Terrain.Biome));
             music.biomes = new BackgroundSoundController.SoundSet[biomes.Length];

@@ -11,6 +11,7 @@ namespace Start
         {
             Engine.RegisterScene("Menu", MenuScene.Build);
             Engine.RegisterScene("PlayingMobile", PlayScene.Build);
+            PlayScene.HeldItems();
         }
     }
 }

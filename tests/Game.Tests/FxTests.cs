@@ -22,6 +22,7 @@ namespace Game.Tests
             CharPrefs.Create(name);
             for (int i = 0; i < prefs.Length; i += 2) CharPrefs.Current().SetString(prefs[i], prefs[i + 1]);
             PlayerPrefs.SetString("DefaultCharacter", name);
+            AudioSource.played.Clear();
             Engine.LoadScene("PlayingMobile");
             Player.Wait(3f);
         }
@@ -41,8 +42,14 @@ namespace Game.Tests
 
             // The goal met, the journal opened again lists the step that follows.
             Player.Key("quests");
-            GameObject.FindWithTag("Player").transform.position = new Vector3(16.5f, 4f, 12.5f);
+            // Carried to the arrow and back, not dropped into the water there.
+            GameObject player = GameObject.FindWithTag("Player");
+            Vector3 home = player.transform.position;
+            player.GetComponent<CharacterMotor>().enabled = false;
+            player.transform.position = new Vector3(16.5f, 4f, 12.5f);
             Player.Wait(1.5f);
+            player.transform.position = home;
+            player.GetComponent<CharacterMotor>().enabled = true;
             Player.Key("quests");
             Player.Wait(4f);
             screen = Player.Screen();
@@ -154,17 +161,31 @@ namespace Game.Tests
             Assert.NotNull(held.transform.Find("Pickaxe(Clone)"));
             Assert.False(held.GetComponent<HandTools>().enabled);
             Assert.Equal(new Vector3(0.157f, -0.137f, 0.030f), held.transform.parent.localPosition);
+            // The view is kept in a static, as in the game; later tests start in first person.
+            third.first = true;
         }
 
         [Fact]
-        public void StepsOnStoneAndOnSandSoundApartAndTheDoorClicks()
+        public void MusicStepsByTheGroundWaterAndTheDoorPlayTheirSounds()
         {
             EnterWorldAs("Hero");
+            // The music of the biome the player starts in.
+            Assert.Contains(AudioSource.played, delegate(string clip) { return Enum.IsDefined(typeof(Syravia.Terrain.Biome), clip); });
             Assert.Equal(new string[0], Walk(BlockTypes.Rock, 0));
             Assert.Contains("StoneStep", Walk(BlockTypes.Rock, 3));
             string[] onSand = Walk(BlockTypes.Sand, 3);
             Assert.Contains("SandStep", onSand);
             Assert.DoesNotContain("StoneStep", onSand);
+
+            // Into water over the head: the splash, then the sound under water; out again, both stop.
+            Transform player = GameObject.FindWithTag("Player").transform;
+            AudioSource.played.Clear();
+            Flood(player, BlockTypes.Water);
+            Player.Wait(0.2f);
+            Assert.Equal(new string[] { "Splash", "Underwater" }, AudioSource.played.ToArray());
+            Flood(player, BlockTypes.None);
+            Player.Wait(0.2f);
+            Assert.False(Player.Find("Player/Underwater").GetComponent<AudioSource>().isPlaying);
 
             AudioSource.played.Clear();
             Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
@@ -195,6 +216,14 @@ namespace Game.Tests
             player.position = start;
             Player.Wait(0.5f);
             return played;
+        }
+
+        static void Flood(Transform player, BlockType with)
+        {
+            Vector3i feet = Vector3i.Floor(player.position);
+            IWorld world = MasterDatabase.instance.terrain.world;
+            world[feet] = new Block(with);
+            world[new Vector3i(feet.X, feet.Y + 1, feet.Z)] = new Block(with);
         }
 
         /// <summary>The pixels of a PNG as the engine stand-in writes it (8-bit RGBA, no row filters), top row first.</summary>

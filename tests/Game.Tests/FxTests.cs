@@ -190,6 +190,18 @@ namespace Game.Tests
             AudioSource.played.Clear();
             Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
             Assert.Equal(new string[] { "Door" }, AudioSource.played.ToArray());
+
+            // A boss near the player: its track takes over from the biome's.
+            Player.Click(UI + "/Inventory/Close");
+            AudioSource.played.Clear();
+            Build(delegate
+            {
+                GameObject boss = new GameObject("Boss");
+                boss.transform.position = player.position + new Vector3(30f, 0f, 0f);
+                return boss.AddComponent<BossSoundCheck>();
+            });
+            Player.Wait(6f);
+            Assert.Contains("Boss", AudioSource.played);
         }
 
         /// <summary>Lays the ground under a straight walk and walks it; the clips played on the way.</summary>

@@ -27,7 +27,7 @@ namespace Start
             {
                 GameObject pick = new GameObject("Pick");
                 pick.AddComponent<Digger>();
-                return pick;
+                return HeldItem(pick, "Pickaxe");
             });
             foreach (string name in new string[] { "Apple", "Bread", "Iron Dig", "Stone Sword" })
             {

@@ -12,6 +12,7 @@ namespace Start
             Engine.RegisterScene("Menu", MenuScene.Build);
             Engine.RegisterScene("PlayingMobile", PlayScene.Build);
             PlayScene.RegisterWorldPrefabs();
+            PlayScene.HeldItems();
         }
     }
 }

@@ -24,6 +24,7 @@ namespace Game.Tests
             // The game keeps the world, the user data and the character in statics across scenes.
             Syravia.Terrain.chunk.TerrainLoader.GlobalPersistence = null;
             UserDataPrefs.ReleaseInstance();
+            NGUITools.mute = false;
             CharPrefs.Load("Default");
         }
 

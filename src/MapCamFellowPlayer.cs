@@ -2,6 +2,7 @@ using UnityEngine;
 using Forge3D;
 using Syravia.MathLib;
 using Syravia.Terrain;
+using chunk = Syravia.Terrain.chunk;
 
 public class MapCamFellowPlayer : MonoBehaviour {
     Transform player;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using Syravia.Terrain;
+using chunk = Syravia.Terrain.chunk;
 public class MapPanelPos : MonoBehaviour {
 
     public UIPanel panel;

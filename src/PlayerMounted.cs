@@ -21,6 +21,11 @@ public class PlayerMounted : MonoBehaviour
         get { return current != null; }
     }
 
+    public bool mounted
+    {
+        get { return current == this; }
+    }
+
     public void Mount()
     {
         if (current != null)

@@ -31,9 +31,11 @@ namespace UnityEngine
         {
             get
             {
+                if (setAspect > 0f) return setAspect;
                 if (targetTexture != null && targetTexture.height > 0) return (float)targetTexture.width / targetTexture.height;
                 return (float)Screen.width / Screen.height;
             }
+            set { setAspect = value; }
         }
 
         /// <summary>Nothing is drawn here, so what a render leaves reads back black (see Texture2D.ReadPixels).</summary>

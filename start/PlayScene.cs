@@ -29,7 +29,6 @@ namespace Start
             SceneKit.Add<DiamondManager>("MasterDatabase/DiamondManager");
             SceneKit.Path("MasterDatabase/DiamondMineDrop").tag = "DiamondMineDrop";
             SceneKit.Add<ItemDropLoot>("MasterDatabase/DiamondMineDrop");
-            SceneKit.Add<MysteriousMines_temp>("MysteriousMines");
             SceneKit.Add<UICustomCursor>(UI + "/Cursor");
 
             // The player: motor, terrain controller, health and stats, and the inventory it carries.
@@ -138,7 +137,6 @@ namespace Start
             // The controller of all of it, on the object tagged "Settings".
             settings.AddComponent<MogaManager>();
             Inventory inventory = settings.AddComponent<Inventory>();
-            inventory.ThirdTime = settings.AddComponent<LDThirdTime>();
             inventory.moga = settings.GetComponent<MogaManager>();
             inventory.motor = motor;
             inventory.flight = flight;
@@ -163,6 +161,7 @@ namespace Start
             inventory.purchaseVipWindow = Hidden<PurchaseVipWindow>(settings, "purchaseVipWindow");
             inventory.verifyPurchaseWindow = Hidden<VerifyPurchase>(settings, "verifyPurchaseWindow");
             inventory.messageWindow = Hidden<MessageWindowModifier>(settings, "messageWindow");
+            Travel(inventory, settings, player);
             FillHidden(inventory);
         }
 

@@ -11,6 +11,9 @@ namespace Start
         {
             Engine.RegisterScene("Menu", MenuScene.Build);
             Engine.RegisterScene("PlayingMobile", PlayScene.Build);
+            Engine.RegisterScene("PlayingMobileMines", PlayScene.Build);
+            Engine.RegisterScene("Mineral", PlayScene.BuildMineral);
+            Engine.RegisterScene("Farm", PlayScene.BuildFarm);
         }
     }
 }

@@ -12,7 +12,7 @@ namespace GameServer
         {
             app.MapGet(GameServerHost.Root + "/time/getTime.html", delegate()
             {
-                return Results.Json(new { result = 1, time = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) });
+                return Results.Json(new { result = 1, time = Clock.Now().ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture) });
             });
         }
     }

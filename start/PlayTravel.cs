@@ -1,0 +1,183 @@
+// The play scene's ways through the worlds: the mines visit and the event worlds ("Mineral", "Farm") with their
+// panel, hardcore mode, the hazard icons, the third-person view, the minimap, and the bed and world lists.
+using System.IO;
+using Syravia.Terrain.chunk;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class PlayScene
+    {
+        /// <summary>The mines visit finds its HUD rows and the fuben panel from these roots.</summary>
+        const string Root2D = "UI Root (2D)";
+        const string Rows = Root2D + "/PlayerHUD/Panel2/Buttons/Transform/Tween";
+        const string Fuben = "wQuestGUI/FubenCamera";
+
+        /// <summary>An event world: the play scene over the world kept under the data folder in the scene's name.</summary>
+        public static void BuildMineral()
+        {
+            EventWorld("Mineral", 1);
+        }
+
+        public static void BuildFarm()
+        {
+            EventWorld("Farm", 2);
+        }
+
+        static void EventWorld(string name, int index)
+        {
+            DirectoryInfo dir = new DirectoryInfo(Path.Combine(Application.persistentDataPath, name));
+            TerrainLoader.GlobalPersistence = new FSWorldPersistence(dir, name);
+            Build();
+            SceneKit.Path("MasterDatabase/Fuben").GetComponent<LDBFubenManager>().sceneIndex = index;
+        }
+
+        static void Travel(Inventory inventory, GameObject settings, GameObject player)
+        {
+            Engine.RegisterPrefab("UI/LoadingBar", LoadingBar);
+            Engine.RegisterPrefab("UI/BedItem", BedItem);
+
+            // The mines visit lives on across its scenes, so a scene loaded later keeps the first one.
+            if (MysteriousMines_temp._instence == null)
+                SceneKit.Add<MysteriousMines_temp>("MysteriousMines").loadingbar = Resources.Load<GameObject>("UI/LoadingBar");
+            if (LDIAP.Instance == null)
+                SceneKit.Add<LDIAP>("MasterDatabase/LDIAP");
+            // The server time is asked for when the game's util starts.
+            LDUtil util = LDUtil.instance;
+            SceneKit.Path(Rows + "/Table/XSkillsButton");
+            SceneKit.Label(Rows + "/MinesTabel/shijian", "").gameObject.SetActive(false);
+
+            // The fuben panel: enter or leave the mines, the two event worlds.
+            LDBFubenManager fuben = SceneKit.Add<LDBFubenManager>("MasterDatabase/Fuben");
+            fuben.inventory = inventory;
+            fuben.hintPrefab = SceneKit.Path("MasterDatabase/Fuben/Hint");
+            fuben.hintPrefab.SetActive(false);
+            fuben.loadingScreen = SceneKit.Path(Root2D + "/LoadingScreen");
+            fuben.loadingScreen.AddComponent<GUITexture>();
+            fuben.loadingScreen.SetActive(false);
+            fuben.fubenCamera = SceneKit.Path(Fuben);
+            inventory.fubenGameobject = fuben.fubenCamera;
+            SceneKit.Button(Fuben + "/Panel/EnterButton", settings, "JinRuFuBen");
+            SceneKit.Label(Fuben + "/Panel/EnterButton/Label", "Mines");
+            SceneKit.Button(Fuben + "/Panel/ExitBtn/Button", null, "ExitMnies");
+            SceneKit.Label(Fuben + "/Panel/ExitBtn/Button/Label", "Leave the mines");
+            SceneKit.Button(Fuben + "/Panel/Mineral", fuben.gameObject, "MineralWorld");
+            SceneKit.Label(Fuben + "/Panel/Mineral/Label", "Mineral");
+            SceneKit.Button(Fuben + "/Panel/Farm", fuben.gameObject, "FarmlWorld");
+            SceneKit.Label(Fuben + "/Panel/Farm/Label", "Farm");
+            fuben.fubenCamera.SetActive(false);
+            HudButton("FubenButton", "Fuben", settings, "ShowFubenPanel");
+            SceneKit.Add<Notify>(UI + "/Notify").label = SceneKit.Label(UI + "/Notify/Label", "");
+
+            // Hardcore: the item of a new character, and the reset on the settings page.
+            GameObject hardcore = SceneKit.Path("MasterDatabase/Hardcore");
+            hardcore.AddComponent<HardcoreMode>();
+            SceneKit.Button("UI Root (2D)/SettingsCamera/HardcoreReset", hardcore, "HardcoreReset");
+            SceneKit.Label("UI Root (2D)/SettingsCamera/HardcoreReset/Label", "Reset");
+
+            // Hazards: the blocks that hurt, and their icons on the HUD.
+            Allergy allergy = SceneKit.Add<Allergy>("MasterDatabase/Allergy");
+            allergy.allergies = new Allergy.Effect[] { Hurts(Allergy.Type.Lava, 10f), Hurts(Allergy.Type.Acid, 10f), Hurts(Allergy.Type.Cactus, 2f) };
+            IfTouch icons = SceneKit.Add<IfTouch>(UI + "/PlayerHUD/Hazards");
+            icons.controller = player.GetComponent<TerrainCharacterController>();
+            icons.motor = player.AddComponent<TerrainNavigator>();
+            icons.fire = SceneKit.Sprite(UI + "/PlayerHUD/Hazards/Fire", "fire").gameObject;
+            icons.poison = SceneKit.Sprite(UI + "/PlayerHUD/Hazards/Poison", "poison").gameObject;
+            icons.bubbles = SceneKit.Sprite(UI + "/PlayerHUD/Hazards/Bubbles", "bubbles").gameObject;
+            icons.fire.SetActive(false);
+            icons.poison.SetActive(false);
+            icons.bubbles.SetActive(false);
+
+            // The third-person camera behind the eye, its helper cameras, and the checkbox that switches to it;
+            // its time is counted while the view is on.
+            GameObject eye = SceneKit.Path("Player/Camera");
+            if (eye.GetComponent<CameraEffect>() == null)
+                eye.AddComponent<CameraEffect>();
+            SceneKit.Path("Player/Camera/RayEnd").transform.localPosition = new Vector3(0f, 0f, -6f);
+            GameObject third = SceneKit.Path("Player/Camera/ThirdView");
+            third.AddComponent<Camera>();
+            LDBthirdViewControl view = third.AddComponent<LDBthirdViewControl>();
+            view.rayOrigin = eye.transform;
+            view.rayEnd = SceneKit.Path("Player/Camera/RayEnd").transform;
+            view.RadarPointsCamera = SceneKit.Add<Camera>("Player/Camera/RadarPoints").gameObject;
+            view.HitLableCamera = SceneKit.Add<Camera>("Player/Camera/HitLable").gameObject;
+            view.VehiclesCamera = SceneKit.Add<Camera>("Player/Camera/Vehicles").gameObject;
+            view.HandToolsCamera = SceneKit.Add<Camera>("Player/Camera/HandTools").gameObject;
+            GameObject thirdTime = SceneKit.Path("Player/Camera/ThirdView/Time");
+            inventory.ThirdTime = thirdTime.AddComponent<LDThirdTime>();
+            thirdTime.SetActive(false);
+            UICheckbox viewBox = SceneKit.Add<UICheckbox>(UI + "/PlayerHUD/ThirdView");
+            SceneKit.Label(UI + "/PlayerHUD/ThirdView/Label", "Third person");
+            viewBox.eventReceiver = third;
+            viewBox.functionName = "ChangeView";
+            viewBox.onStateChange = delegate(bool on) { thirdTime.SetActive(on); };
+
+            // The minimap: a camera above the player drawing into the HUD's map, which sits under the mode buttons.
+            MapCamFellowPlayer map = SceneKit.Add<MapCamFellowPlayer>("MasterDatabase/MapCamera");
+            map.gameObject.AddComponent<Camera>();
+            map.tex = SceneKit.Add<UITexture>(UI + "/PlayerHUD/Map");
+            map.p_forward = SceneKit.Sprite(UI + "/PlayerHUD/Map/Arrow", "arrow").transform;
+            MapPanelPos place = SceneKit.Add<MapPanelPos>(UI + "/PlayerHUD/MapPlace");
+            place.panel = SceneKit.Path(UI).GetComponent<UIPanel>();
+            place.tf_1 = map.tex.transform;
+            SceneKit.Fill(place);
+
+            // Beds and worlds to teleport to, opened from the HUD.
+            SceneKit.Add<TeleportTool>("MasterDatabase/TeleportTool").gameObject.tag = "TeleportTool";
+            SceneKit.Add<WorldTeleportTool>("MasterDatabase/WorldTeleportTool").gameObject.tag = "WorldTeleportTool";
+            // The lists have their own camera: opening them switches the HUD's off.
+            const string Teleport = Root2D + "/Teleport";
+            SceneKit.Add<Camera>(Teleport);
+            SceneKit.Add<UICamera>(Teleport);
+            inventory.teleportList = SceneKit.Path(Teleport);
+            SceneKit.Label(Teleport + "/Title", "Teleport");
+            SceneKit.Button(Teleport + "/Close", settings, "GameMode");
+            SceneKit.Label(Teleport + "/Close/Label", "Close");
+            SceneKit.Add<UITable>(Teleport + "/Beds");
+            UIBedList beds = SceneKit.Add<UIBedList>(Teleport + "/Beds");
+            beds.template = Resources.Load<UIBedItem>("UI/BedItem");
+            beds.terrain = SceneKit.Path("MasterDatabase/Terrain").GetComponent<TerrainLoader>();
+            inventory.bedList = beds.gameObject;
+            inventory.worldList = SceneKit.Path(Teleport + "/Worlds");
+            inventory.teleportList.SetActive(false);
+            inventory.bedList.SetActive(false);
+            inventory.worldList.SetActive(false);
+            HudButton("BedsButton", "Beds", settings, "ShowBedList");
+            HudButton("WorldsButton", "Worlds", settings, "ShowWorldList");
+        }
+
+        static void HudButton(string name, string text, GameObject target, string functionName)
+        {
+            SceneKit.Button(UI + "/PlayerHUD/" + name, target, functionName);
+            SceneKit.Label(UI + "/PlayerHUD/" + name + "/Label", text);
+        }
+
+        static Allergy.Effect Hurts(Allergy.Type type, float damage)
+        {
+            InvEffect hurt = new InvEffect();
+            hurt.id = InvEffect.Identifier.AllergyDamage;
+            hurt.amount = damage;
+            Allergy.Effect effect = new Allergy.Effect();
+            effect.type = type;
+            effect.effects = new InvEffect[] { hurt };
+            return effect;
+        }
+
+        static GameObject LoadingBar()
+        {
+            GameObject bar = new GameObject("LoadingBar");
+            LoadWithProgress loading = bar.AddComponent<LoadWithProgress>();
+            loading.slider = SceneKit.Child(bar, "slider").AddComponent<UISlider>();
+            SceneKit.Fill(loading);
+            return bar;
+        }
+
+        static GameObject BedItem()
+        {
+            GameObject row = new GameObject("Bed");
+            row.AddComponent<BoxCollider>();
+            SceneKit.Fill(row.AddComponent<UIBedItem>());
+            return row;
+        }
+    }
+}

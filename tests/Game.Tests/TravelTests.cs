@@ -1,0 +1,312 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using GameServer;
+using Start;
+using Syravia.MathLib;
+using Syravia.Terrain;
+using Syravia.Terrain.chunk;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>Moving through the worlds, behind the Start button's check: a character and a world made as the menu makes them.</summary>
+    public class TravelTests : ServerTest
+    {
+        const string UI = "UI Root (2D)/Camera";
+        const string Fuben = "wQuestGUI/FubenCamera/Panel";
+
+        static GameObject PlayerObject()
+        {
+            return GameObject.FindWithTag("Player");
+        }
+
+        /// <summary>The menu's new world, played with a new character.</summary>
+        static void EnterWorld(string world, WorldMode mode)
+        {
+            CharPrefs.Create("Hero");
+            PlayerPrefs.SetString("DefaultCharacter", "Hero");
+            PlayerPrefs.SetString(LDGameState.KEY_DEFAULT_WORLD, world);
+            IWorldPersistence made = Build(delegate { return new GameObject("W").AddComponent<JsonWorldManager>(); }).Load(world);
+            made.Mode = mode;
+            Engine.LoadScene("PlayingMobile");
+            Player.Wait(3f);
+        }
+
+        /// <summary>The server's clock moved to the next given time of day; the game asks for it on its next start.</summary>
+        static void ServerClockAt(int hour, int minute)
+        {
+            DateTime now = DateTime.Now;
+            DateTime at = now.Date.AddHours(hour).AddMinutes(minute);
+            Environment.SetEnvironmentVariable(Clock.OffsetSetting, ((at - now).TotalMinutes + 0.5).ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }
+
+        public override void Dispose()
+        {
+            Environment.SetEnvironmentVariable(Clock.OffsetSetting, null);
+            base.Dispose();
+        }
+
+        static void Walk(Vector3 direction, float seconds)
+        {
+            CharacterMotor motor = PlayerObject().GetComponent<CharacterMotor>();
+            motor.SetInputMoveDirection(0, direction);
+            Player.Wait(seconds);
+            motor.SetInputMoveDirection(0, Vector3.zero);
+        }
+
+        static Vector3i Feet()
+        {
+            return Vector3i.Floor(PlayerObject().transform.position + Vector3.down * 0.5f);
+        }
+
+        static void Put(Vector3i at, BlockType type)
+        {
+            MasterDatabase.instance.terrain.world[at] = new Block(type);
+        }
+
+        [Fact]
+        public void TheMinesVisitCountsDownAndTimesOutBackToTheHomeWorld()
+        {
+            EnterWorld("Home", WorldMode.Survival);
+            Vector3i feet = Feet();
+            Vector3i beside = new Vector3i(feet.X + 2, feet.Y + 1, feet.Z);
+            Put(beside, BlockTypes.Glass);
+            // 885 of today's 900 seconds used already.
+            PlayerPrefs.SetString("LastEnterMinesTime", DateTime.Now.Date.AddHours(1).ToString());
+            PlayerPrefs.SetInt("StayMinesTime", 885);
+
+            Assert.True(Player.Click(UI + "/PlayerHUD/FubenButton"));
+            Assert.True(Player.Click(Fuben + "/EnterButton"));
+            Player.Wait(5f);
+
+            Assert.Equal("PlayingMobileMines", Application.loadedLevelName);
+            FSWorldPersistence mines = (FSWorldPersistence)TerrainLoader.GlobalPersistence;
+            Assert.Equal(Path.Combine(dataDir, "Mines"), mines.directory.FullName);
+            Assert.Matches("UI Root \\(2D\\)/PlayerHUD/Panel2/Buttons/Transform/Tween/MinesTabel/shijian: \\[FF0000\\]0:\\d\\d\\[-\\]", Player.Screen());
+
+            Player.Wait(15f);
+            Assert.Equal("PlayingMobile", Application.loadedLevelName);
+            Assert.Equal(BlockTypes.Glass, MasterDatabase.instance.terrain.world[beside].type);
+            Assert.DoesNotContain("MinesTabel", Player.Screen());
+            Assert.True(PlayerPrefs.GetInt("StayMinesTime") >= 900);
+        }
+
+        [Fact]
+        public void AnEventWorldOpensOnlyInItsHoursByTheServersClockAndComesBack()
+        {
+            ServerClockAt(10, 0);
+            EnterWorld("Home", WorldMode.Survival);
+            Assert.True(Player.Click(UI + "/PlayerHUD/FubenButton"));
+            Assert.True(Player.Click(Fuben + "/Mineral"));
+            Player.Wait(0.5f);
+            Assert.Contains(UI + "/Notify/Label: 未开始", Player.Screen());
+            Assert.Equal("PlayingMobile", Application.loadedLevelName);
+
+            ServerClockAt(12, 35);
+            Engine.LoadScene("PlayingMobile");
+            LDUtil.instance.AskNetTime();
+            Player.Wait(2f);
+            Assert.True(Player.Click(UI + "/PlayerHUD/FubenButton"));
+            Assert.True(Player.Click(Fuben + "/Farm"));
+            Player.Wait(6f);
+            Assert.Equal("Farm", Application.loadedLevelName);
+            Assert.Equal(2, PlayerPrefs.GetInt("fuben"));
+            Assert.True(Directory.Exists(Path.Combine(dataDir, "Farm")));
+
+            Assert.True(Player.Click(UI + "/PlayerHUD/FubenButton"));
+            Assert.True(Player.Click(Fuben + "/Farm"));
+            Player.Wait(6f);
+            Assert.Equal("PlayingMobile", Application.loadedLevelName);
+            Assert.Equal(0, PlayerPrefs.GetInt("fuben"));
+        }
+
+        [Fact]
+        public void AHardcoreCharacterGetsItsItemOnceAndResetDeletesItsWorld()
+        {
+            EnterWorld("Brave", WorldMode.Hardcore);
+            InventoryCollector bag = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
+            Assert.Equal(9, bag.Count("Dragon Heart", 0));
+            Assert.Equal(0, CharPrefs.Current().GetInt("JustStarted", 1));
+
+            Engine.LoadScene("PlayingMobile");
+            Player.Wait(2f);
+            Assert.Equal(9, GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Count("Dragon Heart", 0));
+
+            Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
+            Assert.True(Player.Click("UI Root (2D)/SettingsCamera/HardcoreReset"));
+            Assert.False(Directory.Exists(Path.Combine(dataDir, "worlds/Brave")));
+            // The scene's world, its folder gone, fails to save when the scene ends; Unity only logs that.
+            Engine.RethrowErrors = false;
+        }
+
+        [Fact]
+        public void WallsStopThePlayerAndLavaHurtsOnceASecondWithItsIcon()
+        {
+            EnterWorld("Home", WorldMode.Survival);
+            Vector3i feet = Feet();
+            for (int y = 0; y <= 2; y++) Put(new Vector3i(feet.X + 2, feet.Y + y, feet.Z), BlockTypes.Rock);
+            Walk(Vector3.right, 2f);
+            Assert.True(PlayerObject().transform.position.x < feet.X + 2 - 0.39f);
+
+            PlayerHealth health = PlayerObject().GetComponent<PlayerHealth>();
+            List<float> hits = new List<float>();
+            health.health.OnValueChanged += delegate(float adj) { if (adj < 0f) hits.Add(adj); };
+            Put(Feet(), BlockTypes.Lava);
+            Player.Wait(2.5f);
+            Assert.Contains(UI + "/PlayerHUD/Hazards/Fire [fire]", Player.Screen());
+            Assert.Equal(3, hits.Count);
+
+            Vector3i cactus = new Vector3i(Feet().X - 1, Feet().Y, Feet().Z);
+            Put(cactus, BlockTypes.Cactus);
+            Walk(Vector3.left, 0.5f);
+            Assert.Contains(UI + "/PlayerHUD/Hazards/Poison [poison]", Player.Screen());
+        }
+
+        [Fact]
+        public void AFallFromAHeightHurtsOnce()
+        {
+            EnterWorld("Home", WorldMode.Survival);
+            PlayerHealth health = PlayerObject().GetComponent<PlayerHealth>();
+            List<float> hits = new List<float>();
+            health.health.OnValueChanged += delegate(float adj) { if (adj < 0f) hits.Add(adj); };
+            PlayerObject().transform.position += Vector3.up * 25f;
+            Player.Wait(4f);
+            Assert.Single(hits);
+        }
+
+        static T Vehicle<T, M>(Vector3 at) where T : PlayerMounted where M : CharacterMotor
+        {
+            GameObject go = new GameObject(typeof(T).Name);
+            go.transform.position = at;
+            go.AddComponent<AABBCharacterController>();
+            T mount = go.AddComponent<T>();
+            M motor = go.AddComponent<M>();
+            mount.mountMotor = motor;
+            if (motor is CarMotor) ((CarMotor)(object)motor).car = (Car)(object)mount;
+            else ((BoatMotor)(object)motor).boat = (Boat)(object)mount;
+            Player.Wait(1f);
+            return mount;
+        }
+
+        [Fact]
+        public void ACarDrivesOnlyWhenMountedAndABoatOnlyOnWater()
+        {
+            EnterWorld("Home", WorldMode.Survival);
+            Vector3 home = PlayerObject().transform.position;
+            Vector3 start = home + new Vector3(3f, 0f, 0f);
+            Car car = Vehicle<Car, CarMotor>(start);
+            car.mountMotor.SetInputMoveDirection(0, Vector3.forward);
+            Player.Wait(1f);
+            Assert.Equal(start.z, car.transform.position.z, 1);
+            car.Mount();
+            car.mountMotor.SetInputMoveDirection(0, Vector3.forward);
+            Player.Wait(1f);
+            Assert.True(car.transform.position.z > start.z + 1f, car.transform.position + " " + start);
+            PlayerMounted.UnMount();
+
+            // A dry rock floor high above the start, which may be under water.
+            Vector3i floor = Vector3i.Floor(home + Vector3.up * 10f);
+            for (int x = -2; x <= 2; x++)
+                for (int z = -2; z <= 8; z++)
+                {
+                    Put(new Vector3i(floor.X + x, floor.Y, floor.Z + z), BlockTypes.Rock);
+                    for (int y = 1; y <= 3; y++) Put(new Vector3i(floor.X + x, floor.Y + y, floor.Z + z), BlockTypes.Sunlit);
+                }
+            Boat boat = Vehicle<Boat, BoatMotor>(new Vector3(floor.X + 0.5f, floor.Y + 2f, floor.Z + 0.5f));
+            boat.Mount();
+            Vector3 dry = boat.transform.position;
+            boat.mountMotor.SetInputMoveDirection(0, Vector3.forward);
+            Player.Wait(1f);
+            Assert.True(Math.Abs(dry.z - boat.transform.position.z) < 0.1f, dry + " " + boat.transform.position);
+
+            Vector3i cell = Vector3i.Floor(boat.transform.position);
+            for (int x = -2; x <= 2; x++)
+                for (int z = -2; z <= 8; z++)
+                    Put(new Vector3i(cell.X + x, cell.Y, cell.Z + z), BlockTypes.Water);
+            Player.Wait(0.5f);
+            boat.mountMotor.SetInputMoveDirection(0, Vector3.forward);
+            Player.Wait(1f);
+            Assert.True(boat.transform.position.z > dry.z + 0.5f);
+        }
+
+        [Fact]
+        public void TheThirdPersonViewPullsBackAndCountsItsTime()
+        {
+            EnterWorld("Home", WorldMode.Survival);
+            float before = LDGameState.ThirdTimeSum;
+            Assert.True(Player.Click(UI + "/PlayerHUD/ThirdView"));
+            Player.Wait(36f);
+            GameObject third = SceneKit.AtPath("Player/Camera/ThirdView");
+            Assert.True(third.GetComponent<Camera>().enabled);
+            Assert.InRange(third.transform.localPosition.z, -4f, -0.3f);
+            Assert.False(SceneKit.AtPath("Player/Camera/HandTools").activeSelf);
+
+            Assert.True(Player.Click(UI + "/PlayerHUD/ThirdView"));
+            Player.Wait(1f);
+            Assert.InRange(LDGameState.ThirdTimeSum - before, 0.0099f, 0.0103f);
+            Assert.True(SceneKit.AtPath("Player/Camera/HandTools").activeSelf);
+        }
+
+        [Fact]
+        public void TheMinimapFollowsThePlayer()
+        {
+            EnterWorld("Home", WorldMode.Survival);
+            Transform map = SceneKit.AtPath("MasterDatabase/MapCamera").transform;
+            Walk(Vector3.forward, 1f);
+            Player.Wait(0.1f);
+            Vector3 p = PlayerObject().transform.position;
+            Assert.Equal(p.x, map.position.x, 3);
+            Assert.Equal(p.z, map.position.z, 3);
+            Assert.True(map.position.y > p.y);
+        }
+
+        [Fact]
+        public void TheBedListListsTheBedsAndAClickTeleportsThere()
+        {
+            EnterWorld("Home", WorldMode.Survival);
+            IWorld world = MasterDatabase.instance.terrain.world;
+            Vector3i feet = Feet();
+            foreach (int dx in new int[] { 20, 40 })
+            {
+                Bed bed = new Bed();
+                bed.name = "Bed " + dx;
+                bed.position = new Vector3i(feet.X + dx, feet.Y + 10, feet.Z);
+                Put(bed.position, BlockTypes.Rock);
+                world.AddBed(bed);
+            }
+
+            Assert.True(Player.Click(UI + "/PlayerHUD/BedsButton"));
+            string screen = Player.Screen();
+            Assert.True(screen.Contains("UI Root (2D)/Teleport/Beds/Bed(Clone)/label: Bed 40"), screen);
+            Assert.Contains("UI Root (2D)/Teleport/Beds/Bed(Clone)[2]/label: Bed 20", screen);
+            Assert.True(Player.Click("UI Root (2D)/Teleport/Beds/Bed(Clone)[2]"));
+            Vector3 at = PlayerObject().transform.position;
+            Assert.True(new Vector3i(feet.X + 20, 0, feet.Z) == new Vector3i(Mathf.FloorToInt(at.x), 0, Mathf.FloorToInt(at.z)), at + " " + feet);
+            Assert.InRange(at.y, feet.Y + 11.5f, feet.Y + 12.5f);
+        }
+
+        [Fact]
+        public void AWorldItemTeleportsToItsWorld()
+        {
+            EnterWorld("Home", WorldMode.Survival);
+            JsonWorldManager worlds = GameObject.FindWithTag("Terrain").GetComponent<JsonWorldManager>();
+            worlds.Load("Other");
+            Assert.True(Player.Click(UI + "/PlayerHUD/WorldsButton"));
+            UIWorldItem row = Build(delegate
+            {
+                UIWorldItem item = SceneKit.Add<UIWorldItem>("UI Root (2D)/Teleport/Worlds/World");
+                item.label = SceneKit.Label("UI Root (2D)/Teleport/Worlds/World/Label", "");
+                return item;
+            });
+            Player.Wait(0.1f);
+            row.SetWorld(worlds.List().Find(delegate(WorldManager.WorldDescription d) { return d.name == "Other"; }));
+            Assert.True(Player.Click("UI Root (2D)/Teleport/Worlds/World"));
+            Player.Wait(1f);
+            Assert.Equal("PlayingMobile", Application.loadedLevelName);
+            Assert.Equal("Other", ((FSWorldPersistence)TerrainLoader.GlobalPersistence).directory.Name);
+            Assert.Equal("Other", PlayerPrefs.GetString(LDGameState.KEY_DEFAULT_WORLD));
+        }
+    }
+}

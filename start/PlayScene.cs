@@ -29,6 +29,7 @@ namespace Start
             SceneKit.Add<DiamondManager>("MasterDatabase/DiamondManager");
             SceneKit.Path("MasterDatabase/DiamondMineDrop").tag = "DiamondMineDrop";
             SceneKit.Add<ItemDropLoot>("MasterDatabase/DiamondMineDrop");
+            SceneKit.Add<ErrorEye>("MasterDatabase/ErrorEye");
             SceneKit.Add<UICustomCursor>(UI + "/Cursor");
 
             // The player: motor, terrain controller, health and stats, and the inventory it carries.
@@ -63,7 +64,7 @@ namespace Start
             quick.size = 10;
             InventoryStorage bag = SceneKit.Add<InventoryStorage>("Player/Inventory/Bag");
             bag.storageName = "Inventory";
-            bag.size = 8;
+            bag.size = 16;
             InventoryCollector collector = carried.AddComponent<InventoryCollector>();
             collector.storage.Add(quick);
             collector.storage.Add(bag);
@@ -103,7 +104,6 @@ namespace Start
 
             // The inventory window: the bag and a close button.
             SceneKit.Label(UI + "/Inventory/Title", "Inventory");
-            Grid(SceneKit.Add<UIItemStorage>(UI + "/Inventory/Bag"), bag, 8, 2, 4);
             SceneKit.Button(UI + "/Inventory/Close", settings, "GameMode");
             SceneKit.Label(UI + "/Inventory/Close/Label", "Close");
 
@@ -161,6 +161,9 @@ namespace Start
             inventory.purchaseVipWindow = Hidden<PurchaseVipWindow>(settings, "purchaseVipWindow");
             inventory.verifyPurchaseWindow = Hidden<VerifyPurchase>(settings, "verifyPurchaseWindow");
             inventory.messageWindow = Hidden<MessageWindowModifier>(settings, "messageWindow");
+            World(inventory, collector, bag, quickSlots);
+            Settings(settings, inventory);
+            BuildChat(inventory);
             Travel(inventory, settings, player);
             FillHidden(inventory);
         }

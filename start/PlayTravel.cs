@@ -40,8 +40,12 @@ namespace Start
             // The mines visit lives on across its scenes, so a scene loaded later keeps the first one.
             if (MysteriousMines_temp._instence == null)
                 SceneKit.Add<MysteriousMines_temp>("MysteriousMines").loadingbar = Resources.Load<GameObject>("UI/LoadingBar");
-            if (LDIAP.Instance == null)
-                SceneKit.Add<LDIAP>("MasterDatabase/LDIAP");
+            GameObject iap = SceneKit.Path("MasterDatabase/LDIAP");
+            if (iap.GetComponent<LDIAP>() == null)
+                iap.AddComponent<LDIAP>();
+            GameObject notice = SceneKit.Path(UI + "/Notify");
+            if (notice.GetComponent<Notify>() == null)
+                notice.AddComponent<Notify>().label = SceneKit.Label(UI + "/Notify/Label", "");
             // The server time is asked for when the game's util starts.
             LDUtil util = LDUtil.instance;
             SceneKit.Path(Rows + "/Table/XSkillsButton");
@@ -67,7 +71,6 @@ namespace Start
             SceneKit.Label(Fuben + "/Panel/Farm/Label", "Farm");
             fuben.fubenCamera.SetActive(false);
             HudButton("FubenButton", "Fuben", settings, "ShowFubenPanel");
-            SceneKit.Add<Notify>(UI + "/Notify").label = SceneKit.Label(UI + "/Notify/Label", "");
 
             // Hardcore: the item of a new character, and the reset on the settings page.
             GameObject hardcore = SceneKit.Path("MasterDatabase/Hardcore");

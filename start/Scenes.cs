@@ -14,6 +14,7 @@ namespace Start
             Engine.RegisterScene("PlayingMobileMines", PlayScene.Build);
             Engine.RegisterScene("Mineral", PlayScene.BuildMineral);
             Engine.RegisterScene("Farm", PlayScene.BuildFarm);
+            PlayScene.RegisterWorldPrefabs();
         }
     }
 }

@@ -10,10 +10,12 @@ namespace GameServer
 {
     public static class Accounts
     {
-        // The codes the game's callers tell apart: 1 done, -1 a wrong id or password, 10001 no such account.
+        // The codes the game's callers tell apart: 1 done; for a password change -1 a wrong password and 10001 no
+        // such account; for a sign-in 10002 a wrong id or password.
         const int Done = 1;
         const int Wrong = -1;
         const int NoAccount = 10001;
+        const int WrongLogin = 10002;
 
         public static void Map(WebApplication app, ServerState state)
         {
@@ -25,6 +27,7 @@ namespace GameServer
                 {
                     Account account = state.NewAccount();
                     state.Bind(GameServerHost.Param(request, "uid"), account.userId);
+                    state.SaveAccounts();
                     return Results.Json(new { result = Done, userId = account.userId });
                 }
             });
@@ -34,9 +37,10 @@ namespace GameServer
                 lock (state.sync)
                 {
                     Account account = state.Find(GameServerHost.Param(request, "userId"));
-                    if (account == null) return Results.Json(new { result = NoAccount });
-                    if (Decode(GameServerHost.Param(request, "pwd")) != account.pwd) return Results.Json(new { result = Wrong });
+                    if (account == null || Decode(GameServerHost.Param(request, "pwd")) != account.pwd)
+                        return Results.Json(new { result = WrongLogin });
                     state.Bind(GameServerHost.Param(request, "uid"), account.userId);
+                    state.SaveAccounts();
                     return Results.Json(new { result = Done });
                 }
             });
@@ -73,6 +77,7 @@ namespace GameServer
                     if (Decode(GameServerHost.Param(request, "pwd")) != account.pwd || string.IsNullOrEmpty(newPwd))
                         return Results.Json(new { result = Wrong });
                     account.pwd = newPwd;
+                    state.SaveAccounts();
                     return Results.Json(new { result = Done });
                 }
             });
@@ -91,6 +96,7 @@ namespace GameServer
                         if (other != account && other.nickName == nickName) return Results.Json(new { result = 0 });
                     }
                     account.nickName = nickName;
+                    state.SaveAccounts();
                     return Results.Json(new { result = Done });
                 }
             });

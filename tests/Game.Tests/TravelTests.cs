@@ -16,6 +16,8 @@ namespace Game.Tests
     {
         const string UI = "UI Root (2D)/Camera";
         const string Fuben = "wQuestGUI/FubenCamera/Panel";
+        /// <summary>A motor input source besides the touch controls, which hold theirs at rest.</summary>
+        const int Pad = 1;
 
         static GameObject PlayerObject()
         {
@@ -51,9 +53,9 @@ namespace Game.Tests
         static void Walk(Vector3 direction, float seconds)
         {
             CharacterMotor motor = PlayerObject().GetComponent<CharacterMotor>();
-            motor.SetInputMoveDirection(0, direction);
+            motor.SetInputMoveDirection(Pad, direction);
             Player.Wait(seconds);
-            motor.SetInputMoveDirection(0, Vector3.zero);
+            motor.SetInputMoveDirection(Pad, Vector3.zero);
         }
 
         static Vector3i Feet()
@@ -197,11 +199,11 @@ namespace Game.Tests
             Vector3 home = PlayerObject().transform.position;
             Vector3 start = home + new Vector3(3f, 0f, 0f);
             Car car = Vehicle<Car, CarMotor>(start);
-            car.mountMotor.SetInputMoveDirection(0, Vector3.forward);
+            car.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
             Player.Wait(1f);
             Assert.Equal(start.z, car.transform.position.z, 1);
             car.Mount();
-            car.mountMotor.SetInputMoveDirection(0, Vector3.forward);
+            car.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
             Player.Wait(1f);
             Assert.True(car.transform.position.z > start.z + 1f, car.transform.position + " " + start);
             PlayerMounted.UnMount();
@@ -217,7 +219,7 @@ namespace Game.Tests
             Boat boat = Vehicle<Boat, BoatMotor>(new Vector3(floor.X + 0.5f, floor.Y + 2f, floor.Z + 0.5f));
             boat.Mount();
             Vector3 dry = boat.transform.position;
-            boat.mountMotor.SetInputMoveDirection(0, Vector3.forward);
+            boat.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
             Player.Wait(1f);
             Assert.True(Math.Abs(dry.z - boat.transform.position.z) < 0.1f, dry + " " + boat.transform.position);
 
@@ -226,7 +228,7 @@ namespace Game.Tests
                 for (int z = -2; z <= 8; z++)
                     Put(new Vector3i(cell.X + x, cell.Y, cell.Z + z), BlockTypes.Water);
             Player.Wait(0.5f);
-            boat.mountMotor.SetInputMoveDirection(0, Vector3.forward);
+            boat.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
             Player.Wait(1f);
             Assert.True(boat.transform.position.z > dry.z + 0.5f);
         }

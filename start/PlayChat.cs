@@ -72,10 +72,6 @@ namespace Start
             chat.dmParent.localScale = Vector3.one * (2f / 720f);
             chat.dmParent.gameObject.AddComponent<UIPanel>().enabled = false;
             chat.dmObject = Resources.Load<GameObject>(DanmuPrefab);
-
-            GameObject notice = SceneKit.Path(UI + "/Notify");
-            if (notice.GetComponent<Notify>() == null)
-                notice.AddComponent<Notify>().label = SceneKit.Label(UI + "/Notify/Label", "");
         }
 
         /// <summary>One danmu line: its label, the text setter and the mover.</summary>

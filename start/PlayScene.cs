@@ -29,7 +29,6 @@ namespace Start
             SceneKit.Add<DiamondManager>("MasterDatabase/DiamondManager");
             SceneKit.Path("MasterDatabase/DiamondMineDrop").tag = "DiamondMineDrop";
             SceneKit.Add<ItemDropLoot>("MasterDatabase/DiamondMineDrop");
-            SceneKit.Add<MysteriousMines_temp>("MysteriousMines");
             SceneKit.Add<ErrorEye>("MasterDatabase/ErrorEye");
             SceneKit.Add<UICustomCursor>(UI + "/Cursor");
 
@@ -77,6 +76,7 @@ namespace Start
             Camera camera = guiCamera.AddComponent<Camera>();
             UICamera uiCamera = guiCamera.AddComponent<UICamera>();
             UIPanel panel = guiCamera.AddComponent<UIPanel>();
+            SceneKit.Add<Notify>(UI + "/Notify").label = SceneKit.Label(UI + "/Notify/Label", "");
             SceneKit.Label(UI + "/PlayerHUD/Diamonds", "").gameObject.AddComponent<DisplayCurrency>();
             SceneKit.Label(UI + "/PlayerHUD/Level", "").gameObject.AddComponent<LvlValueDisplay>().stat = experience;
             UILabel hint = SceneKit.Label(UI + "/PlayerHUD/QuestHint", "");
@@ -138,7 +138,6 @@ namespace Start
             // The controller of all of it, on the object tagged "Settings".
             settings.AddComponent<MogaManager>();
             Inventory inventory = settings.AddComponent<Inventory>();
-            inventory.ThirdTime = settings.AddComponent<LDThirdTime>();
             inventory.moga = settings.GetComponent<MogaManager>();
             inventory.motor = motor;
             inventory.flight = flight;
@@ -168,6 +167,7 @@ namespace Start
             BuildChat(inventory);
             BuildPay(inventory, settings, collector);
             Fx(inventory, quests, master.terrain);
+            Travel(inventory, settings, player);
             FillHidden(inventory);
         }
 

@@ -123,38 +123,19 @@ namespace Game.Tests
             EnterWorldAs("Hero");
             GameObject carried = GameObject.FindWithTag("Inventory");
             InvEquipment equipment = carried.GetComponent<InvEquipment>();
-            if (equipment == null)
-            {
-                // Equipment worn and held, as the world's inventory holds it.
-                equipment = Build(delegate
-                {
-                    InventoryStorage worn = SceneKit.Add<InventoryStorage>("Player/Inventory/Equipment");
-                    worn.size = (int)InvBaseItem.Slot._LastDoNotUse;
-                    InvEquipment e = carried.AddComponent<InvEquipment>();
-                    e.storage = worn;
-                    return e;
-                });
-            }
             ItemSlot slot = carried.GetComponent<InventoryCollector>().storage[0][0];
             slot.item = InvDatabase.CreateItem("Iron Dig", 0, 1);
             Assert.True(equipment.Equip(slot));
             Player.Wait(0.2f);
-            GameObject model = Player.Find("Player/Camera/Tools/RightHand/Pick(Clone)/Pickaxe/Pickaxe(Clone)");
+            GameObject model = Player.Find("Player/Camera/HandTools/Pick(Clone)/Pickaxe/Pickaxe(Clone)");
             Assert.NotNull(model.GetComponent<MeshRenderer>());
 
             // In third person the holder leaves the camera for the model's right hand.
-            LDBthirdViewControl third = Build(delegate
-            {
-                LDBthirdViewControl view = SceneKit.Add<LDBthirdViewControl>("Player/Camera/ThirdView");
-                view.gameObject.AddComponent<Camera>();
-                SceneKit.Fill(view);
-                return view;
-            });
-            Player.Wait(0.1f);
+            LDBthirdViewControl third = LDBthirdViewControl.instance;
             third.first = false;
             equipment.Unequip(InvBaseItem.Slot.Weapon);
             Engine.Frame();
-            Assert.Null(Player.Find("Player/Camera/Tools/RightHand/Pick(Clone)"));
+            Assert.Null(Player.Find("Player/Camera/HandTools/Pick(Clone)"));
             Assert.True(equipment.Equip(slot));
             Player.Wait(0.2f);
             GameObject held = Player.Find("Player/Model/RightHand/Pick(Clone)/Pickaxe");

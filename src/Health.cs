@@ -409,6 +409,8 @@ public class Health : HealthBase
 						}
 					}
 				}
+				NotifyDeath(lastItemHitBy != null);
+				Destroy(gameObject, 3f);
 			}
 
 			UpdateBars();

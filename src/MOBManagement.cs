@@ -141,10 +141,12 @@ public partial class MOBManagement : MonoBehaviour
     /// <returns></returns>
     private IEnumerator SpawnMobs()
     {
+        WatchSpawners();
         while ( true )
         {
             yield return new WaitForSeconds( 3 );//3秒检查
             CleanMobs();
+            TrySpawners();
         }
     }
     /// <summary>

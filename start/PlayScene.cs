@@ -47,6 +47,7 @@ namespace Start
             playerHealth.health = health;
             playerHealth.allergies = new Allergy.Effect[0];
             Experience experience = player.AddComponent<Experience>();
+            Mobs(master, player.transform);
             FlyController flight = player.AddComponent<FlyController>();
             flight.motor = motor;
             SceneKit.Add<LDQuestArrow>("Player/QuestArrow").transfArrow = SceneKit.Path("Player/QuestArrow/Arrow").transform;

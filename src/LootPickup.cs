@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// An item lying in the world, as a dying mob (Health, LootDrop) or the inventory drops it: the
+/// dropper tells it its count and whether it may be picked up, and the player walking within
+/// reach collects it into the inventory.
+/// </summary>
+public class LootPickup : MonoBehaviour
+{
+	public string itemName;
+	public byte data;
+	public int count = 1;
+	public bool pickup;
+	public float reach = 2f;
+
+	void SetCount(int count)
+	{
+		this.count = count;
+	}
+
+	void SetPickup(bool pickup)
+	{
+		this.pickup = pickup;
+	}
+
+	void Update()
+	{
+		if (!pickup || Inventory.isPaused || PlayerHealth.instance == null)
+			return;
+		if ((PlayerHealth.instance.transform.position - transform.position).sqrMagnitude > reach * reach)
+			return;
+		// A full inventory leaves the loot lying.
+		if (GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Collect(itemName, data, count))
+			Destroy(gameObject);
+	}
+}

@@ -1,0 +1,117 @@
+// The play scene's mobs: the mob manager with its mob list, the day that lights the spawn check, the floating-number
+// pool, and the mob prefabs the manager loads by name ("MobsPrefabs/<MOBTypes name>").
+using Syravia.Terrain.chunk;
+using UnityEngine;
+
+namespace Start
+{
+    public static partial class PlayScene
+    {
+        const string LootPrefab = "Loot/";
+
+        static void Mobs(MasterDatabase master, Transform player)
+        {
+            foreach (string name in System.Enum.GetNames(typeof(MOBTypes)))
+            {
+                string mob = name;
+                Engine.RegisterPrefab(MOBManagement.ResourceType.MobsPrefabs + "/" + mob, delegate { return Mob(mob); });
+            }
+            Engine.RegisterPrefab(LootPrefab + "Dye", delegate { return Loot("Dye"); });
+            Engine.RegisterPrefab("Effects/HitLabel", HitLabel);
+            Engine.RegisterPrefab("Effects/SpeakBubble", SpeakBubble);
+            Engine.RegisterPrefab("Effects/Summon", delegate { return new GameObject("Summon", typeof(EffectEnd)); });
+
+            LabelObjPool labels = SceneKit.Add<LabelObjPool>("MasterDatabase/Labels");
+            labels.normalLabel = Resources.Load<GameObject>("Effects/HitLabel");
+
+            MOBManagement mobs = SceneKit.Add<MOBManagement>("MasterDatabase/Mobs");
+            master.mobManager = mobs;
+            mobs.terrainLoader = master.terrain;
+            mobs.player = player;
+            mobs.timeManager = SceneKit.Add<DayTimeManager>("MasterDatabase/DayTime");
+            mobs.summonEffect = Resources.Load<GameObject>("Effects/Summon");
+            // One entry a MOBTypes value, in its order: butterflies in daylight, spiders in the dark.
+            mobs.mobs = new MOBManagement.MobSpec[] { Spec(96, 255, 3), Spec(0, 80, 3), Spec(0, 80, 2), Spec(0, 255, 1) };
+        }
+
+        static MOBManagement.MobSpec Spec(byte minLight, byte maxLight, int maxCount)
+        {
+            MOBManagement.MobSpec spec = new MOBManagement.MobSpec();
+            spec.MinLight = new Color32(minLight, minLight, minLight, 255);
+            spec.MaxLight = new Color32(maxLight, maxLight, maxLight, 255);
+            spec.maxCount = maxCount;
+            return spec;
+        }
+
+        /// <summary>A mob as its prefab holds it: body, motor, health with name, hp text and bar, behaviour, level and bubbles.</summary>
+        static GameObject Mob(string name)
+        {
+            GameObject mob = new GameObject(name);
+            mob.AddComponent<AABBCharacterController>();
+            mob.AddComponent<AICharacterMotor>();
+            Health health = mob.AddComponent<Health>();
+            health.maxHealth = 20f;
+            health.curHealth = 20f;
+            health.healthRecoverySpeed = 0.5f;
+            health.allergies = new Allergy.Effect[0];
+            health.meshRender = Child<MeshRenderer>(mob, "Mesh");
+            GameObject canvas = SceneKit.Child(mob, "Canvas");
+            health.nameLabel = Child<UnityEngine.UI.Text>(canvas, "Name");
+            health.nameLabel.gameObject.AddComponent<NameColor>().angryNameColor = Color.red;
+            health.hpLabel = Child<UnityEngine.UI.Text>(canvas, "HP");
+            health.barObject = Child<UnityEngine.UI.Slider>(canvas, "Bar");
+            Health.LootDrop drop = new Health.LootDrop();
+            drop.prefab = Resources.Load<GameObject>(LootPrefab + "Dye");
+            drop.count = 3;
+            health.loot = new Health.LootDrop[] { drop };
+            BehaviourController behaviour = mob.AddComponent<BehaviourController>();
+            behaviour.experienceGain = 60;
+            mob.AddComponent<MobLvl>();
+
+            AISpeakBubbleControl bubbles = mob.AddComponent<AISpeakBubbleControl>();
+            bubbles.speakBubble = Resources.Load<GameObject>("Effects/SpeakBubble");
+            bubbles.speakBubbleOffset = 2f;
+            SpeakBubbleControl speech = mob.AddComponent<SpeakBubbleControl>();
+            speech.speakBubble = bubbles;
+            speech.randomSpeak = new string[] { name + "_Random" };
+            speech.attackSpeak = new string[] { name + "_Attack" };
+            return mob;
+        }
+
+        /// <summary>The floating number of a hit or a heal.</summary>
+        static GameObject HitLabel()
+        {
+            GameObject label = new GameObject("HitLabel");
+            HealthLable lable = label.AddComponent<HealthLable>();
+            lable.upSpeed = 1f;
+            lable.lable = Child<UnityEngine.UI.Text>(label, "Text");
+            return label;
+        }
+
+        static GameObject SpeakBubble()
+        {
+            GameObject bubble = new GameObject("SpeakBubble");
+            bubble.AddComponent<AISpeakBubble>().lable = Child<UnityEngine.UI.Text>(bubble, "Text");
+            return bubble;
+        }
+
+        /// <summary>An item lying in the world, picked up as the player walks over it.</summary>
+        static GameObject Loot(string item)
+        {
+            GameObject loot = new GameObject(item);
+            loot.AddComponent<LootPickup>().itemName = item;
+            return loot;
+        }
+    }
+
+    /// <summary>A particle effect's art: it plays for a few seconds and is gone, as the engine ends a finished effect.</summary>
+    public class EffectEnd : MonoBehaviour
+    {
+        public float seconds = 3f;
+
+        void Start()
+        {
+            Destroy(gameObject, seconds);
+        }
+    }
+}

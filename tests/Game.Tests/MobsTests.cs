@@ -1,0 +1,159 @@
+using System.Collections.Generic;
+using Start;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class MobsTests : GameTest
+    {
+        const string Mobs = "MasterDatabase/Mobs";
+
+        Transform player;
+        MOBManagement manager;
+
+        /// <summary>A new character's world entered from the menu, as PlayTests does; the run repeats by its seed.</summary>
+        void EnterWorld()
+        {
+            Random.seed = 7;
+            Syravia.Terrain.chunk.TerrainLoader.GlobalPersistence = null;
+            UserDataPrefs.ReleaseInstance();
+            DiamondDataPrefs.Reload();
+            CharPrefs.Create("Hero");
+            string world = System.IO.Path.Combine(dataDir, "worlds", "Hero");
+            System.IO.Directory.CreateDirectory(world);
+            System.IO.File.WriteAllText(System.IO.Path.Combine(world, "world.json"), "{\"seed\":\"mobs\"}");
+            System.IO.File.WriteAllLines(System.IO.Path.Combine(world, "world.txt"), new string[] { "mobs", "Survival" });
+            PlayerPrefs.SetString("DefaultCharacter", "Hero");
+            Engine.LoadScene("PlayingMobile");
+            Player.Wait(3f);
+            player = GameObject.FindWithTag("Player").transform;
+            manager = MasterDatabase.instance.mobManager;
+        }
+
+        /// <summary>Night falls and the player goes down into the caves under the start, in the cave among the spider webs.</summary>
+        void GoDownAtNight()
+        {
+            manager.timeManager.dayStart = 0f;
+            player.position = Ground(27, -12, 18);
+        }
+
+        /// <summary>Where the player stands on the ground at or below a block, as the world places it at the start.</summary>
+        static Vector3 Ground(int x, int y, int z)
+        {
+            Syravia.Terrain.chunk.IWorld world = MasterDatabase.instance.terrain.world;
+            while (!world[x, y - 1, z].IsSolid || world[x, y, z].IsSolid || world[x, y + 1, z].IsSolid) y--;
+            return new Vector3(x + 0.5f, y + 1f, z + 0.5f);
+        }
+
+        List<Health> Living()
+        {
+            List<Health> mobs = new List<Health>();
+            foreach (Transform child in manager.transform)
+            {
+                Health health = child.GetComponent<Health>();
+                if (health != null && !health.IsDead()) mobs.Add(health);
+            }
+            return mobs;
+        }
+
+        Health FirstMob()
+        {
+            for (int i = 0; i < 10 && Living().Count == 0; i++) Player.Wait(1f);
+            Health mob = Living()[0];
+            player.LookAt(mob.transform);
+            Player.Wait(0.1f);
+            return mob;
+        }
+
+        [Fact]
+        public void MobsAppearAroundThePlayerInTheDarkEachNamedWithItsLevel()
+        {
+            EnterWorld();
+            GoDownAtNight();
+            Player.Wait(9f);
+
+            List<Health> mobs = Living();
+            Assert.Equal(manager.mobs[(int)Syravia.Terrain.chunk.MOBTypes.SpiderWeb].maxCount, mobs.Count);
+            string screen = Player.Screen();
+            foreach (Health mob in mobs)
+            {
+                // Within the spawn band around a spawner, which lies itself within spawnerDistance of the mob.
+                float distance = Vector3.Distance(mob.transform.position, player.position);
+                Assert.InRange(distance, manager.minSpawnDistance - 8f, manager.maxSpawnDistance + 8f);
+                // The world is a Survival one: every mob is of the top level, red against a level-1 player.
+                Assert.Equal("Spider\n<color=#FF0000>lv 50</color>", mob.nameLabel.text);
+                Assert.Equal("59/59", mob.hpLabel.text);
+            }
+            Assert.Contains(Mobs + "/SpiderWeb(Clone)/Canvas/Name: Spider", screen);
+        }
+
+        [Fact]
+        public void NoMobComesInDaylightNearTheStartAndFarMobsAreCulled()
+        {
+            EnterWorld();
+            // By day in the caves the spiders' light check fails.
+            player.position = Ground(27, -12, 18);
+            Player.Wait(9f);
+            Assert.Empty(Living());
+
+            // At night on the surface by the start the manager keeps the area free.
+            manager.timeManager.dayStart = 0f;
+            player.position = Ground(0, 10, 0);
+            Player.Wait(9f);
+            Assert.Empty(Living());
+
+            GoDownAtNight();
+            Player.Wait(9f);
+            Assert.NotEmpty(Living());
+            // Walking off more than 60 blocks leaves them behind.
+            player.position = new Vector3(120.5f, 20f, 0.5f);
+            Player.Wait(4f);
+            Assert.Empty(Living());
+        }
+
+        [Fact]
+        public void HitsWithTheHeldItemKillTheMobWhichDropsItsLootAndGivesExperience()
+        {
+            EnterWorld();
+            GoDownAtNight();
+            Health mob = FirstMob();
+            Experience experience = player.GetComponent<Experience>();
+            InvBaseItem axe = InvDatabase.FindByName("Iron Axe");
+
+            axe.ApplyEffects(player.gameObject, mob.gameObject);
+            Assert.Equal("55/59", mob.hpLabel.text);
+            Assert.True(mob.angry);
+            Assert.Contains(Mobs + "/SpiderWeb(Clone)/HitLabel(Clone)/Text: -4", Player.Screen());
+
+            for (int i = 0; i < 20 && !mob.IsDead(); i++) axe.ApplyEffects(player.gameObject, mob.gameObject);
+            Assert.True(mob.IsDead());
+            Assert.Equal("0/59", mob.hpLabel.text);
+            // 60 experience a kill, scaled by the top level to 40 percent; the player did all the damage.
+            Assert.Equal(24, experience.curExp);
+            GameObject loot = GameObject.Find("Dye(Clone)");
+            Assert.NotNull(loot);
+            Assert.True(Vector3.Distance(loot.transform.position, mob.transform.position) < 1f);
+            Assert.Equal(1, CharPrefs.Current().GetInt("Kills 1", 0));
+
+            // The body goes; the loot is picked up by walking over it.
+            player.position = loot.transform.position;
+            Player.Wait(4f);
+            Assert.True(mob == null);
+            Assert.InRange(GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Count("Dye", 0), 1, 2);
+        }
+
+        [Fact]
+        public void AMobNearAndInViewShowsItsTranslatedBubble()
+        {
+            EnterWorld();
+            GoDownAtNight();
+            Health mob = FirstMob();
+            // The first line comes while the mob is not yet seen; the next one, 35 seconds on, is shown.
+            Player.Wait(36f);
+            player.LookAt(mob.transform);
+            Player.Wait(4f);
+            Assert.Contains(Mobs + "/SpiderWeb(Clone)/SpeakBubble(Clone)/Text: Who walks into my web?", Player.Screen());
+        }
+    }
+}

@@ -31,6 +31,14 @@ namespace Start
             mobs.timeManager = SceneKit.Add<DayTimeManager>("MasterDatabase/DayTime");
             mobs.summonEffect = Resources.Load<GameObject>("Effects/Summon");
             // One entry a MOBTypes value, in its order: butterflies in daylight, spiders in the dark.
+            Engine.RegisterPrefab(MOBManagement.ResourceType.PetPrefabs + "/Dragon", delegate { return Pet("Dragon", PetNames.Type.Dragon); });
+            SceneKit.Path("MasterDatabase/EatSounds").tag = "EatSounds";
+            SceneKit.Add<AudioSource>("MasterDatabase/EatSounds");
+            SceneKit.Add<Notify>(UI + "/Notify").label = SceneKit.Label(UI + "/Notify/Label", "");
+            // The pet name dialog's input, whose submit renames the current pet.
+            PetNames names = SceneKit.Add<PetNames>("MasterDatabase/PetNames");
+            names.mobManager = mobs.gameObject;
+            names.petInputLabel = SceneKit.Label("MasterDatabase/PetNames/Input", "");
             mobs.mobs = new MOBManagement.MobSpec[] { Spec(96, 255, 3), Spec(0, 80, 3), Spec(0, 80, 2), Spec(0, 255, 1) };
         }
 
@@ -76,6 +84,39 @@ namespace Start
             speech.randomSpeak = new string[] { name + "_Random" };
             speech.attackSpeak = new string[] { name + "_Attack" };
             return mob;
+        }
+
+        /// <summary>A pet as its prefab holds it: a mob's parts, with its level, experience bar and hunger.</summary>
+        static GameObject Pet(string name, PetNames.Type type)
+        {
+            GameObject pet = new GameObject(name);
+            pet.AddComponent<AABBCharacterController>();
+            pet.AddComponent<AICharacterMotor>();
+            PetHealth health = pet.AddComponent<PetHealth>();
+            health.petType = type;
+            health.maxHealth = 100f;
+            health.curHealth = 100f;
+            health.allergies = new Allergy.Effect[0];
+            health.meshRender = Child<MeshRenderer>(pet, "Mesh");
+            GameObject canvas = SceneKit.Child(pet, "Canvas");
+            health.nameLabel = Child<UnityEngine.UI.Text>(canvas, "Name");
+            health.hpLabel = Child<UnityEngine.UI.Text>(canvas, "HP");
+            health.barObject = Child<UnityEngine.UI.Slider>(canvas, "Bar");
+            pet.AddComponent<BehaviourController>().experienceGain = 0;
+            PetExperience experience = pet.AddComponent<PetExperience>();
+            experience.expBar = Child<UnityEngine.UI.Slider>(canvas, "Exp");
+            experience.label = Child<UnityEngine.UI.Text>(canvas, "Level");
+            experience.levelUpEffect = Resources.Load<GameObject>("Effects/Summon");
+            Hunger hunger = pet.AddComponent<Hunger>();
+            hunger.type = type;
+            hunger.maxHunger = 20f;
+            hunger.hungerPerSec = 0.05f;
+            hunger.hungerBarObject = Child<UnityEngine.UI.Slider>(canvas, "Hunger");
+            hunger.hungerBarIcon = Child<UnityEngine.UI.Image>(canvas, "HungerIcon");
+            hunger.hitLable = Resources.Load<GameObject>("Effects/HitLabel");
+            hunger.foodDesired = new System.Collections.Generic.List<string>();
+            hunger.foodDesired.Add("Apple");
+            return pet;
         }
 
         /// <summary>The floating number of a hit or a heal.</summary>

@@ -8,6 +8,7 @@ namespace Game.Tests
     public class MobsTests : GameTest
     {
         const string Mobs = "MasterDatabase/Mobs";
+        const string UI = "UI Root (2D)/Camera";
 
         Transform player;
         MOBManagement manager;
@@ -154,6 +155,57 @@ namespace Game.Tests
             player.LookAt(mob.transform);
             Player.Wait(4f);
             Assert.Contains(Mobs + "/SpiderWeb(Clone)/SpeakBubble(Clone)/Text: Who walks into my web?", Player.Screen());
+        }
+
+        [Fact]
+        public void APetLevelsFromItsShareOfAKillIsFedAndKeepsTheNameGivenIt()
+        {
+            EnterWorld();
+            GoDownAtNight();
+            Health mob = FirstMob();
+            GameObject pet = (GameObject)Object.Instantiate(Resources.Load<GameObject>("PetPrefabs/Dragon"), player.position, Quaternion.identity);
+            PetExperience experience = pet.GetComponent<PetExperience>();
+            Hunger hunger = pet.GetComponent<Hunger>();
+            Player.Wait(0.1f);
+            Assert.Equal("Lv 1", experience.label.text);
+
+            // The pet's kill: its share of the mob's 24 experience.
+            PetHealth petHealth = pet.GetComponent<PetHealth>();
+            for (int i = 0; i < 10 && !mob.IsDead(); i++) mob.Attacked(-10f, petHealth, null);
+            Assert.True(mob.IsDead());
+            Assert.InRange(experience.curExp, 1, 24);
+            Player.Wait(20f);
+            Assert.True(hunger.curHunger < 20f);
+            experience.AddjustCurrentExperience(100);
+            Assert.Equal("Lv 2", experience.label.text);
+            Assert.Equal(120f, petHealth.maxHealth);
+
+            // Fed an apple it likes, the pet's hunger rises with a floating number.
+            hunger.AddjustCurrentHunger(-5f);
+            float before = hunger.curHunger;
+            InvDatabase.FindByName("Apple").ApplyEffects(player.gameObject, pet);
+            Assert.Equal(before + 4f, hunger.curHunger, 3);
+            Assert.True(hunger.CanConsume(InvDatabase.FindByName("Apple")));
+
+            // Renamed through the name dialog: a name with punctuation is refused with the filter's message.
+            PetNames names = GameObject.Find("MasterDatabase/PetNames").GetComponent<PetNames>();
+            PetNames.current = PetNames.Type.Dragon;
+            names.petInputLabel.text = "Sm@ug!";
+            names.OnChangePetName();
+            Player.Wait(0.1f);
+            Assert.Equal("Dragon", PetNames.GetPetName(PetNames.Type.Dragon));
+            string notice = GameObject.Find(UI + "/Notify/Label").GetComponent<UILabel>().text;
+            Assert.NotEqual("", notice);
+            Assert.Contains(UI + "/Notify/Label: " + notice, Player.Screen());
+            names.petInputLabel.text = "Smaug";
+            names.OnChangePetName();
+            Assert.Equal("Smaug", PetNames.GetPetName(PetNames.Type.Dragon));
+
+            Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
+            Assert.True(Player.Click("UI Root (2D)/SettingsCamera/SaveExit"));
+            Player.Wait(6f);
+            CharPrefs.Load("Hero");
+            Assert.Equal("Smaug", CharPrefs.Current().GetString("Dragon_Name", ""));
         }
     }
 }

@@ -169,11 +169,13 @@ namespace Game.Tests
             Player.Wait(0.1f);
             Assert.Equal("Lv 1", experience.label.text);
 
-            // The pet's kill: its share of the mob's 24 experience.
+            // The pet's kill: its share of the mob's experience is the part of the mob's full health it took (the
+            // mob may have been hurt landing).
             PetHealth petHealth = pet.GetComponent<PetHealth>();
+            float share = mob.curHealth / mob.maxHealth;
             for (int i = 0; i < 10 && !mob.IsDead(); i++) mob.Attacked(-10f, petHealth, null);
             Assert.True(mob.IsDead());
-            Assert.InRange(experience.curExp, 1, 24);
+            Assert.Equal((int)(share * mob.GetComponent<BehaviourController>().experienceGain), experience.curExp);
             Player.Wait(20f);
             Assert.True(hunger.curHunger < 20f);
             experience.AddjustCurrentExperience(100);

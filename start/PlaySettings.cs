@@ -117,7 +117,8 @@ namespace Start
 
             Engine.RegisterPrefab(HitLabelPrefab, delegate { return FloatingLabel("PlayerHit"); });
             Engine.RegisterPrefab(HealLabelPrefab, delegate { return FloatingLabel("PlayerHeal"); });
-            LabelObjPool pool = SceneKit.Add<LabelObjPool>("MasterDatabase/LabelObjPool");
+            // The pool the mobs' labels come from also floats the player's.
+            LabelObjPool pool = SceneKit.Path("MasterDatabase/LabelObjPool").GetComponent<LabelObjPool>();
             pool.playerHitLabel = Resources.Load<GameObject>(HitLabelPrefab);
             pool.playerHealLabel = Resources.Load<GameObject>(HealLabelPrefab);
             HealthChangeDisplay change = player.AddComponent<HealthChangeDisplay>();

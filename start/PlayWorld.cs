@@ -29,15 +29,10 @@ namespace Start
                 pick.AddComponent<Digger>();
                 return HeldItem(pick, "Pickaxe");
             });
-            foreach (string name in new string[] { "Apple", "Bread", "Iron Dig", "Stone Sword" })
+            foreach (string name in new string[] { "Apple", "Bread", "Iron Dig", "Stone Sword", "Dye" })
             {
                 string item = name;
-                Engine.RegisterPrefab("Loot/" + item, delegate
-                {
-                    GameObject loot = new GameObject(item);
-                    loot.AddComponent<Loot>().itemName = item;
-                    return loot;
-                });
+                Engine.RegisterPrefab(LootPrefab + item, delegate { return Loot(item); });
             }
             Engine.RegisterPrefab(BagSlotPrefab, BagSlot);
         }

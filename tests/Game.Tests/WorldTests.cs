@@ -153,7 +153,7 @@ namespace Game.Tests
             Assert.True(Player.Drag(BagSlot(0) + " -"));
             Assert.Null(bag[0].item);
             Assert.Null(UIItemSlot.draggedItem);
-            Loot loot = Object.FindObjectOfType<Loot>();
+            LootPickup loot = Object.FindObjectOfType<LootPickup>();
             Assert.Equal("Apple", loot.itemName);
             Assert.Equal(1, loot.count);
             Assert.False(loot.pickup);

@@ -105,7 +105,7 @@ public class AccountModel
 
     public void Login(System.Action SuccessFunc, System.Action FailFunc)
     {
-        Login(LDUtil.UserID, LDUtil.UID, PlayerPrefs.GetString("Secret",string.Empty), SuccessFunc,FailFunc);
+        Login(LDUtil.UserID, LDUtil.UID, LDUtil.Pwd, SuccessFunc,FailFunc);
     }
 
    //登录账户
@@ -114,7 +114,7 @@ public class AccountModel
     {
 		string url = URLs.AccountLogin + "?";
         url += "userId=" + userId;
-        url += "&pwd=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(password));
+        url += "&pwd=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(pwd));
 		url += "&protocal=234";
         url += "&ver=13.0.4";
         LoginView._inst.NetResquest(url, LoginResult, GameCommon.TIMEOUT, false);

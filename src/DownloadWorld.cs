@@ -66,8 +66,7 @@ public class DownloadWorld : MonoBehaviour {
         }
         else
         {
-            RefreshServerWorldList();
-            RefreshServerCharacterList();
+            AccountModel.GetInstance().Login(null, null);
         }
         AccountModel.GetInstance().LoginSuccessDelegate += RefreshServerWorldList;
         AccountModel.GetInstance().LoginSuccessDelegate += RefreshServerCharacterList;
@@ -475,8 +474,8 @@ public class DownloadWorld : MonoBehaviour {
             }
             downloadStatusEnum = DownloadStatusEnum.Uncompressing;
 
-            Directory.Move(Path.Combine(pathBasicStr, "worlds"), Path.Combine(pathBasicStr, "backup/worlds"));
-            Directory.Move(Path.Combine(pathBasicStr, "characters"), Path.Combine(pathBasicStr, "backup/characters"));
+            IOUtils.moveFolder(Path.Combine(pathBasicStr, "worlds"), Path.Combine(pathBasicStr, "backup/worlds"));
+            IOUtils.moveFolder(Path.Combine(pathBasicStr, "characters"), Path.Combine(pathBasicStr, "backup/characters"));
 
             DirectoryInfo dir1 =new DirectoryInfo(pathBasicStr);
             if (!dir1.Exists)

@@ -101,16 +101,8 @@ public class SyncProfile : MonoBehaviour
 					LoginView._inst.setSecretPanel.SetActive (true);
 					LoginView._inst.setSecretPanelAccountID.text = LDUtil.UserID;	
 				} else {
-					// The button's GameObject name must parse as an index into worldList, or
-					// Convert.ToInt32 throws.
-					AccountModel.GetInstance ().uploadWorldName = worldList [Convert.ToInt32 (uploadBtn.name)].name;
 					notificationPanel.SetActive (true);
-					if (string.IsNullOrEmpty (AccountModel.lastUpdateTime)) {
-						downloadBtn.SetActive (false);
-						LastUploadTime.text = string.Empty;
-					} else {
-						LastUploadTime.text = AccountModel.lastUpdateTime;
-					}
+					updateSyncPanel ();
 				}
 			}
 		}

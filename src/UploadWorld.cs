@@ -478,9 +478,7 @@ public class UploadWorld : MonoBehaviour {
     IEnumerator UploadAll()
     {
         isCompressComplete = false;
-        // The thread runs CompressWorldThread, so the zip holds only the world named in
-        // uploadWorldName.
-        uploadThread = new Thread(CompressWorldThread);
+        uploadThread = new Thread(CompressAllThread);
         uploadThread.Start();
         while (!isCompressComplete)
         {

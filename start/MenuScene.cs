@@ -141,6 +141,7 @@ namespace Start
             gameDef.AccountId = SceneKit.Label(Menu + "/AboutPanel/AccountId", "");
             MenuButton(Menu + "/AboutPanel/Back", "Back", aboutPanel, title);
             BuildAccount(menu, title);
+            BuildCloud();
 
             GameObject confirmObject = SceneKit.Path(Scenes.UIRoot + "/Confirm");
             UIConfirm confirm = confirmObject.AddComponent<UIConfirm>();

@@ -169,6 +169,7 @@ namespace Start
             BuildPay(inventory, settings, collector);
             Fx(inventory, quests, master.terrain);
             Travel(inventory, settings, player);
+            BuildCloud();
             FillHidden(inventory);
         }
 

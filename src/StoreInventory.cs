@@ -45,6 +45,15 @@ public class StoreInventory : MonoBehaviour
 
     public List<StoreItem> storeItems;
 
+    /// <summary>
+    /// The trader shows a fresh draw from its pool each time its store opens; the slots take the
+    /// trades as they enable after it.
+    /// </summary>
+    private void OnEnable()
+    {
+        SetStoreItems(GetRandomItems(storeItems.Count));
+    }
+
     public List<Item> GetRandomItems(int count)
     {
         // Shuffles the pool in place; count must not exceed the pool size or indexing fails.

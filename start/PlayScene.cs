@@ -164,6 +164,7 @@ namespace Start
             inventory.verifyPurchaseWindow = Hidden<VerifyPurchase>(settings, "verifyPurchaseWindow");
             inventory.messageWindow = Hidden<MessageWindowModifier>(settings, "messageWindow");
             World(inventory, collector, bag, quickSlots);
+            BuildCraft(inventory, collector);
             Settings(settings, inventory);
             BuildChat(inventory);
             BuildPay(inventory, settings, collector);

@@ -277,6 +277,7 @@ namespace Start
             display.rows = 3;
             display.columns = 3;
             display.titleLabel = Child<UILabel>(entry, "Title");
+            display.titleLabel.font = Child<UIFont>(entry, "Font");
             display.resultIcon = Child<UISprite>(SceneKit.Child(entry, "Result"), "Icon");
             display.resultCount = Child<UILabel>(SceneKit.Child(entry, "Result"), "Count");
             display.output = SceneKit.Child(entry, "Result").AddComponent<RecipeItemClick>();
@@ -311,6 +312,7 @@ namespace Start
             GameObject entry = new GameObject("Locked");
             DisplayLockedRecipe display = entry.AddComponent<DisplayLockedRecipe>();
             display.titleLabel = Child<UILabel>(entry, "Title");
+            display.titleLabel.font = Child<UIFont>(entry, "Font");
             display.resultIcon = Child<UISprite>(entry, "Icon");
             display.lockLabel = Child<UILabel>(entry, "Lock");
             entry.AddComponent<UIAutoButtonKey>();

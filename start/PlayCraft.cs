@@ -9,6 +9,8 @@ namespace Start
 {
     public static partial class PlayScene
     {
+        // The windows that close the HUD (KillGUI turns its camera off) take touches through the shop's camera.
+        const string Windows = "UI Root (2D)/ShopCamera";
         const string RecipeEntryPrefab = "UI/RecipeEntry";
         const string LockedRecipePrefab = "UI/LockedRecipe";
         const string StoreEntryPrefab = "UI/StoreEntry";
@@ -72,8 +74,8 @@ namespace Start
             hammers.speedUp = repairSpeedUp;
 
             // The recipe book: a page a station, opened by the "Recipe Book" button.
-            GameObject bookWindow = SceneKit.Path(UI + "/RecipeBook");
-            RecipeBook book = SceneKit.Add<RecipeBook>(UI + "/RecipeBook/List");
+            GameObject bookWindow = SceneKit.Path(Windows + "/RecipeBook");
+            RecipeBook book = SceneKit.Add<RecipeBook>(Windows + "/RecipeBook/List");
             book.gameObject.AddComponent<UITable>();
             book.template = Resources.Load<GameObject>(RecipeEntryPrefab);
             book.lockedTemplate = Resources.Load<GameObject>(LockedRecipePrefab);
@@ -83,34 +85,34 @@ namespace Start
             pages.book = book;
             inventory.recipeBookGo = bookWindow;
             inventory.recipeBookManager = pages;
-            inventory.recipeBookStandard = SceneKit.Add<UICheckbox>(UI + "/RecipeBook/Table");
-            inventory.recipeBookFurnace = SceneKit.Add<UICheckbox>(UI + "/RecipeBook/Furnace");
-            inventory.recipeBookCauldron = SceneKit.Add<UICheckbox>(UI + "/RecipeBook/Cauldron");
-            inventory.recipeBookAnvil = SceneKit.Add<UICheckbox>(UI + "/RecipeBook/Anvil");
-            inventory.recipeBookColoring = SceneKit.Add<UICheckbox>(UI + "/RecipeBook/Coloring");
-            SceneKit.Button(UI + "/RecipeBook/Close", SceneKit.Path("MasterDatabase/Settings"), "GameMode");
+            inventory.recipeBookStandard = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Table");
+            inventory.recipeBookFurnace = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Furnace");
+            inventory.recipeBookCauldron = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Cauldron");
+            inventory.recipeBookAnvil = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Anvil");
+            inventory.recipeBookColoring = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Coloring");
+            SceneKit.Button(Windows + "/RecipeBook/Close", SceneKit.Path("MasterDatabase/Settings"), "GameMode");
             bookWindow.SetActive(false);
 
             // The creative store: a tab a category, each listing the items the item list prices.
-            GameObject creative = SceneKit.Path(UI + "/CreativeBook");
-            StoreBook store = SceneKit.Add<StoreBook>(UI + "/CreativeBook/Items");
+            GameObject creative = SceneKit.Path(Windows + "/CreativeBook");
+            StoreBook store = SceneKit.Add<StoreBook>(Windows + "/CreativeBook/Items");
             store.gameObject.AddComponent<UIGrid>();
             store.template = Resources.Load<GameObject>(StoreEntryPrefab);
-            StoreBookList tabs = SceneKit.Add<StoreBookList>(UI + "/CreativeBook/Tabs");
+            StoreBookList tabs = SceneKit.Add<StoreBookList>(Windows + "/CreativeBook/Tabs");
             tabs.storeBook = store;
             tabs.prefab = Resources.Load<GameObject>(StoreTabPrefab);
             Sold(store);
-            SceneKit.Label(UI + "/CreativeBook/Notify/Question", "Buy?");
+            SceneKit.Label(Windows + "/CreativeBook/Notify/Question", "Buy?");
             GameObject settings = SceneKit.Path("MasterDatabase/Settings");
-            SceneKit.Button(UI + "/CreativeBook/Notify/Ok", settings, "PurchaseCreativeAA");
-            SceneKit.Button(UI + "/CreativeBook/Notify/Cancel", settings, "CloseCreativeNotifyPanel");
-            inventory.creativeNotifyPanel = SceneKit.Path(UI + "/CreativeBook/Notify");
+            SceneKit.Button(Windows + "/CreativeBook/Notify/Ok", settings, "PurchaseCreativeAA");
+            SceneKit.Button(Windows + "/CreativeBook/Notify/Cancel", settings, "CloseCreativeNotifyPanel");
+            inventory.creativeNotifyPanel = SceneKit.Path(Windows + "/CreativeBook/Notify");
             inventory.creativeNotifyPanel.SetActive(false);
             inventory.creativeBookGo = creative;
             creative.SetActive(false);
 
             // The NPC trade store: three trades drawn from the trader's goods when it opens.
-            GameObject trader = SceneKit.Path(UI + "/StoreNPC");
+            GameObject trader = SceneKit.Path(Windows + "/StoreNPC");
             StoreInventory goods = trader.AddComponent<StoreInventory>();
             goods.possibleItems = new List<StoreInventory.Item>
             {
@@ -120,7 +122,7 @@ namespace Start
             goods.storeItems = new List<StoreItem>();
             for (int i = 0; i < 3; i++)
             {
-                string path = UI + "/StoreNPC/Trade" + i;
+                string path = Windows + "/StoreNPC/Trade" + i;
                 StoreItem slot = SceneKit.Add<StoreItem>(path);
                 slot.transform.localPosition = new Vector3(0f, -100f * i, 0f);
                 slot.inventory = collector;
@@ -136,7 +138,7 @@ namespace Start
                 Set(slot, "display", balance);
                 goods.storeItems.Add(slot);
             }
-            SceneKit.Button(UI + "/StoreNPC/Close", settings, "GameMode");
+            SceneKit.Button(Windows + "/StoreNPC/Close", settings, "GameMode");
             inventory.storeNPC = trader;
             trader.SetActive(false);
             VerifyPurchase verify = inventory.verifyPurchaseWindow;

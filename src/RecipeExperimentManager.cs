@@ -43,6 +43,14 @@ public class RecipeExperimentManager : RecipeManager
         }
     }
 
+    /// <summary>
+    /// A manager left before the service started must not be activated by it later.
+    /// </summary>
+    void OnDestroy()
+    {
+        ABTestingManager.OnInit -= Init;
+    }
+
     void Init()
     {
         Activate();

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// An item lying in the world, as a dying mob (Health, LootDrop) or the inventory drops it: the
 /// dropper tells it its count and whether it may be picked up, and the player walking within
-/// reach collects it into the inventory.
+/// reach collects it into the inventory (diamonds into the balance).
 /// </summary>
 public class LootPickup : MonoBehaviour
 {
@@ -29,8 +29,11 @@ public class LootPickup : MonoBehaviour
 			return;
 		if ((PlayerHealth.instance.transform.position - transform.position).sqrMagnitude > reach * reach)
 			return;
-		// A full inventory leaves the loot lying.
-		if (GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Collect(itemName, data, count))
-			Destroy(gameObject);
+		// Diamonds go to the balance; a full inventory leaves the loot lying.
+		if (itemName == "Diamond")
+			DiamondManager.Award(count);
+		else if (!GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().Collect(itemName, data, count))
+			return;
+		Destroy(gameObject);
 	}
 }

@@ -98,7 +98,8 @@ namespace Start
             use.chest = chest.gameObject;
             SceneKit.Add<InvAttachmentPoint>("Player/Camera/Tools/RightHand").slot = InvBaseItem.Slot.Weapon;
             SceneKit.Add<InvAttachmentPoint>("Player/Camera/Tools/LeftHand").slot = InvBaseItem.Slot.LeftHand;
-            inventory.tools = tools;
+            // The Use button reaches the held tool wherever its model hangs: the camera's hand, or the model's in third person.
+            inventory.tools = SceneKit.Path("Player");
             UICamera.fallThrough = tools;
 
             // The quick-slot bar: a tap equips, and one slot at a time is selected.

@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The chat's word lists from Resources/ChatWords: parts of random nicknames, danmu colours and
-/// the tips by level tier (s1-s3 simplified, st1-st3 traditional Chinese). The text asset holds
+/// the tips by level tier (s1-s3 simplified, st1-st3 traditional Chinese); and the item names by
+/// the short names the gift-code server sends ("abbr=Name" lines). The text asset holds
 /// a "[list]" line before each list's entries, one a line.
 /// </summary>
 public class DictionaryManager {
@@ -15,6 +16,17 @@ public class DictionaryManager {
 	public List<string> st1 { get { return List("st1"); } }
 	public List<string> st2 { get { return List("st2"); } }
 	public List<string> st3 { get { return List("st3"); } }
+
+	public Dictionary<string, string> localEnName {
+		get {
+			Dictionary<string, string> names = new Dictionary<string, string>();
+			foreach(string line in List("localEnName")){
+				int split = line.IndexOf('=');
+				names[line.Substring(0, split)] = line.Substring(split + 1);
+			}
+			return names;
+		}
+	}
 
 	/// <summary>
 	/// A word of the first list before one of the second, such as "勇敢的矿工".

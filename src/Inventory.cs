@@ -1652,7 +1652,7 @@ public class Inventory : MonoBehaviour
         if (!string.IsNullOrEmpty(text))
         {
             Dictionary<string, object> table = (Dictionary<string, object>)Json.Deserialize(www.text);
-            int amount = (int)table["amount"];
+            int amount = Convert.ToInt32(table["amount"]);
             Debug.Log("COUPON: Award " + amount + " Diamonds");
 
             if (amount > 0)

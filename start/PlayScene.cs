@@ -167,6 +167,7 @@ namespace Start
             Settings(settings, inventory);
             BuildChat(inventory);
             BuildPay(inventory, settings, collector);
+            BuildGifts(inventory, settings, collector, bag);
             FillHidden(inventory);
         }
 

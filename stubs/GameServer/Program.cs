@@ -57,6 +57,7 @@ namespace GameServer
             Logs.Map(app, state);
             Time.Map(app, state);
             Trades.Map(app, state);
+            Gifts.Map(app, state);
         }
 
         /// <summary>The game's URLs carry a double slash after the host's path; a posted form is read before the handlers.</summary>

@@ -94,6 +94,7 @@ namespace UnityEngine
         public static void OpenURL(string url)
         {
             Debug.Log("OpenURL " + url);
+            openedURLs.Add(url);
         }
     }
 

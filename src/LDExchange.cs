@@ -199,6 +199,7 @@ public class LDExchange : ExchangeBase
 	}
 	//获取名字然后加入背包
 	public void getItemName() {
+		ListgameItem.Clear();
 		for (int i =0 ;i<list.Count;i++) {
 			InvDatabase.GameItem item = new InvDatabase.GameItem();
 			//从字典表中按照motoname缩写找到对应的中文名字

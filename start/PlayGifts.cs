@@ -1,7 +1,7 @@
 // The "PlayingMobile" scene's diamond sinks and gifts: the verify window's confirm button, the skill reset and the
 // bag's row offers, the purchase sound; the coupon dialog, the gift-code window and the window of what a code gave;
 // the daily and VIP gift button with its window (a prefab), the special gift panel; the rewarded-ad panel; and the
-// rating and social buttons on the settings page.
+// rating, upgrade and social buttons on the settings page.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -110,6 +110,7 @@ namespace Start
             gift.buttonLight = SceneKit.Add<Attention>(UI + "/PlayerHUD/DailyGift/Light");
             gift.window = Resources.Load<GameObject>(GiftWindowPrefab);
             gift.parent = SceneKit.Path(Shop + "/Gifts");
+            inventory.giftButton = giftButton;
 
             // The server's special gift, asked for when the world starts.
             GameObject special = SceneKit.Path(Shop + "/SpecialGift");
@@ -128,6 +129,7 @@ namespace Start
             SceneKit.Label(Shop + "/SpecialGift/Panel/Get/Label", "Get");
             MenuClose(Shop + "/SpecialGift/Panel/Close", special, "closeGiftInventoryWindows");
             specialGift.specialGiftPanel.SetActive(false);
+            inventory.SpecialGiftDialog = specialGift.specialGiftPanel;
             special.SetActive(true);
 
             // The rewarded ad for diamonds.
@@ -136,6 +138,7 @@ namespace Start
             AskADPanel askAd = ad.AddComponent<AskADPanel>();
             askAd.showText = SceneKit.Label(Shop + "/AskAD/Text", "");
             askAd.askAdEnum = AskADPanel.AskAdPanelEnum.PurchaseAD;
+            inventory.AskADPanelWindow = ad;
             SceneKit.Button(Shop + "/AskAD/Watch", ad, "ShowFunc");
             SceneKit.Label(Shop + "/AskAD/Watch/Label", "Watch");
             GameObject adOpener = SceneKit.Path(UI + "/PlayerHUD/FreeDiamond");
@@ -156,6 +159,8 @@ namespace Start
             SceneKit.Label(Social + "/Facebook/Label", "Like");
             SceneKit.Add<IfFacebook>(Social + "/Facebook");
             SceneKit.Add<IOSDisappear>(Social);
+            SceneKit.Button(Social + "/Upgrade", settings, "ByFull");
+            SceneKit.Label(Social + "/Upgrade/Label", "Full version");
         }
 
         static GameObject MessageButton(MessageWindowModifier window, string name)

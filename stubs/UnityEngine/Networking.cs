@@ -17,6 +17,8 @@ namespace UnityEngine
 
         readonly Task task;
         volatile bool done;
+        // As in Unity, an answer is seen from the frame after the request started, however fast it came.
+        readonly int startFrame = Time.frameCount;
         byte[] data = new byte[0];
         string mError;
 
@@ -89,32 +91,37 @@ namespace UnityEngine
             }
         }
 
+        bool Done
+        {
+            get { return done && Time.frameCount != startFrame; }
+        }
+
         public bool isDone
         {
-            get { return done; }
+            get { return Done; }
         }
 
         public float progress
         {
-            get { return done ? 1f : 0f; }
+            get { return Done ? 1f : 0f; }
         }
 
         /// <summary>Null while loading and after a success; the failure otherwise.</summary>
         public string error
         {
-            get { return done ? mError : null; }
+            get { return Done ? mError : null; }
         }
 
         public byte[] bytes
         {
-            get { return done ? data : new byte[0]; }
+            get { return Done ? data : new byte[0]; }
         }
 
         public string text
         {
             get
             {
-                if (!done) return "";
+                if (!Done) return "";
                 return new UTF8Encoding(false).GetString(data).TrimStart('\uFEFF');
             }
         }

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using GameServer;
 using Start;
 using UnityEngine;
@@ -116,6 +117,30 @@ namespace Game.Tests
             Assert.True(finished);
             Assert.False(speedUp.enabled);
             Assert.Equal(70, DiamondManager.value);
+
+            // The anvil's repair: the price is the experiment's price a unit times the units to repair.
+            PurchaseSpeedUpRepair repair = Build(delegate
+            {
+                GameObject go = new GameObject("Repair");
+                go.SetActive(false);
+                UIDisplayTime time = go.AddComponent<UIDisplayTime>();
+                time.label = go.AddComponent<UILabel>();
+                PurchaseSpeedUpRepair r = go.AddComponent<PurchaseSpeedUpRepair>();
+                r.displayTime = time;
+                r.labelCost = new GameObject("Cost").AddComponent<UILabel>();
+                r.number = go.AddComponent<NumberExperiment>();
+                r.number.Value = 2f;
+                r.settings = Inventory.Instance;
+                return r;
+            });
+            repair.Activate();
+            repair.cost = 5.5;
+            repair.gameObject.SetActive(true);
+            Player.Wait(0.1f);
+            Assert.Equal("11", repair.labelCost.text);
+            repair.UseButton();
+            Assert.Equal(59, DiamondManager.value);
+            Assert.False(repair.enabled);
         }
 
         [Fact]
@@ -203,7 +228,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheAdRewardsOnlyAWatchedVideoAndRatingOpensTheStore()
+        public void TheAdRewardsOnlyAWatchedVideoAndRatingAndUpgradeOpenTheStore()
         {
             EnterWorld();
             Assert.True(Player.Click(UI + "/PlayerHUD/FreeDiamond"));
@@ -211,7 +236,9 @@ namespace Game.Tests
             Assert.Contains(Notice + T.UI("No video available, please try again later"), Player.Screen());
             Assert.Equal(0, DiamondManager.value);
             // The ad SDK's callback for a video watched to the end.
-            GameObject.Find("AskAD").SendMessage("GetPurchaseResult");
+            Assert.Null(Player.Find(Shop + "/AskAD"));
+            AskADPanel panel = SceneKit.AtPath(Shop + "/AskAD").GetComponent<AskADPanel>();
+            typeof(AskADPanel).GetMethod("GetPurchaseResult", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(panel, null);
             Assert.Equal(1, DiamondManager.value);
 
             Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
@@ -219,6 +246,9 @@ namespace Game.Tests
             Assert.True(Player.Click("UI Root (2D)/SettingsCamera/Social/Rate"));
             Assert.StartsWith("itms-apps://", Application.openedURLs[Application.openedURLs.Count - 1]);
             Assert.Equal(1, PlayerPrefs.GetInt("IsIOSComment"));
+            Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
+            Assert.True(Player.Click("UI Root (2D)/SettingsCamera/Social/Upgrade"));
+            Assert.StartsWith("market://", Application.openedURLs[Application.openedURLs.Count - 1]);
         }
     }
 }

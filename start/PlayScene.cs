@@ -171,6 +171,7 @@ namespace Start
             Fx(inventory, quests, master.terrain);
             Travel(inventory, settings, player);
             BuildCloud();
+            BuildGifts(inventory, settings, collector, bag);
             FillHidden(inventory);
         }
 

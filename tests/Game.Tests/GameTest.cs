@@ -25,6 +25,7 @@ namespace Game.Tests
             Syravia.Terrain.chunk.TerrainLoader.GlobalPersistence = null;
             UserDataPrefs.ReleaseInstance();
             NGUITools.mute = false;
+            LDDailyAwards.Valid = false;
             CharPrefs.Load("Default");
         }
 

@@ -198,6 +198,14 @@ namespace Game.Tests
             EnterWorld("Home", WorldMode.Survival);
             Vector3 home = PlayerObject().transform.position;
             Vector3 start = home + new Vector3(3f, 0f, 0f);
+            // A clear road ahead, whatever the world's seed put there.
+            Vector3i road = Vector3i.Floor(start);
+            for (int x = -1; x <= 1; x++)
+                for (int z = -1; z <= 6; z++)
+                {
+                    Put(new Vector3i(road.X + x, road.Y - 1, road.Z + z), BlockTypes.Rock);
+                    for (int y = 0; y <= 2; y++) Put(new Vector3i(road.X + x, road.Y + y, road.Z + z), BlockTypes.Sunlit);
+                }
             Car car = Vehicle<Car, CarMotor>(start);
             car.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
             Player.Wait(1f);

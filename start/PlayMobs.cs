@@ -72,6 +72,10 @@ namespace Start
             behaviour.experienceGain = 60;
             mob.AddComponent<MobLvl>();
 
+            // Its call now and then, from its own source.
+            mob.AddComponent<AudioSource>();
+            mob.AddComponent<MobsSoundController>().sounds = new AudioClip[] { Clip("Sounds/" + name) };
+
             AISpeakBubbleControl bubbles = mob.AddComponent<AISpeakBubbleControl>();
             bubbles.speakBubble = Resources.Load<GameObject>("Effects/SpeakBubble");
             bubbles.speakBubbleOffset = 2f;

@@ -183,6 +183,12 @@ namespace Game.Tests
             });
             Player.Wait(6f);
             Assert.Contains("Boss", AudioSource.played);
+
+            // A mob calls from its own source within its first seconds.
+            AudioSource.played.Clear();
+            Build(delegate { return UnityEngine.Object.Instantiate(Resources.Load<GameObject>("MobsPrefabs/Butterfly"), player.position + Vector3.forward * 3f, Quaternion.identity); });
+            Player.Wait(6f);
+            Assert.Contains("Butterfly", AudioSource.played);
         }
 
         /// <summary>Lays the ground under a straight walk and walks it; the clips played on the way.</summary>

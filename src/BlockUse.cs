@@ -5,7 +5,7 @@ using Syravia.Terrain.block;
 using Syravia.Terrain.chunk;
 
 /// <summary>
-/// On the "Tools" object: the Use button on a chest or a workstation block within reach opens its
+/// On the "Tools" object: the Use button on a pet opens its storage; on a chest or a workstation block within reach opens its
 /// panel through the Inventory on the "Settings" object. A chest's items are loaded into the chest
 /// storage first; the stations load their own slots from the BlockHit.
 /// </summary>
@@ -19,12 +19,21 @@ public class BlockUse : MonoBehaviour
 
 	void UseButton()
 	{
+		GameObject settings = GameObject.FindWithTag("Settings");
+		// A pet in reach ahead opens its storage; the name dialog then names that pet.
+		PetHealth pet = Pet(view != null ? view : transform);
+		if (pet != null)
+		{
+			PetNames.current = pet.petType;
+			settings.SendMessage("ShowPetInventoryDialog", pet.GetComponentInChildren<InventoryStorage>());
+			return;
+		}
+
 		Vector3i hit, before;
 		if (!Aim(view != null ? view : transform, reach, out hit, out before))
 			return;
 
 		BlockType type = MasterDatabase.instance.terrain.world[hit].type;
-		GameObject settings = GameObject.FindWithTag("Settings");
 		if (type == BlockTypes.Chest)
 		{
 			chest.SendMessage("LoadData", hit);
@@ -43,6 +52,23 @@ public class BlockUse : MonoBehaviour
 		BlockHit block = new BlockHit();
 		block.location = hit;
 		settings.SendMessage(show, block);
+	}
+
+	/// <summary>The nearest living pet with a storage within reach in front of the view, or null.</summary>
+	PetHealth Pet(Transform from)
+	{
+		PetHealth best = null;
+		float bestDistance = reach;
+		foreach (Object o in FindObjectsOfType(typeof(PetHealth)))
+		{
+			PetHealth pet = (PetHealth)o;
+			Vector3 to = pet.transform.position - from.position;
+			if (pet.IsDead() || pet.GetComponentInChildren<InventoryStorage>() == null || to.magnitude > bestDistance || Vector3.Dot(from.forward, to.normalized) <= 0.5f)
+				continue;
+			best = pet;
+			bestDistance = to.magnitude;
+		}
+		return best;
 	}
 
 	/// <summary>

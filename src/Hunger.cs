@@ -91,6 +91,25 @@ public class Hunger : MonoBehaviour {
 			{
 				AddjustCurrentHunger(-hungerPerSec);
 			}
+			Eat();
+		}
+	}
+
+	/// <summary>
+	/// A hungry pet (below 90%, as its icon shows) eats one food it likes from its storage (the collector's).
+	/// </summary>
+	void Eat()
+	{
+		if (collector == null || foodItems == null || curHunger >= maxHunger * 0.9f)
+			return;
+		foreach (Consumable food in foodItems)
+		{
+			if (!collector.Remove(food.item.name, 0, 1))
+				continue;
+			if (food.hunger != null) food.hunger.Apply(gameObject, gameObject, food.item);
+			if (food.health != null) food.health.Apply(gameObject, gameObject, food.item);
+			if (eatSound != null) eatSound.Play();
+			return;
 		}
 	}
 

@@ -61,7 +61,8 @@ namespace Start
             couponInput.label = SceneKit.Label(Shop + "/Coupon/Code/Label", "");
             inventory.couponCode = couponInput.label;
             inventory.petNameWindowLabel = couponInput.label;
-            inventory.couponMessage = SceneKit.Button(Shop + "/Coupon/Ok", settings, "RedeemCoupon");
+            // Its own OK button; the Inventory's couponMessage is the one the name dialog's OK carries.
+            SceneKit.Button(Shop + "/Coupon/Ok", settings, "RedeemCoupon");
             SceneKit.Label(Shop + "/Coupon/Ok/Label", "OK");
             inventory.petNameWindow.SetActive(false);
             inventory.messageWindow.accept.button = MessageButton(inventory.messageWindow, "Accept");

@@ -31,11 +31,49 @@ namespace Start
             mobs.summonEffect = Resources.Load<GameObject>("Effects/Summon");
             // One entry a MOBTypes value, in its order: butterflies in daylight, spiders in the dark.
             Engine.RegisterPrefab(MOBManagement.ResourceType.PetPrefabs + "/Dragon", delegate { return Pet("Dragon", PetNames.Type.Dragon); });
-            // The pet name dialog's input, whose submit renames the current pet.
             PetNames names = SceneKit.Add<PetNames>("MasterDatabase/PetNames");
             names.mobManager = mobs.gameObject;
-            names.petInputLabel = SceneKit.Label("MasterDatabase/PetNames/Input", "");
             mobs.mobs = new MOBManagement.MobSpec[] { Spec(96, 255, 3), Spec(0, 80, 3), Spec(0, 80, 2), Spec(0, 255, 1) };
+        }
+
+        /// <summary>
+        /// The pet's storage dialog (its bag, all rows open, and the button to the name dialog) and the name dialog,
+        /// on the shop camera, which stays on while the GUI is shut; its OK button carries the pet's, the spawn
+        /// point's and the coupon's messages, and the panel that opens it turns on only its own.
+        /// </summary>
+        static void PetDialogs(Inventory inventory, GameObject settings)
+        {
+            inventory.invPetInventory = Panel("PetInventory", "Pet");
+            UIItemStorage grid = SceneKit.Add<UIItemStorage>(UI + "/Inventory/PetInventory/Storage");
+            Grid(grid, null, 8, 2, 4);
+            inventory.invPetStorage = grid.gameObject;
+            ABTestingStorageExperiment rows = grid.gameObject.AddComponent<ABTestingStorageExperiment>();
+            rows.variant = new ABTestingVariant[3];
+            for (int i = 0; i < rows.variant.Length; i++)
+            {
+                GameObject row = SceneKit.Path(UI + "/Inventory/PetInventory/Row" + (i + 2));
+                row.SetActive(false);
+                rows.variant[i] = row.AddComponent<ABTestingVariant>();
+                row.AddComponent<StorageRowPurchase>();
+            }
+            inventory.petLockedRows = SceneKit.Add<StorageLockedRows>(UI + "/Inventory/PetInventory/Rows");
+            inventory.petLockedRows.storageRows = new StorageLockedRows.StorageRow[0];
+            SceneKit.Button(UI + "/Inventory/PetInventory/Name", settings, "ShowPetNamePanel");
+            SceneKit.Label(UI + "/Inventory/PetInventory/Name/Label", "Name");
+
+            const string Dialog = Shop + "/PetName";
+            inventory.petNameWindow2 = SceneKit.Path(Dialog);
+            inventory.petNameTitle2 = SceneKit.Label(Dialog + "/Title", "");
+            UIInput input = SceneKit.Add<UIInput>(Dialog + "/Name");
+            input.label = SceneKit.Label(Dialog + "/Name/Label", "");
+            inventory.petNameWindowLabel2 = input.label;
+            GameObject.Find("MasterDatabase/PetNames").GetComponent<PetNames>().petInputLabel = input.label;
+            inventory.petNameMessage = SceneKit.Button(Dialog + "/Ok", GameObject.Find("MasterDatabase/PetNames"), "OnChangePetName");
+            inventory.bedNameMessage = SceneKit.Path(Dialog + "/Ok").AddComponent<UIButtonMessage>();
+            inventory.couponMessage = SceneKit.Path(Dialog + "/Ok").AddComponent<UIButtonMessage>();
+            inventory.bedNameMessage.enabled = inventory.couponMessage.enabled = false;
+            SceneKit.Label(Dialog + "/Ok/Label", "OK");
+            inventory.petNameWindow2.SetActive(false);
         }
 
         static MOBManagement.MobSpec Spec(byte minLight, byte maxLight, int maxCount)
@@ -112,6 +150,12 @@ namespace Start
             hunger.hitLable = Resources.Load<GameObject>("Effects/HitLabel");
             hunger.foodDesired = new System.Collections.Generic.List<string>();
             hunger.foodDesired.Add("Apple");
+            // Its bag, which the storage dialog shows; the food put in it is eaten from there.
+            InventoryStorage storage = Child<InventoryStorage>(pet, "Storage");
+            storage.storageName = name;
+            storage.size = 8;
+            hunger.collector = pet.AddComponent<InventoryCollector>();
+            hunger.collector.storage.Add(storage);
             return pet;
         }
 

@@ -172,6 +172,7 @@ namespace Start
             Travel(inventory, settings, player);
             BuildCloud();
             BuildGifts(inventory, settings, collector, bag);
+            PetDialogs(inventory, settings);
             FillHidden(inventory);
         }
 

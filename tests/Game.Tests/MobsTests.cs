@@ -9,6 +9,7 @@ namespace Game.Tests
     {
         const string Mobs = "MasterDatabase/Mobs";
         const string UI = "UI Root (2D)/Camera";
+        const string Shop = "UI Root (2D)/ShopCamera";
 
         Transform player;
         MOBManagement manager;
@@ -157,6 +158,24 @@ namespace Game.Tests
             Assert.Contains(Mobs + "/SpiderWeb(Clone)/SpeakBubble(Clone)/Text: Who walks into my web?", Player.Screen());
         }
 
+        /// <summary>The Use button on the pet set before the view: its storage dialog opens.</summary>
+        void UsePet(GameObject pet)
+        {
+            Transform eye = SceneKit.AtPath("Player/Camera/Tools").transform;
+            pet.transform.position = eye.position + eye.forward * 2f;
+            Player.Key("use");
+            Assert.Contains(UI + "/Inventory/PetInventory/Title: Pet", Player.Screen());
+        }
+
+        void Rename(GameObject pet, string name)
+        {
+            UsePet(pet);
+            Assert.True(Player.Click(UI + "/Inventory/PetInventory/Name"));
+            Assert.Contains(Shop + "/PetName/Name/Label: " + PetNames.GetPetName(PetNames.Type.Dragon), Player.Screen());
+            Assert.True(Player.Type(Shop + "/PetName/Name " + name));
+            Assert.True(Player.Click(Shop + "/PetName/Ok"));
+        }
+
         [Fact]
         public void APetLevelsFromItsShareOfAKillIsFedAndKeepsTheNameGivenIt()
         {
@@ -182,25 +201,24 @@ namespace Game.Tests
             Assert.Equal("Lv 2", experience.label.text);
             Assert.Equal(120f, petHealth.maxHealth);
 
-            // Fed an apple it likes, the pet's hunger rises with a floating number.
+            // Used, the pet opens its storage; hungry, it eats the apple it likes put there, its hunger rising.
             hunger.AddjustCurrentHunger(-5f);
             float before = hunger.curHunger;
-            InvDatabase.FindByName("Apple").ApplyEffects(player.gameObject, pet);
-            Assert.Equal(before + 4f, hunger.curHunger, 3);
-            Assert.True(hunger.CanConsume(InvDatabase.FindByName("Apple")));
+            GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>().storage[1][0].item = InvDatabase.CreateItem("Apple", 0, 1);
+            UsePet(pet);
+            Assert.True(Player.Drag(UI + "/Inventory/Bag/Slot(Clone) " + UI + "/Inventory/PetInventory/Storage/Slot(Clone)"));
+            Player.Wait(1.5f);
+            Assert.InRange(hunger.curHunger, before + 3.8f, before + 4f);
+            Assert.Equal(0, hunger.collector.Count("Apple", 0));
 
             // Renamed through the name dialog: a name with punctuation is refused with the filter's message.
-            PetNames names = GameObject.Find("MasterDatabase/PetNames").GetComponent<PetNames>();
-            PetNames.current = PetNames.Type.Dragon;
-            names.petInputLabel.text = "Sm@ug!";
-            names.OnChangePetName();
+            Rename(pet, "Sm@ug!");
             Player.Wait(0.1f);
             Assert.Equal("Dragon", PetNames.GetPetName(PetNames.Type.Dragon));
             string notice = GameObject.Find(UI + "/Notify/Label").GetComponent<UILabel>().text;
             Assert.NotEqual("", notice);
             Assert.Contains(UI + "/Notify/Label: " + notice, Player.Screen());
-            names.petInputLabel.text = "Smaug";
-            names.OnChangePetName();
+            Rename(pet, "Smaug");
             Assert.Equal("Smaug", PetNames.GetPetName(PetNames.Type.Dragon));
 
             Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));

@@ -5,8 +5,8 @@ using Syravia.Terrain.block;
 using Syravia.Terrain.chunk;
 
 /// <summary>
-/// On the "Tools" object: the Use button on a pet opens its storage; on a chest or a workstation block within reach opens its
-/// panel through the Inventory on the "Settings" object. A chest's items are loaded into the chest
+/// On the "Tools" object: the Use button on a pet, a chest or a workstation block within reach opens
+/// its panel (the pet's: its storage) through the Inventory on the "Settings" object. A chest's items are loaded into the chest
 /// storage first; the stations load their own slots from the BlockHit.
 /// </summary>
 public class BlockUse : MonoBehaviour

@@ -540,7 +540,7 @@ namespace UnityEngine
             catch (TargetInvocationException e)
             {
                 Debug.LogException(e.InnerException);
-                if (RethrowErrors) throw e.InnerException;
+                if (RethrowErrors) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
             }
             if (!wantResult && result is IEnumerator && mb.gameObject.activeInHierarchy)
                 StartCoroutine(mb, (IEnumerator)result, null);

@@ -211,11 +211,7 @@ namespace Game.Tests
         static void EnterWorld()
         {
             Syravia.Terrain.chunk.TerrainLoader.GlobalPersistence = null;
-            UserDataPrefs.ReleaseInstance();
-            DiamondDataPrefs.Reload();
-            CharPrefs.Create("Hero");
-            PlayerPrefs.SetString("DefaultCharacter", "Hero");
-            Engine.LoadScene("PlayingMobile");
+            PlayNewCharacter("Hero");
             Player.Wait(3f);
         }
 

@@ -15,11 +15,7 @@ namespace Game.Tests
         void EnterWorld()
         {
             LDUtil.UserID = server.state.NewAccount().userId;
-            UserDataPrefs.ReleaseInstance();
-            DiamondDataPrefs.Reload();
-            CharPrefs.Create("Hero");
-            PlayerPrefs.SetString("DefaultCharacter", "Hero");
-            Engine.LoadScene("PlayingMobile");
+            PlayNewCharacter("Hero");
             Player.Wait(2f);
             Assert.True(Player.Click(Chat + "/Switch"));
             Player.Wait(0.5f);

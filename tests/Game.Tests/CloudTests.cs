@@ -67,11 +67,7 @@ namespace Game.Tests
         static Vector3i PlayAndSave(string name)
         {
             TerrainLoader.GlobalPersistence = null;
-            UserDataPrefs.ReleaseInstance();
-            DiamondDataPrefs.Reload();
-            CharPrefs.Create(name);
-            PlayerPrefs.SetString("DefaultCharacter", name);
-            Engine.LoadScene("PlayingMobile");
+            PlayNewCharacter(name);
             Player.Wait(3f);
             Vector3i feet = Vector3i.Floor(GameObject.FindWithTag("Player").transform.position);
             Vector3i beside = new Vector3i(feet.X + 2, feet.Y, feet.Z);

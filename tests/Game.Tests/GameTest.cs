@@ -35,6 +35,16 @@ namespace Game.Tests
             if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);
         }
 
+        /// <summary>Into the world of a new character, as the character panel's create path leads there.</summary>
+        protected static void PlayNewCharacter(string name)
+        {
+            UserDataPrefs.ReleaseInstance();
+            DiamondDataPrefs.Reload();
+            CharPrefs.Create(name);
+            PlayerPrefs.SetString("DefaultCharacter", name);
+            Engine.LoadScene("PlayingMobile");
+        }
+
         /// <summary>Builds objects as a scene does: their Awake and OnEnable run once the builder is done.</summary>
         protected static T Build<T>(Func<T> builder)
         {

@@ -16,11 +16,7 @@ namespace Game.Tests
         {
             // As at launch: no world chosen yet, and the user's saves read from this test's data folder.
             Syravia.Terrain.chunk.TerrainLoader.GlobalPersistence = null;
-            UserDataPrefs.ReleaseInstance();
-            DiamondDataPrefs.Reload();
-            CharPrefs.Create(name);
-            PlayerPrefs.SetString("DefaultCharacter", name);
-            Engine.LoadScene("PlayingMobile");
+            PlayNewCharacter(name);
             Player.Wait(3f);
         }
 

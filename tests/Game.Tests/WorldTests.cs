@@ -21,11 +21,7 @@ namespace Game.Tests
         /// <summary>A new character in the world; ahead of the view a free cell, then rock.</summary>
         void Enter()
         {
-            UserDataPrefs.ReleaseInstance();
-            DiamondDataPrefs.Reload();
-            CharPrefs.Create("Hero");
-            PlayerPrefs.SetString("DefaultCharacter", "Hero");
-            Engine.LoadScene("PlayingMobile");
+            PlayNewCharacter("Hero");
             Player.Wait(3f);
             quick = SceneKit.AtPath("Player/Inventory/QuickSlots").GetComponent<InventoryStorage>();
             bag = SceneKit.AtPath("Player/Inventory/Bag").GetComponent<InventoryStorage>();

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class GameCommonTests
+    public class GameCommonTests : GameTest
     {
         [Fact]
         public void DiamondPacksAreLookedUpByNeed()

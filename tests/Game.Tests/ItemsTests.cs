@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class RybColourTests
+    public class RybColourTests : GameTest
     {
         [Fact]
         public void ChannelsPackIntoTwoBitsEach()

@@ -2,7 +2,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class NameFilterTests
+    public class NameFilterTests : GameTest
     {
         static string Check(string name, out bool ok)
         {

@@ -148,7 +148,7 @@ namespace Game.Tests
             Assert.True(Player.Click(Title + "/Account"));
             Player.Wait(1f);
             Assert.True(Player.Click(Account + "/Sync"));
-            Assert.Contains(Dialogs + "/Sync/LastUploadTime: " + time, Player.Screen());
+            WaitFor(Dialogs + "/Sync/LastUploadTime: " + time);
             Assert.True(Player.Click(Dialogs + "/Sync/Download"));
             Assert.True(Player.Click(Dialogs + "/SyncReplace/Yes"));
             WaitFor(Dialogs + "/SyncDownload/Title: 下载成功");

@@ -48,7 +48,6 @@ public class TouchControl : MonoBehaviour
     private Vector2 joystickMove;
     private Vector2 crossMove;
     private Vector2 joystickTurn;
-    private float pitch;
 
     /// <summary>From the move joystick: x sideways, y forward, each -1 to 1.</summary>
     public void SetMoveInput(Vector2 input)
@@ -105,10 +104,12 @@ public class TouchControl : MonoBehaviour
         }
 
         turned.Rotate(0f, turn.x, 0f);
-        if (head != null)
+        // Only a turn tilts the head, from where it is: a drag on the touch area pitches it too.
+        if (head != null && turn.y != 0f)
         {
-            pitch = Mathf.Clamp(pitch + turn.y, minimumPitch, maximumPitch);
             Vector3 angles = head.localEulerAngles;
+            float pitch = -(angles.x > 180f ? angles.x - 360f : angles.x);
+            pitch = Mathf.Clamp(pitch + turn.y, minimumPitch, maximumPitch);
             head.localEulerAngles = new Vector3(-pitch, angles.y, angles.z);
         }
         if (enableToolsEffect && tools != null)

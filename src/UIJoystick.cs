@@ -4,6 +4,7 @@ using UnityEngine;
 /// On-screen stick. Dragging moves the thumb up to radius from the centre; position is the tilt,
 /// -1..1 on each axis. With centerOnPress the stick moves its centre to where the finger lands, so a
 /// press alone never tilts it; otherwise the centre stays put and the landing point already counts.
+/// Each change of position is sent as functionName to target (the touch controls).
 /// </summary>
 public class UIJoystick : MonoBehaviour
 {
@@ -11,6 +12,8 @@ public class UIJoystick : MonoBehaviour
 	public Transform thumb;
 	public float radius = 80f;
 	public Vector2 position;
+	public GameObject target;
+	public string functionName;
 
 	private Vector3 restPosition;
 	private Vector2 offset;
@@ -52,6 +55,9 @@ public class UIJoystick : MonoBehaviour
 		position = offset / radius;
 		if (thumb != null) {
 			thumb.localPosition = new Vector3(offset.x, offset.y, thumb.localPosition.z);
+		}
+		if (target != null) {
+			target.SendMessage(functionName, position);
 		}
 	}
 

@@ -25,13 +25,31 @@ namespace Start
             TouchLook look = SceneKit.Add<TouchLook>(UI + "/TouchArea");
             look.target = player.transform;
             look.axes = LookRotation.RotationAxes.MouseX;
-            UIJoystick moveJoy = SceneKit.Add<UIJoystick>(UI + "/PlayerHUD/MoveJoystick");
-            UIJoystick turnJoy = SceneKit.Add<UIJoystick>(UI + "/RightJoystick");
+            TouchLook pitch = SceneKit.Add<TouchLook>(UI + "/TouchArea");
+            pitch.target = eye.transform;
+            pitch.axes = LookRotation.RotationAxes.MouseY;
+            UIJoystick moveJoy = Stick(UI + "/PlayerHUD/MoveJoystick", player, "SetMoveInput");
+            UIJoystick turnJoy = Stick(UI + "/RightJoystick", player, "SetRotationInput");
             turnJoy.gameObject.SetActive(false);
             GameObject moveCross = SceneKit.Path(UI + "/PlayerHUD/MoveCross");
+            Cross(moveCross, control, "Forward", new Vector2(0f, 1f));
+            Cross(moveCross, control, "Back", new Vector2(0f, -1f));
+            Cross(moveCross, control, "Left", new Vector2(-1f, 0f));
+            Cross(moveCross, control, "Right", new Vector2(1f, 0f));
             moveCross.SetActive(false);
             inventory.control = control;
-            inventory.touchLook = new TouchLook[] { look };
+            inventory.touchLook = new TouchLook[] { look, pitch };
+
+            // Jump while held; Fly switches flying, and while flying the elevator's Up and Down lift and lower.
+            SceneKit.Add<JumpActions>(UI + "/PlayerHUD/Jump").target = settings;
+            inventory.JumpButton = SceneKit.Sprite(UI + "/PlayerHUD/Jump", "jump").gameObject;
+            inventory.FlyButton = SceneKit.Button(UI + "/PlayerHUD/Fly", player, "ToggleFly").gameObject;
+            SceneKit.Sprite(UI + "/PlayerHUD/Fly", "fly");
+            GameObject elevator = SceneKit.Path(UI + "/PlayerHUD/Elevator");
+            inventory.ElevatorButtons = Elevator(elevator, inventory.motor, "Up", 1);
+            Elevator(elevator, inventory.motor, "Down", -1);
+            elevator.SetActive(false);
+            inventory.flight.elevatorButtons = elevator;
             inventory.leftJoystick = moveJoy.gameObject;
             inventory.rightJoystick = turnJoy.gameObject;
 
@@ -134,6 +152,33 @@ namespace Start
             lable.lable = go.AddComponent<UnityEngine.UI.Text>();
             lable.upSpeed = 1f;
             return go;
+        }
+
+        /// <summary>An on-screen stick that sends its tilt to the touch controls on the player.</summary>
+        static UIJoystick Stick(string path, GameObject player, string functionName)
+        {
+            UIJoystick stick = SceneKit.Add<UIJoystick>(path);
+            stick.target = player;
+            stick.functionName = functionName;
+            SceneKit.Sprite(path, "joystick");
+            return stick;
+        }
+
+        static void Cross(GameObject cross, TouchControl control, string name, Vector2 direction)
+        {
+            CrossButton button = SceneKit.Child(cross, name).AddComponent<CrossButton>();
+            button.control = control;
+            button.direction = direction;
+            button.gameObject.AddComponent<UISprite>().spriteName = "cross_" + name.ToLowerInvariant();
+        }
+
+        static ElevatorActions Elevator(GameObject elevator, CharacterMotor motor, string name, int direction)
+        {
+            ElevatorActions button = SceneKit.Child(elevator, name).AddComponent<ElevatorActions>();
+            button.motor = motor;
+            button.direction = direction;
+            button.gameObject.AddComponent<UISprite>().spriteName = "fly_" + name.ToLowerInvariant();
+            return button;
         }
 
         /// <summary>A slider preference (FloatPreference or IntPreference) with its slider and value label.</summary>

@@ -1,6 +1,7 @@
 // What a player does on the screen: touches (clicks), typing into an input, keys, waiting, and reading the screen.
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 
@@ -60,6 +61,34 @@ namespace Start
             UICamera.currentTouchID = -1;
             Engine.Frame();
             return true;
+        }
+
+        /// <summary>
+        /// A touch held on an active object: it lands on the object, moves by (dx, dy) screen pixels (OnDrag), stays
+        /// for that many seconds of game time and is released. The line is "path dx dy seconds".
+        /// </summary>
+        public static bool Hold(string line)
+        {
+            string[] parts = line.Trim().Split(' ');
+            int n = parts.Length;
+            float dx, dy, seconds;
+            if (n < 4 || !Number(parts[n - 3], out dx) || !Number(parts[n - 2], out dy) || !Number(parts[n - 1], out seconds))
+                return false;
+            GameObject go = Find(string.Join(" ", parts, 0, n - 3));
+            if (go == null) return false;
+            Vector3 at = go.transform.root.InverseTransformPoint(go.transform.position);
+            UICamera.lastTouchPosition = new Vector2(at.x + UnityEngine.Screen.width * 0.5f, at.y + UnityEngine.Screen.height * 0.5f);
+            UICamera.Notify(go, "OnPress", true);
+            if (dx != 0f || dy != 0f) UICamera.Notify(go, "OnDrag", new Vector2(dx, dy));
+            Engine.Run(seconds);
+            UICamera.Notify(go, "OnPress", false);
+            Engine.Frame();
+            return true;
+        }
+
+        static bool Number(string text, out float value)
+        {
+            return float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
         }
 
         /// <summary>Two paths on a line (each may hold spaces), the second may be "-" for the fallthrough.</summary>

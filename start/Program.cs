@@ -7,7 +7,7 @@ namespace Start
 {
     public static class Program
     {
-        const string Help = "commands: click <path> | type <path> <text> | drag <path> <path or -> | split <path> <path> | key <name> | wait <seconds> | show | quit";
+        const string Help = "commands: click <path> | type <path> <text> | drag <path> <path or -> | split <path> <path> | hold <path> <dx> <dy> <seconds> | key <name> | wait <seconds> | show | quit";
 
         public static int Main(string[] args)
         {
@@ -38,6 +38,9 @@ namespace Start
                         break;
                     case "split":
                         if (!Player.Split(rest)) Console.WriteLine("split takes two active paths: " + rest);
+                        break;
+                    case "hold":
+                        if (!Player.Hold(rest)) Console.WriteLine("usage: hold <path> <dx> <dy> <seconds> (an active path, numbers)");
                         break;
                     case "key":
                         Player.Key(rest);

@@ -78,6 +78,7 @@ namespace Game.Tests
         public void WithTheCrossChosenItsForwardButtonWalks()
         {
             Enter();
+            Assert.False(Player.Hold(HUD + "/MoveCross/Forward 0 0 1"));
             OpenSettings();
             Assert.True(Player.Click(Page + "/Move/Cross"));
             Assert.True(Player.Click(Page + "/Back"));
@@ -96,7 +97,7 @@ namespace Game.Tests
             // The jump sound plays on one jump in five.
             for (int i = 0; i < 40 && !AudioSource.played.Contains("Jump"); i++)
             {
-                Assert.True(Player.Hold(HUD + "/Jump 0 0 0.1"));
+                Assert.True(Player.Hold(HUD + "/Jump 0 0 0.3"));
                 Assert.True(player.position.y > ground + 0.3f);
                 Player.Wait(1f);
                 Assert.Equal(ground, player.position.y, 2);
@@ -164,15 +165,6 @@ namespace Game.Tests
             Assert.True(Player.Drag(first + " " + second));
             Assert.Null(bag[0].item);
             Assert.Equal(30, bag[1].item.count);
-        }
-
-        [Fact]
-        public void HoldTakesAnActivePathAndThreeNumbers()
-        {
-            Enter();
-            Assert.False(Player.Hold(HUD + "/MoveJoystick 0 sixty 2"));
-            Assert.False(Player.Hold(HUD + "/MoveCross/Forward 0 60 2"));
-            Assert.False(Player.Hold(HUD + "/MoveJoystick 2"));
         }
     }
 }

@@ -79,7 +79,11 @@ namespace Start
             Vector3 at = go.transform.root.InverseTransformPoint(go.transform.position);
             UICamera.lastTouchPosition = new Vector2(at.x + UnityEngine.Screen.width * 0.5f, at.y + UnityEngine.Screen.height * 0.5f);
             UICamera.Notify(go, "OnPress", true);
-            if (dx != 0f || dy != 0f) UICamera.Notify(go, "OnDrag", new Vector2(dx, dy));
+            if (dx != 0f || dy != 0f)
+            {
+                UICamera.lastTouchPosition += new Vector2(dx, dy);
+                UICamera.Notify(go, "OnDrag", new Vector2(dx, dy));
+            }
             Engine.Run(seconds);
             UICamera.Notify(go, "OnPress", false);
             Engine.Frame();

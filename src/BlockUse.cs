@@ -6,7 +6,8 @@ using Syravia.Terrain.chunk;
 
 /// <summary>
 /// On the "Tools" object: the Use button on a pet, a chest or a workstation block within reach opens
-/// its panel (the pet's: its storage) through the Inventory on the "Settings" object. A chest's items are loaded into the chest
+/// its panel (the pet's: its storage) through the Inventory on the "Settings" object; on a vehicle
+/// within reach it mounts the vehicle. A chest's items are loaded into the chest
 /// storage first; the stations load their own slots from the BlockHit.
 /// </summary>
 public class BlockUse : MonoBehaviour
@@ -26,6 +27,12 @@ public class BlockUse : MonoBehaviour
 		{
 			PetNames.current = pet.petType;
 			settings.SendMessage("ShowPetInventoryDialog", pet.GetComponentInChildren<InventoryStorage>());
+			return;
+		}
+		PlayerMounted vehicle = Vehicle(view != null ? view : transform);
+		if (vehicle != null)
+		{
+			vehicle.Mount();
 			return;
 		}
 
@@ -66,6 +73,23 @@ public class BlockUse : MonoBehaviour
 			if (pet.IsDead() || pet.GetComponentInChildren<InventoryStorage>() == null || to.magnitude > bestDistance || Vector3.Dot(from.forward, to.normalized) <= 0.5f)
 				continue;
 			best = pet;
+			bestDistance = to.magnitude;
+		}
+		return best;
+	}
+
+	/// <summary>The nearest vehicle not ridden within reach in front of the view, or null.</summary>
+	PlayerMounted Vehicle(Transform from)
+	{
+		PlayerMounted best = null;
+		float bestDistance = reach;
+		foreach (Object o in FindObjectsOfType(typeof(PlayerMounted)))
+		{
+			PlayerMounted mount = (PlayerMounted)o;
+			Vector3 to = mount.transform.position - from.position;
+			if (mount.mounted || to.magnitude > bestDistance || Vector3.Dot(from.forward, to.normalized) <= 0.5f)
+				continue;
+			best = mount;
 			bestDistance = to.magnitude;
 		}
 		return best;

@@ -1,19 +1,24 @@
 using UnityEngine;
 using Syravia.MathLib;
+using Syravia.Terrain;
 using Syravia.Terrain.chunk;
 
 /// <summary>
 /// On the tool an item brings into the right hand (its attachment, under "Tools"): what the Use
 /// button does with the held item. A block item is placed before the block aimed at, food is eaten,
-/// a weapon hits the nearest actor in reach in front, an explosive goes off on the block aimed at.
+/// a weapon hits the nearest actor in reach in front, an explosive goes off on the block aimed at,
+/// a summoner or a vehicle sets its pet or vehicle down before the player. A bed placed is added to
+/// the world's beds and the spawn-point name dialog opens to name it.
 /// The item's effects (InvEffect) do the rest; each use takes one item, a hit wears one unit.
 /// </summary>
 public class ItemUse : MonoBehaviour
 {
-	public enum Action { Place, Eat, Hit, Explode }
+	public enum Action { Place, Eat, Hit, Explode, SetDown }
 
 	public Action action;
 	public float reach = 4f;
+	/// <summary>What SetDown puts before the player: a Resources path (PetPrefabs/Dragon).</summary>
+	public string resource;
 
 	void UseButton()
 	{
@@ -35,6 +40,15 @@ public class ItemUse : MonoBehaviour
 				return;
 			MasterDatabase.instance.terrain.world[before] = new Block(type);
 			Take(held, held.item.durability);
+			if (type == BlockTypes.Bed)
+			{
+				Bed bed = new Bed();
+				bed.name = item.name;
+				bed.position = before;
+				MasterDatabase.instance.terrain.world.AddBed(bed);
+				TeleportTool.naming = bed;
+				GameObject.FindWithTag("Settings").SendMessage("ShowBedNamePanel");
+			}
 			break;
 
 		case Action.Eat:
@@ -55,6 +69,13 @@ public class ItemUse : MonoBehaviour
 				return;
 			Take(held, held.item.durability);
 			item.ApplyEffects(player, player, new Vector3(hit.X + 0.5f, hit.Y + 0.5f, hit.Z + 0.5f));
+			break;
+
+		case Action.SetDown:
+			Vector3 ahead = player.transform.forward;
+			ahead.y = 0f;
+			Instantiate(Resources.Load(resource), player.transform.position + ahead.normalized * 2f, player.transform.rotation);
+			Take(held, held.item.durability);
 			break;
 		}
 	}

@@ -256,7 +256,8 @@ namespace Start
             store.soldAnimals = new List<StoreBook.CategoryItems>();
             store.soldPlants = new List<StoreBook.CategoryItems>();
             store.soldVehicles = new List<StoreBook.CategoryItems>();
-            string[] goods = { "Plank", "Stone", "Torch", "Furnace", "Stick", "Coal", "Iron Bar", "Iron Dig", "Iron Hammer", "TNT", "Apple", "Wheat" };
+            string[] goods = { "Plank", "Stone", "Torch", "Furnace", "Stick", "Coal", "Iron Bar", "Iron Dig", "Iron Hammer", "TNT", "Apple", "Wheat",
+                "Bed", "Dragon Summoner", "Car", "Boat" };
             foreach (string name in goods)
             {
                 InvBaseItem item = InvDatabase.FindByName(name);

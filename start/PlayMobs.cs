@@ -69,7 +69,7 @@ namespace Start
             inventory.petNameWindowLabel2 = input.label;
             GameObject.Find("MasterDatabase/PetNames").GetComponent<PetNames>().petInputLabel = input.label;
             inventory.petNameMessage = SceneKit.Button(Dialog + "/Ok", GameObject.Find("MasterDatabase/PetNames"), "OnChangePetName");
-            inventory.bedNameMessage = SceneKit.Path(Dialog + "/Ok").AddComponent<UIButtonMessage>();
+            inventory.bedNameMessage = SceneKit.Button(Dialog + "/Ok", GameObject.Find("MasterDatabase/TeleportTool"), "NameBed");
             inventory.couponMessage = SceneKit.Path(Dialog + "/Ok").AddComponent<UIButtonMessage>();
             inventory.bedNameMessage.enabled = inventory.couponMessage.enabled = false;
             SceneKit.Label(Dialog + "/Ok/Label", "OK");

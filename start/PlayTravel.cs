@@ -1,5 +1,6 @@
 // The play scene's ways through the worlds: the mines visit and the event worlds ("Mineral", "Farm") with their
-// panel, hardcore mode, the hazard icons, the third-person view, the minimap, and the bed and world lists.
+// panel, hardcore mode, the hazard icons, the third-person view, the minimap, and the bed and world lists; the bed,
+// the pet summoner and the vehicles that the items set down.
 using System.IO;
 using Syravia.Terrain.chunk;
 using UnityEngine;
@@ -32,10 +33,66 @@ namespace Start
             SceneKit.Path("MasterDatabase/Fuben").GetComponent<LDBFubenManager>().sceneIndex = index;
         }
 
+        /// <summary>The tools of the bed, the summoner and the vehicles, and what they set down.</summary>
+        static void TravelPrefabs()
+        {
+            Engine.RegisterPrefab("Tools/Bed", delegate { return Tool("Bed", ItemUse.Action.Place); });
+            Engine.RegisterPrefab("Tools/DragonSummoner", delegate { return HeldItem(SetDown("DragonSummoner", "PetPrefabs/Dragon"), "DragonSummoner"); });
+            Engine.RegisterPrefab("ToolsPrefab/DragonSummoner", delegate { return Model("DragonSummoner"); });
+            Engine.RegisterPrefab("Tools/Car", delegate { return HeldVehicle("Car"); });
+            Engine.RegisterPrefab("Tools/Boat", delegate { return HeldVehicle("Boat"); });
+            Engine.RegisterPrefab("VehiclePrefabs/Car", delegate
+            {
+                GameObject car = Vehicle("Car");
+                CarMotor motor = car.AddComponent<CarMotor>();
+                motor.car = car.AddComponent<Car>();
+                motor.car.mountMotor = motor;
+                return car;
+            });
+            Engine.RegisterPrefab("VehiclePrefabs/Boat", delegate
+            {
+                GameObject boat = Vehicle("Boat");
+                BoatMotor motor = boat.AddComponent<BoatMotor>();
+                motor.boat = boat.AddComponent<Boat>();
+                motor.boat.mountMotor = motor;
+                return boat;
+            });
+            foreach (string name in new string[] { "Car", "Boat" })
+            {
+                string model = name;
+                Engine.RegisterPrefab(AutoLoadResource.ResourceType.Vehicles + "/" + model, delegate { return Model(model); });
+            }
+        }
+
+        static GameObject SetDown(string name, string resource)
+        {
+            GameObject tool = Tool(name, ItemUse.Action.SetDown);
+            tool.GetComponent<ItemUse>().resource = resource;
+            return tool;
+        }
+
+        /// <summary>A vehicle item's tool: the hand holds the vehicle's model, from Vehicles/.</summary>
+        static GameObject HeldVehicle(string name)
+        {
+            GameObject tool = HeldItem(SetDown(name, "VehiclePrefabs/" + name), name);
+            tool.transform.GetChild(0).GetComponent<AutoLoadResource>().type = AutoLoadResource.ResourceType.Vehicles;
+            return tool;
+        }
+
+        /// <summary>A vehicle as its prefab holds it: a body and its mesh.</summary>
+        static GameObject Vehicle(string name)
+        {
+            GameObject vehicle = new GameObject(name);
+            vehicle.AddComponent<AABBCharacterController>();
+            Child<MeshRenderer>(vehicle, "Mesh");
+            return vehicle;
+        }
+
         static void Travel(Inventory inventory, GameObject settings, GameObject player)
         {
             Engine.RegisterPrefab("UI/LoadingBar", LoadingBar);
             Engine.RegisterPrefab("UI/BedItem", BedItem);
+            Engine.RegisterPrefab("UI/WorldItem", WorldItem);
 
             // The mines visit lives on across its scenes, so a scene loaded later keeps the first one.
             if (MysteriousMines_temp._instence == null)
@@ -135,7 +192,11 @@ namespace Start
             beds.template = Resources.Load<UIBedItem>("UI/BedItem");
             beds.terrain = SceneKit.Path("MasterDatabase/Terrain").GetComponent<TerrainLoader>();
             inventory.bedList = beds.gameObject;
-            inventory.worldList = SceneKit.Path(Teleport + "/Worlds");
+            SceneKit.Add<UITable>(Teleport + "/Worlds");
+            UIWorldList worlds = SceneKit.Add<UIWorldList>(Teleport + "/Worlds");
+            worlds.template = Resources.Load<UIWorldItem>("UI/WorldItem");
+            worlds.worlds = SceneKit.Path("MasterDatabase/Terrain").GetComponent<JsonWorldManager>();
+            inventory.worldList = worlds.gameObject;
             inventory.teleportList.SetActive(false);
             inventory.bedList.SetActive(false);
             inventory.worldList.SetActive(false);
@@ -168,6 +229,14 @@ namespace Start
             GameObject row = new GameObject("Bed");
             row.AddComponent<BoxCollider>();
             SceneKit.Fill(row.AddComponent<UIBedItem>());
+            return row;
+        }
+
+        static GameObject WorldItem()
+        {
+            GameObject row = new GameObject("World");
+            row.AddComponent<BoxCollider>();
+            SceneKit.Fill(row.AddComponent<UIWorldItem>());
             return row;
         }
     }

@@ -35,6 +35,7 @@ namespace Start
                 Engine.RegisterPrefab(LootPrefab + item, delegate { return Loot(item); });
             }
             Engine.RegisterPrefab(BagSlotPrefab, BagSlot);
+            TravelPrefabs();
         }
 
         static GameObject Tool(string name, ItemUse.Action action)

@@ -16,6 +16,7 @@ namespace Game.Tests
     {
         const string UI = "UI Root (2D)/Camera";
         const string Fuben = "wQuestGUI/FubenCamera/Panel";
+        const string Shop = "UI Root (2D)/ShopCamera";
         /// <summary>A motor input source besides the touch controls, which hold theirs at rest.</summary>
         const int Pad = 1;
 
@@ -178,54 +179,67 @@ namespace Game.Tests
             Assert.Single(hits);
         }
 
-        static T Vehicle<T, M>(Vector3 at) where T : PlayerMounted where M : CharacterMotor
+        /// <summary>Bought in the creative store (its tab, the row of its icon), then tapped in the quick-slot bar: the hand holds it.</summary>
+        static void BuyAndHold(string tab, string icon)
         {
-            GameObject go = new GameObject(typeof(T).Name);
-            go.transform.position = at;
-            go.AddComponent<AABBCharacterController>();
-            T mount = go.AddComponent<T>();
-            M motor = go.AddComponent<M>();
-            mount.mountMotor = motor;
-            if (motor is CarMotor) ((CarMotor)(object)motor).car = (Car)(object)mount;
-            else ((BoatMotor)(object)motor).boat = (Boat)(object)mount;
-            Player.Wait(1f);
-            return mount;
+            DiamondManager.Award(500);
+            Assert.True(Player.Click(UI + "/PlayerHUD/CreativeBook"));
+            Assert.True(Player.Click(Row(Player.Screen(), "/Label: " + tab)));
+            Player.Wait(0.2f);
+            Assert.True(Player.Click(Row(Player.Screen(), "/Icon [" + icon + "]")));
+            Assert.True(Player.Click(Shop + "/CreativeBook/Notify/Ok"));
+            Player.Key("exit");
+            InventoryStorage quick = SceneKit.AtPath("Player/Inventory/QuickSlots").GetComponent<InventoryStorage>();
+            for (int i = 0; i < quick.size; i++)
+                if (quick[i].item != null && quick[i].item.name == icon)
+                    Assert.True(Player.Click(UI + "/QuickSlots/Slot" + i));
+        }
+
+        /// <summary>The path of the row whose line on the screen ends so.</summary>
+        static string Row(string screen, string end)
+        {
+            foreach (string line in screen.Split('\n'))
+                if (line.EndsWith(end)) return line.Substring(0, line.Length - end.Length);
+            Assert.Fail(end + " not on the screen: " + screen);
+            return null;
         }
 
         [Fact]
-        public void ACarDrivesOnlyWhenMountedAndABoatOnlyOnWater()
+        public void ACarSetDownIsMountedDrivesAndIsLeftAndABoatStaysOnLand()
         {
-            EnterWorld("Home", WorldMode.Survival);
-            Vector3 home = PlayerObject().transform.position;
-            Vector3 start = home + new Vector3(3f, 0f, 0f);
+            EnterWorld("Home", WorldMode.Creative);
             // A clear road ahead, whatever the world's seed put there.
-            Vector3i road = Vector3i.Floor(start);
-            for (int x = -1; x <= 1; x++)
-                for (int z = -1; z <= 6; z++)
+            Vector3i road = Vector3i.Floor(PlayerObject().transform.position);
+            for (int x = -2; x <= 2; x++)
+                for (int z = -2; z <= 10; z++)
                 {
                     Put(new Vector3i(road.X + x, road.Y - 1, road.Z + z), BlockTypes.Rock);
                     for (int y = 0; y <= 2; y++) Put(new Vector3i(road.X + x, road.Y + y, road.Z + z), BlockTypes.Sunlit);
                 }
-            Car car = Vehicle<Car, CarMotor>(start);
-            car.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
+            BuyAndHold("Vehicles", "Car");
+            Player.Key("use");
             Player.Wait(1f);
-            Assert.Equal(start.z, car.transform.position.z, 1);
-            car.Mount();
+            Car car = UnityEngine.Object.FindObjectOfType<Car>();
+            Vector3 start = car.transform.position;
+            Assert.True(start.z > PlayerObject().transform.position.z + 1f, start + " " + PlayerObject().transform.position);
+
+            Player.Key("use");
+            Assert.True(car.mounted);
+            Assert.Same(car.transform, PlayerObject().transform.parent);
+            // The move stick's input, which the touch controls hand to the mount's motor.
             car.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
             Player.Wait(1f);
             Assert.True(car.transform.position.z > start.z + 1f, car.transform.position + " " + start);
-            PlayerMounted.UnMount();
+            Player.Key("unmount");
+            Assert.False(PlayerMounted.isMounted);
+            Assert.Null(PlayerObject().transform.parent);
 
-            // A dry rock floor high above the start, which may be under water.
-            Vector3i floor = Vector3i.Floor(home + Vector3.up * 10f);
-            for (int x = -2; x <= 2; x++)
-                for (int z = -2; z <= 8; z++)
-                {
-                    Put(new Vector3i(floor.X + x, floor.Y, floor.Z + z), BlockTypes.Rock);
-                    for (int y = 1; y <= 3; y++) Put(new Vector3i(floor.X + x, floor.Y + y, floor.Z + z), BlockTypes.Sunlit);
-                }
-            Boat boat = Vehicle<Boat, BoatMotor>(new Vector3(floor.X + 0.5f, floor.Y + 2f, floor.Z + 0.5f));
-            boat.Mount();
+            BuyAndHold("Vehicles", "Boat");
+            Player.Key("use");
+            Player.Wait(1f);
+            Boat boat = UnityEngine.Object.FindObjectOfType<Boat>();
+            Player.Key("use");
+            Assert.True(boat.mounted);
             Vector3 dry = boat.transform.position;
             boat.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
             Player.Wait(1f);
@@ -272,47 +286,59 @@ namespace Game.Tests
             Assert.True(map.position.y > p.y);
         }
 
-        [Fact]
-        public void TheBedListListsTheBedsAndAClickTeleportsThere()
+        /// <summary>A Bed bought and used on the rock ahead of the view: it stands before the rock and its name dialog opens.</summary>
+        Vector3i UseBed()
         {
-            EnterWorld("Home", WorldMode.Survival);
-            IWorld world = MasterDatabase.instance.terrain.world;
-            Vector3i feet = Feet();
-            foreach (int dx in new int[] { 20, 40 })
-            {
-                Bed bed = new Bed();
-                bed.name = "Bed " + dx;
-                bed.position = new Vector3i(feet.X + dx, feet.Y + 10, feet.Z);
-                Put(bed.position, BlockTypes.Rock);
-                world.AddBed(bed);
-            }
-
-            Assert.True(Player.Click(UI + "/PlayerHUD/BedsButton"));
-            string screen = Player.Screen();
-            Assert.True(screen.Contains("UI Root (2D)/Teleport/Beds/Bed(Clone)/label: Bed 40"), screen);
-            Assert.Contains("UI Root (2D)/Teleport/Beds/Bed(Clone)[2]/label: Bed 20", screen);
-            Assert.True(Player.Click("UI Root (2D)/Teleport/Beds/Bed(Clone)[2]"));
-            Vector3 at = PlayerObject().transform.position;
-            Assert.True(new Vector3i(feet.X + 20, 0, feet.Z) == new Vector3i(Mathf.FloorToInt(at.x), 0, Mathf.FloorToInt(at.z)), at + " " + feet);
-            Assert.InRange(at.y, feet.Y + 11.5f, feet.Y + 12.5f);
+            EnterWorld("Home", WorldMode.Creative);
+            Vector3i eye = Vector3i.Floor(SceneKit.AtPath("Player/Camera/Tools").transform.position);
+            Vector3i at = new Vector3i(eye.X, eye.Y, eye.Z + 1);
+            Put(at, BlockTypes.Sunlit);
+            Put(new Vector3i(eye.X, eye.Y, eye.Z + 2), BlockTypes.Rock);
+            BuyAndHold("Items", "Bed");
+            Player.Key("use");
+            Assert.Equal(BlockTypes.Bed, MasterDatabase.instance.terrain.world[at].type);
+            Assert.Contains(Shop + "/PetName/Title: " + T.UI("Enter spawn point name", new object[0]), Player.Screen());
+            return at;
         }
 
         [Fact]
-        public void AWorldItemTeleportsToItsWorld()
+        public void ABedNamedIsListedAndItsRowBringsThePlayerBackInANewSession()
         {
+            Vector3i bed = UseBed();
+            Assert.True(Player.Type(Shop + "/PetName/Name Home"));
+            Assert.True(Player.Click(Shop + "/PetName/Ok"));
+            Assert.True(Player.Click(UI + "/PlayerHUD/BedsButton"));
+            Assert.Contains("UI Root (2D)/Teleport/Beds/Bed(Clone)/label: Home", Player.Screen());
+
+            Engine.LoadScene("PlayingMobile");
+            Player.Wait(2f);
+            Assert.True(Player.Click(UI + "/PlayerHUD/BedsButton"));
+            Assert.True(Player.Click(Row(Player.Screen(), "/label: Home")));
+            Vector3 at = PlayerObject().transform.position;
+            Assert.True(new Vector3i(bed.X, 0, bed.Z) == new Vector3i(Mathf.FloorToInt(at.x), 0, Mathf.FloorToInt(at.z)), at + " " + bed);
+            Assert.InRange(at.y, bed.Y + 1.5f, bed.Y + 2.5f);
+        }
+
+        [Fact]
+        public void ABedLeftUnnamedKeepsItsItemsNameWithTheFiltersNotice()
+        {
+            UseBed();
+            Assert.True(Player.Type(Shop + "/PetName/Name"));
+            Assert.True(Player.Click(Shop + "/PetName/Ok"));
+            Assert.Contains(UI + "/Notify/Label: 名字不能为空", Player.Screen());
+            Assert.True(Player.Click(UI + "/PlayerHUD/BedsButton"));
+            Assert.Contains("UI Root (2D)/Teleport/Beds/Bed(Clone)/label: Bed", Player.Screen());
+        }
+
+        [Fact]
+        public void TheWorldListListsEachWorldOnDiskAndATapLoadsIt()
+        {
+            Build(delegate { return new GameObject("W").AddComponent<JsonWorldManager>(); }).Load("Other");
             EnterWorld("Home", WorldMode.Survival);
-            JsonWorldManager worlds = GameObject.FindWithTag("Terrain").GetComponent<JsonWorldManager>();
-            worlds.Load("Other");
             Assert.True(Player.Click(UI + "/PlayerHUD/WorldsButton"));
-            UIWorldItem row = Build(delegate
-            {
-                UIWorldItem item = SceneKit.Add<UIWorldItem>("UI Root (2D)/Teleport/Worlds/World");
-                item.label = SceneKit.Label("UI Root (2D)/Teleport/Worlds/World/Label", "");
-                return item;
-            });
-            Player.Wait(0.1f);
-            row.SetWorld(worlds.List().Find(delegate(WorldManager.WorldDescription d) { return d.name == "Other"; }));
-            Assert.True(Player.Click("UI Root (2D)/Teleport/Worlds/World"));
+            string screen = Player.Screen();
+            Row(screen, "/label: Home");
+            Assert.True(Player.Click(Row(screen, "/label: Other")));
             Player.Wait(1f);
             Assert.Equal("PlayingMobile", Application.loadedLevelName);
             Assert.Equal("Other", ((FSWorldPersistence)TerrainLoader.GlobalPersistence).directory.Name);

@@ -82,6 +82,7 @@ namespace Syravia.Terrain.chunk
 		public static readonly BlockType Cauldron = Add("Cauldron", Ground, 15);
 		public static readonly BlockType Anvil = Add("Anvil", Ground, 15);
 		public static readonly BlockType ColoringBlock = Add("ColoringBlock", Ground, 15);
+		public static readonly BlockType Bed = Add("Bed", Ground, 0);
 		// Runs after the kinds above are made: what breaks, and how each ground kind sounds.
 		static BlockTypes()
 		{

@@ -5,7 +5,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    public class MobsTests : GameTest
+    public class MobsTests : ServerTest
     {
         const string Mobs = "MasterDatabase/Mobs";
         const string UI = "UI Root (2D)/Camera";
@@ -158,6 +158,24 @@ namespace Game.Tests
             Assert.Contains(Mobs + "/SpiderWeb(Clone)/SpeakBubble(Clone)/Text: Who walks into my web?", Player.Screen());
         }
 
+        /// <summary>The Dragon's summoner from a gift code, held from the quick-slot bar and used: the Dragon comes out.</summary>
+        GameObject Summon(string code)
+        {
+            Assert.True(Player.Click(UI + "/PlayerHUD/GiftCode"));
+            Assert.True(Player.Type(Shop + "/Exchange/Code " + code));
+            Assert.True(Player.Click(Shop + "/Exchange/Get"));
+            Player.Wait(1f);
+            Assert.True(Player.Click(Shop + "/ExchangeItems/Close"));
+            InventoryStorage quick = SceneKit.AtPath("Player/Inventory/QuickSlots").GetComponent<InventoryStorage>();
+            for (int i = 0; i < quick.size; i++)
+                if (quick[i].item != null && quick[i].item.name == "Dragon Summoner")
+                    Assert.True(Player.Click(UI + "/QuickSlots/Slot" + i));
+            Player.Key("use");
+            PetHealth dragon = Object.FindObjectOfType<PetHealth>();
+            Assert.Equal(PetNames.Type.Dragon, dragon.petType);
+            return dragon.gameObject;
+        }
+
         /// <summary>The Use button on the pet set before the view: its storage dialog opens.</summary>
         void UsePet(GameObject pet)
         {
@@ -179,10 +197,12 @@ namespace Game.Tests
         [Fact]
         public void APetLevelsFromItsShareOfAKillIsFedAndKeepsTheNameGivenIt()
         {
+            LDUtil.UserID = server.state.NewAccount().userId;
+            server.state.AddGiftCode("DRAGON01", "lzhq", 1);
             EnterWorld();
+            GameObject pet = Summon("DRAGON01");
             GoDownAtNight();
             Health mob = FirstMob();
-            GameObject pet = (GameObject)Object.Instantiate(Resources.Load<GameObject>("PetPrefabs/Dragon"), player.position, Quaternion.identity);
             PetExperience experience = pet.GetComponent<PetExperience>();
             Hunger hunger = pet.GetComponent<Hunger>();
             Player.Wait(0.1f);

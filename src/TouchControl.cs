@@ -83,8 +83,10 @@ public class TouchControl : MonoBehaviour
         Vector2 move = joyMove ? joystickMove : crossMove;
         if (move.sqrMagnitude > 1f)
             move = move / move.magnitude;
+        // A mount's motor (car, boat) steers by the stick itself: x turns, z drives.
+        Vector3 input = new Vector3(move.x, 0f, move.y);
         if (motor != null)
-            motor.SetInputMoveDirection(MotorInput, turned.rotation * new Vector3(move.x, 0f, move.y));
+            motor.SetInputMoveDirection(MotorInput, PlayerMounted.isMounted ? input : turned.rotation * input);
 
         Vector2 turn = Vector2.zero;
         if (joyRotation)

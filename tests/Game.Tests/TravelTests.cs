@@ -18,7 +18,6 @@ namespace Game.Tests
         const string Fuben = "wQuestGUI/FubenCamera/Panel";
         const string Shop = "UI Root (2D)/ShopCamera";
         /// <summary>A motor input source besides the touch controls, which hold theirs at rest.</summary>
-        const int Pad = 1;
 
         static GameObject PlayerObject()
         {
@@ -51,12 +50,10 @@ namespace Game.Tests
             base.Dispose();
         }
 
+        /// <summary>Holds the move stick that way (the player faces +z as it lands): x sideways, z forward.</summary>
         static void Walk(Vector3 direction, float seconds)
         {
-            CharacterMotor motor = PlayerObject().GetComponent<CharacterMotor>();
-            motor.SetInputMoveDirection(Pad, direction);
-            Player.Wait(seconds);
-            motor.SetInputMoveDirection(Pad, Vector3.zero);
+            Assert.True(Player.Hold(string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}/PlayerHUD/MoveJoystick {1} {2} {3}", UI, direction.x * 80f, direction.z * 80f, seconds)));
         }
 
         static Vector3i Feet()
@@ -226,9 +223,7 @@ namespace Game.Tests
             Player.Key("use");
             Assert.True(car.mounted);
             Assert.Same(car.transform, PlayerObject().transform.parent);
-            // The move stick's input, which the touch controls hand to the mount's motor.
-            car.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
-            Player.Wait(1f);
+            Walk(Vector3.forward, 1f);
             Assert.True(car.transform.position.z > start.z + 1f, car.transform.position + " " + start);
             Player.Key("unmount");
             Assert.False(PlayerMounted.isMounted);
@@ -241,17 +236,15 @@ namespace Game.Tests
             Player.Key("use");
             Assert.True(boat.mounted);
             Vector3 dry = boat.transform.position;
-            boat.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
-            Player.Wait(1f);
+            Walk(Vector3.forward, 1f);
             Assert.True(Math.Abs(dry.z - boat.transform.position.z) < 0.1f, dry + " " + boat.transform.position);
 
             Vector3i cell = Vector3i.Floor(boat.transform.position);
             for (int x = -2; x <= 2; x++)
                 for (int z = -2; z <= 8; z++)
-                    Put(new Vector3i(cell.X + x, cell.Y, cell.Z + z), BlockTypes.Water);
+                    for (int y = 0; y <= 2; y++) Put(new Vector3i(cell.X + x, cell.Y + y, cell.Z + z), y == 0 ? BlockTypes.Water : BlockTypes.Sunlit);
             Player.Wait(0.5f);
-            boat.mountMotor.SetInputMoveDirection(Pad, Vector3.forward);
-            Player.Wait(1f);
+            Walk(Vector3.forward, 1f);
             Assert.True(boat.transform.position.z > dry.z + 0.5f);
         }
 

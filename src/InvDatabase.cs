@@ -75,9 +75,8 @@ public class InvDatabase
 			string attachment = Attribute(element, "attachment", null);
 			if (attachment != null)
 				item.attachment = Resources.Load(attachment, typeof(GameObject)) as GameObject;
-			string loot = Attribute(element, "loot", null);
-			if (loot != null)
-				item.loot = Resources.Load(loot, typeof(GameObject)) as GameObject;
+			string loot = Attribute(element, "loot", "Loot/" + item.name);
+			item.loot = Resources.Load(loot, typeof(GameObject)) as GameObject;
 
 			// Both lists always exist, because InvBaseItem.energy reads effects without a null check.
 			item.effects = new List<InvEffect>();

@@ -60,7 +60,7 @@ public class ItemUse : MonoBehaviour
 	}
 
 	/// <summary>The bag or quick-bar slot the right hand holds, or null.</summary>
-	static ItemSlot Held()
+	public static ItemSlot Held()
 	{
 		GameObject inventory = GameObject.FindWithTag("Inventory");
 		InvEquipment equipment = inventory.GetComponent<InvEquipment>();
@@ -71,7 +71,7 @@ public class ItemUse : MonoBehaviour
 		return null;
 	}
 
-	static void Take(ItemSlot slot, int units)
+	public static void Take(ItemSlot slot, int units)
 	{
 		slot.item.count -= units;
 		if (slot.item.count <= 0)

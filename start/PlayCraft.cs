@@ -76,7 +76,7 @@ namespace Start
             book.lockedTemplate = Resources.Load<GameObject>(LockedRecipePrefab);
             book.inventory = collector;
             RecipeBookManager pages = bookWindow.AddComponent<RecipeBookManager>();
-            pages.pages = new RecipeManager[] { tableRecipes, furnaceRecipes, cauldronRecipes, null, null };
+            pages.pages = new RecipeManager[] { tableRecipes, furnaceRecipes, cauldronRecipes, Recipes<RecipeManager>("Anvil"), Recipes<RecipeManager>("Coloring") };
             pages.book = book;
             inventory.recipeBookGo = bookWindow;
             inventory.recipeBookManager = pages;
@@ -87,6 +87,21 @@ namespace Start
             inventory.recipeBookColoring = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Coloring");
             SceneKit.Button(Windows + "/RecipeBook/Close", SceneKit.Path("MasterDatabase/Settings"), "GameMode");
             bookWindow.SetActive(false);
+
+            // A tapped ingredient's description, on the wQuestGUI object where RecipeItemClick looks; its panel shows over the windows.
+            string about = Windows + "/ItemDescription/";
+            SceneKit.Path("MasterDatabase/QuestGUI/NoBuyPanel").SetActive(false);
+            RecipeItemDescription description = SceneKit.Add<RecipeItemDescription>("MasterDatabase/QuestGUI");
+            description.collector = collector;
+            description.panel = SceneKit.Path(Windows + "/ItemDescription");
+            SceneKit.Sprite(about + "Background", "frame");
+            description.itemIcon = SceneKit.Add<UISlicedSprite>(about + "Icon");
+            description.itemName = SceneKit.Label(about + "itemName", "");
+            description.itemDescription = SceneKit.Label(about + "itemDescription", "");
+            description.itemCost = SceneKit.Label(about + "itemCost", "");
+            description.purchaseButton = SceneKit.Button(about + "Buy", description.gameObject, "Purchase").gameObject;
+            description.cancelButton = SceneKit.Button(about + "Close", description.gameObject, "Close").gameObject;
+            description.panel.SetActive(false);
 
             // The creative store: a tab a category, each listing the items the item list prices.
             GameObject creative = SceneKit.Path(Windows + "/CreativeBook");

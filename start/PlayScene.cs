@@ -20,7 +20,7 @@ namespace Start
             terrainObject.tag = "Terrain";
             terrainObject.AddComponent<JsonWorldManager>();
             XinShouCun structures = terrainObject.AddComponent<XinShouCun>();
-            structures.fangwu = Structures("house", "hut");
+            structures.fangwu = Structures("house", "hut", "farm");
             structures.appleTrees = Structures("appletrees");
             structures.village = Structures("village");
             master.terrain = terrainObject.AddComponent<TerrainLoader>();

@@ -141,7 +141,11 @@ namespace Start
         {
             T pref = SceneKit.Add<T>(path);
             UISlider slider = pref.gameObject.AddComponent<UISlider>();
+            // The bar a touch sets the value along; the value label sits just past its end.
+            slider.foreground = SceneKit.Sprite(path + "/Foreground", "slider").transform;
+            slider.fullSize = new Vector2(200f, 20f);
             UILabel label = SceneKit.Label(path + "/Label", "");
+            label.transform.localPosition = new Vector3(220f, 0f, 0f);
             string key = pref.name;
             FloatPreference f = pref as FloatPreference;
             if (f != null)

@@ -1,8 +1,9 @@
 // The world's part of the "PlayingMobile" scene: the tools in the player's hand, the worn equipment, the chest
 // and the station storages, and the inventory window's bag with its locked rows, armour and hand slots, info slot
-// and the chest and station panels; the prefabs the item list names (tools and loot).
+// and the chest and station panels; the prefabs the item list names (tools, loot and its atlas).
 using System.Collections.Generic;
 using System.Reflection;
+using System.Xml.Linq;
 using UnityEngine;
 
 namespace Start
@@ -29,11 +30,14 @@ namespace Start
                 pick.AddComponent<Digger>();
                 return HeldItem(pick, "Pickaxe");
             });
-            foreach (string name in new string[] { "Apple", "Bread", "Iron Dig", "Stone Sword", "Dye" })
+            // Each item of the list lies in the world as the same plain loot (its default prefab, Loot/<name>).
+            foreach (XElement element in XDocument.Parse(Resources.Load<TextAsset>("Items").text).Root.Elements("item"))
             {
-                string item = name;
+                string item = element.Attribute("name").Value;
                 Engine.RegisterPrefab(LootPrefab + item, delegate { return Loot(item); });
             }
+            // The item list's atlas: its icons are blank placeholders, as all art here.
+            Engine.RegisterPrefab("Items", delegate { return new GameObject("Items", typeof(UIAtlas)); });
             Engine.RegisterPrefab(BagSlotPrefab, BagSlot);
         }
 

@@ -21,6 +21,7 @@ namespace Start
         {
             GameObject go = Find(path);
             if (go == null) return false;
+            UICamera.lastTouchPosition = ScreenPoint(go);
             UICamera.Notify(go, "OnPress", true);
             UICamera.Notify(go, "OnPress", false);
             UICamera.Notify(go, "OnClick", null);
@@ -29,19 +30,28 @@ namespace Start
         }
 
         /// <summary>
-        /// A drag from one active object to another, as NGUI sends it: press on the first, a move, the drop on the
-        /// second (on "-", outside every object: the fallthrough), release.
+        /// A drag from one active object to another, as NGUI sends it: press on the first, a move to the second's
+        /// place, the drop on the second (on "-", outside every object: the fallthrough), release.
         /// </summary>
         public static bool Drag(string fromAndTo)
         {
             GameObject from, to;
             if (!Pair(fromAndTo, out from, out to)) return false;
+            UICamera.lastTouchPosition = ScreenPoint(from);
             UICamera.Notify(from, "OnPress", true);
+            UICamera.lastTouchPosition = ScreenPoint(to);
             UICamera.Notify(from, "OnDrag", new Vector2(20f, 0f));
             UICamera.Notify(to, "OnDrop", from);
             UICamera.Notify(from, "OnPress", false);
             Engine.Frame();
             return true;
+        }
+
+        /// <summary>Where an object is on the screen in pixels: NGUI's root lays the screen out around its centre.</summary>
+        static Vector2 ScreenPoint(GameObject go)
+        {
+            Vector3 p = go.transform.root.InverseTransformPoint(go.transform.position);
+            return new Vector2(p.x + UnityEngine.Screen.width * 0.5f, p.y + UnityEngine.Screen.height * 0.5f);
         }
 
         /// <summary>Two fingers: the first holds the first object while the second taps the second one.</summary>

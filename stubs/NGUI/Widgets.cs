@@ -227,11 +227,34 @@ public partial class UIDraggablePanel : MonoBehaviour
     }
 }
 
+/// <summary>A press or drag sets the value from the touch's place along the foreground: 0 at its start, 1 at its full size.</summary>
 public partial class UISlider : MonoBehaviour
 {
     public GameObject eventReceiver;
     public string functionName = "OnSliderChange";
+    public Transform foreground;
+    /// <summary>The foreground's length at value 1.</summary>
+    public Vector2 fullSize = Vector2.zero;
     [SerializeField] float rawValue = 1f;
+
+    void OnPress(bool pressed)
+    {
+        if (pressed) UpdateDrag();
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        UpdateDrag();
+    }
+
+    void UpdateDrag()
+    {
+        if (foreground == null || fullSize.x == 0f) return;
+        // The touch in the slider's space; NGUI's root lays the screen out in pixels around its centre.
+        Vector2 p = UICamera.lastTouchPosition;
+        Vector3 touch = transform.InverseTransformPoint(transform.root.TransformPoint(new Vector3(p.x - Screen.width * 0.5f, p.y - Screen.height * 0.5f, 0f)));
+        sliderValue = (touch.x - foreground.localPosition.x) / fullSize.x;
+    }
 
     /// <summary>A change is reported to eventReceiver's functionName.</summary>
     public float sliderValue

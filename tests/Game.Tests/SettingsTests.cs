@@ -53,9 +53,10 @@ namespace Game.Tests
             Assert.Contains(Page + "/FOV/Label: Field of view 60", Player.Screen());
             Assert.False(NGUITools.mute);
 
-            At<UISlider>(Page + "/FOV").sliderValue = 0.5f;
-            Assert.Equal(70f, eye.fieldOfView);
-            Assert.Contains(Page + "/FOV/Label: Field of view 70", Player.Screen());
+            // The slider dragged from its start to its end, where its label sits.
+            Assert.True(Player.Drag(Page + "/FOV " + Page + "/FOV/Label"));
+            Assert.Equal(100f, eye.fieldOfView);
+            Assert.Contains(Page + "/FOV/Label: Field of view 100", Player.Screen());
             Assert.True(Player.Click(Page + "/Sound"));
             Assert.True(NGUITools.mute);
 
@@ -71,8 +72,8 @@ namespace Game.Tests
             Enter("Hero", false);
             OpenSettings();
             eye = GameObject.FindWithTag("MainCamera").GetComponent<Camera>();
-            Assert.Equal(70f, eye.fieldOfView);
-            Assert.Equal(0.5f, At<UISlider>(Page + "/FOV").sliderValue, 4);
+            Assert.Equal(100f, eye.fieldOfView);
+            Assert.Equal(1f, At<UISlider>(Page + "/FOV").sliderValue, 4);
             Assert.False(At<UICheckbox>(Page + "/Sound").isChecked);
             Assert.True(NGUITools.mute);
         }

@@ -11,8 +11,8 @@ namespace Syravia.Terrain.chunk
 		static readonly List<BlockType> byId = new List<BlockType>();
 		static readonly Dictionary<string, BlockType> byName = new Dictionary<string, BlockType>();
 
-		const int Solid = 1, Visible = 2, Spawner = 4, Interactive = 8;
-		const int Ground = Solid | Visible, Plant = Visible;
+		const int Solid = 1, Visible = 2, Spawner = 4, Interactive = 8, Cut = 16;
+		const int Ground = Solid | Visible, Plant = Visible | Cut;
 
 		// Air kinds. Unknown must stay first: id 0 is the default Block.
 		public static readonly BlockType Unknown = Add("Unknown", 0, 0);
@@ -24,8 +24,8 @@ namespace Syravia.Terrain.chunk
 		public static readonly BlockType Lava = Add("Lava", Visible | Interactive, 15, new BlockLight(15, 9, 3, 0));
 		public static readonly BlockType Acid = Add("Acid", Visible | Interactive, 2, new BlockLight(4, 12, 2, 0));
 
-		// Ground.
-		public static readonly BlockType Rock = Add("Rock", Ground, 15);
+		// Ground. A kind a dug block gives as an item bears that item's name without its spaces (ItemUse places by it).
+		public static readonly BlockType Rock = Add("Stone", Ground, 15);
 		public static readonly BlockType UndiggableRock = Add("UndiggableRock", Ground, 15);
 		public static readonly BlockType DevilRock = Add("DevilRock", Ground, 15);
 		public static readonly BlockType Granite = Add("Granite", Ground, 15);
@@ -41,7 +41,7 @@ namespace Syravia.Terrain.chunk
 
 		// Ores and gems.
 		public static readonly BlockType CoalOre = Add("CoalOre", Ground, 15);
-		public static readonly BlockType Iron = Add("Iron", Ground, 15);
+		public static readonly BlockType Iron = Add("IronOre", Ground, 15);
 		public static readonly BlockType Gold = Add("Gold", Ground, 15);
 		public static readonly BlockType Unobtainium = Add("Unobtainium", Ground, 15);
 		public static readonly BlockType SulphureOre = Add("SulphureOre", Ground, 15);
@@ -49,7 +49,7 @@ namespace Syravia.Terrain.chunk
 		public static readonly BlockType GreenFluorite = Add("GreenFluorite", Ground, 15);
 		public static readonly BlockType BlueCrystals = Add("BlueCrystals", Ground, 15);
 
-		// Plants and webs: drawn, but walked through and letting light by.
+		// Plants and webs: drawn, but walked through and letting light by; a tool cuts them.
 		public static readonly BlockType SpiderWeb = Add("SpiderWeb", Plant | Spawner, 0);
 		public static readonly BlockType Grass3D = Add("Grass3D", Plant, 0);
 		public static readonly BlockType YellowFlower = Add("YellowFlower", Plant | Spawner, 0);
@@ -82,12 +82,15 @@ namespace Syravia.Terrain.chunk
 		public static readonly BlockType Cauldron = Add("Cauldron", Ground, 15);
 		public static readonly BlockType Anvil = Add("Anvil", Ground, 15);
 		public static readonly BlockType ColoringBlock = Add("ColoringBlock", Ground, 15);
+		// The tutorial village's farm: logs and a wheat field.
+		public static readonly BlockType Bark = Add("Bark", Ground, 15);
+		public static readonly BlockType Wheat = Add("Wheat", Plant, 0);
 		// Runs after the kinds above are made: what breaks, and how each ground kind sounds.
 		static BlockTypes()
 		{
 			foreach (BlockType t in byId)
 			{
-				t.diggable = t.solid && t != UndiggableRock;
+				t.diggable = (t.solid || t.diggable) && t != UndiggableRock;
 				t.digSound = t.solid ? BlockType.DigSound.Stone : BlockType.DigSound.Grass;
 			}
 			Sod.digSound = BlockType.DigSound.Grass;
@@ -97,6 +100,7 @@ namespace Syravia.Terrain.chunk
 			Ice.digSound = BlockType.DigSound.Ice;
 			Glass.digSound = BlockType.DigSound.Glass;
 			Iron.digSound = Gold.digSound = BlockType.DigSound.Metal;
+			Bark.digSound = BlockType.DigSound.Wood;
 		}
 
 		static BlockType Add(string name, int flags, int opacity)
@@ -108,6 +112,7 @@ namespace Syravia.Terrain.chunk
 		{
 			BlockType t = new BlockType((byte)byId.Count, name, (flags & Solid) != 0, (flags & Visible) != 0,
 				(flags & Spawner) != 0, (flags & Interactive) != 0, (byte)opacity, light);
+			t.diggable = (flags & Cut) != 0;
 			byId.Add(t);
 			byName.Add(name, t);
 			return t;

@@ -148,6 +148,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void UndiggableRockStaysUnwornAndAFullBagLeavesTheDugBlockLying()
+        {
+            Enter(true);
+            HoldPick();
+            world[near] = new Block(BlockTypes.UndiggableRock);
+            Player.Key("use");
+            Assert.Equal(BlockTypes.UndiggableRock, world[near].type);
+            Assert.Equal(250, quick[0].item.count);
+
+            foreach (ItemStorage storage in inventory.storage)
+                foreach (ItemSlot slot in storage)
+                    if (!slot.Locked && slot.item == null) slot.item = InvDatabase.CreateItem("Apple", 0, 1);
+            Dig(BlockTypes.Iron);
+            Player.Wait(0.5f);
+            Assert.Equal(0, inventory.Count("Iron Ore", 0));
+            Assert.Equal("Iron Ore", UnityEngine.Object.FindObjectOfType<LootPickup>().itemName);
+        }
+
+        [Fact]
         public void ACraftedChestPlacedAndFilledKeepsItsItemsAcrossSaveAndExit()
         {
             Enter(true);

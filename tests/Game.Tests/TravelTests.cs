@@ -71,7 +71,9 @@ namespace Game.Tests
         [Fact]
         public void TheMinesVisitCountsDownAndTimesOutBackToTheHomeWorld()
         {
-            EnterWorld("Home", WorldMode.Survival);
+            // A new character plays its own world, as the New character panel leads there.
+            PlayNewCharacter("Hero");
+            Player.Wait(3f);
             Vector3i feet = Feet();
             Vector3i beside = new Vector3i(feet.X + 2, feet.Y + 1, feet.Z);
             Put(beside, BlockTypes.Glass);
@@ -91,6 +93,7 @@ namespace Game.Tests
             Player.Wait(15f);
             Assert.Equal("PlayingMobile", Application.loadedLevelName);
             Assert.Equal(BlockTypes.Glass, MasterDatabase.instance.terrain.world[beside].type);
+            Assert.Equal(new string[] { Path.Combine(dataDir, "worlds", "Hero") }, Directory.GetDirectories(Path.Combine(dataDir, "worlds")));
             Assert.DoesNotContain("MinesTabel", Player.Screen());
             Assert.True(PlayerPrefs.GetInt("StayMinesTime") >= 900);
         }

@@ -39,8 +39,9 @@ namespace Syravia.Terrain.chunk
 
 		/// <summary>
 		/// A scene loaded from the menu finds no world set: it plays the one named under
-		/// "DefaultWorld", or, while none was made, the chosen character's own world, through the
-		/// JsonWorldManager beside it. The chunks come from the mines generator with the world's seed.
+		/// "DefaultWorld", or, while none was made, the chosen character's own world, which then becomes
+		/// the default world (the way back from the mines), through the JsonWorldManager beside it.
+		/// The chunks come from the mines generator with the world's seed.
 		/// </summary>
 		void Awake()
 		{
@@ -50,6 +51,7 @@ namespace Syravia.Terrain.chunk
 				if (string.IsNullOrEmpty(worldName))
 				{
 					worldName = PlayerPrefs.GetString("DefaultCharacter", "Default");
+					PlayerPrefs.SetString(LDGameState.KEY_DEFAULT_WORLD, worldName);
 				}
 				globalPersistence = GetComponent<JsonWorldManager>().Load(worldName);
 			}

@@ -47,6 +47,7 @@ public class LDLocalUsrID : MonoBehaviour {
 			try {
                 _streamReader = File.OpenText(_path + "//" + _name);
 				_text = _streamReader.ReadToEnd();
+				_streamReader.Close();
 				if (!string.IsNullOrEmpty(_text)) {
 					if (!this.checkUserId()) {
 						DeleteAll();
@@ -94,6 +95,7 @@ public class LDLocalUsrID : MonoBehaviour {
                     {
                         if (!readString.Equals(LDUtil.UserID))
                         {
+                            r.Close();
                             DeleteAll();
                             //备份-usrId 使用的角色备份
                             _instance.WriteUserId(fileName);

@@ -190,6 +190,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterASignInThroughThePickerTheNextMenuStartsKeepTheCharacters()
+        {
+            ServerAccount("", true);
+            Account second = ServerAccount("", true);
+            StartMenu();
+            StartMenu();
+            Assert.True(Player.Click(MenuScene.Menu + "/Accounts/Account(Clone)[2]"));
+            Player.Wait(1f);
+            Assert.Equal(second.userId, LDUtil.UserID);
+
+            // The Menu start after the sign-in binds the saves to the new account.
+            StartMenu();
+            CharPrefs.Create("Kept");
+            StartMenu();
+            StartMenu();
+            Assert.True(File.Exists(Path.Combine(dataDir, "characters", "Kept.chr")));
+        }
+
+        [Fact]
         public void WithoutTheServerTheAccountJobsShowTheNetworkNotice()
         {
             Environment.SetEnvironmentVariable("http_proxy", null);

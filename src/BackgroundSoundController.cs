@@ -97,6 +97,8 @@ public class BackgroundSoundController : MonoBehaviour
             {
                 // This runs on every poll while muted, starting a new fade-out each time.
                 StartCoroutine(StopPlayer());
+                // Unmuted, the next poll plays the biome's music again.
+                previousBiome = (Syravia.Terrain.Biome)(-1);
             }
 
         }

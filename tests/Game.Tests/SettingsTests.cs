@@ -78,6 +78,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void MusicOffThenOnPlaysTheBiomesMusicAgain()
+        {
+            Enter("Hero", true);
+            AudioSource music = Player.Find("Player/Music").GetComponent<AudioSource>();
+            Assert.True(music.isPlaying);
+            OpenSettings();
+            Assert.True(Player.Click(Page + "/Music"));
+            Assert.True(Player.Click(Page + "/Back"));
+            Player.Wait(6f);
+            Assert.False(music.isPlaying);
+
+            Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
+            Assert.True(Player.Click(Page + "/Music"));
+            Assert.True(Player.Click(Page + "/Back"));
+            Player.Wait(4f);
+            Assert.True(music.isPlaying);
+        }
+
+        [Fact]
         public void TiltControlTurnsByTheCalibratedTiltAndTheDotShowsIt()
         {
             Enter("Hero", true);

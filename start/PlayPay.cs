@@ -53,13 +53,14 @@ namespace Start
             window.messageItems = SceneKit.Path(Shop + "/PurchaseDiamonds/Message");
             window.netItems_Ttansf = Packs(Shop + "/PurchaseDiamonds/Net/", netPacks, true);
             window.messageItems_Ttansf = Packs(Shop + "/PurchaseDiamonds/Message/", messagePacks, false);
-            // The first-purchase marks of the 100, 700 and 2550 packs (places 2 to 4).
-            window.FirstPurchase_Sprite = new GameObject[5];
-            window.FirstPurchase_Des = new GameObject[5];
-            string[] marked = { "Diamond_450", "Diamond_1650", "Diamond_100", "Diamond_700", "Diamond_2550" };
+            // The first-purchase marks: the online 100, 700 and 2550 packs (places 2 to 4), the text-message packs
+            // (places 0, 1 and 5).
+            window.FirstPurchase_Sprite = new GameObject[6];
+            window.FirstPurchase_Des = new GameObject[6];
+            string[] marked = { "Message/Diamond_100", "Message/Diamond_450", "Net/Diamond_100", "Net/Diamond_700", "Net/Diamond_2550", "Message/Diamond_700" };
             for (int i = 0; i < marked.Length; i++)
             {
-                string row = Shop + "/PurchaseDiamonds/Net/" + marked[i];
+                string row = Shop + "/PurchaseDiamonds/" + marked[i];
                 window.FirstPurchase_Sprite[i] = SceneKit.Sprite(row + "/FirstPurchase", "shouchong").gameObject;
                 window.FirstPurchase_Des[i] = SceneKit.Label(row + "/FirstPurchaseDes", "首充双倍").gameObject;
             }

@@ -127,7 +127,6 @@ namespace Start
             Camera settingsView = settingsCamera.AddComponent<Camera>();
             UICamera settingsInput = settingsCamera.AddComponent<UICamera>();
             GameObject saveExit = SceneKit.Path("UI Root (2D)/SettingsCamera/SaveExit");
-            SceneKit.Button("UI Root (2D)/SettingsCamera/SaveExit", settings, "Save");
             UIButtonMessage exit = saveExit.AddComponent<UIButtonMessage>();
             exit.target = settings;
             exit.functionName = "ExitToMenu";

@@ -93,6 +93,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TheTextMessageTabListsItsPacks()
+        {
+            EnterWorld();
+            Assert.True(Player.Click(UI + "/PlayerHUD/Shop"));
+            Assert.True(Player.Click(Shop + "/PurchaseDiamonds/OptionMessage"));
+            string screen = Player.Screen();
+            Assert.Contains(Shop + "/PurchaseDiamonds/Message/Diamond_700/Label: ", screen);
+            Assert.DoesNotContain(Shop + "/PurchaseDiamonds/Net/", screen);
+            Assert.DoesNotContain("FirstPurchase", screen);
+        }
+
+        [Fact]
         public void PaidDiamondPackIsDeliveredWithTheFirstPurchaseBonusOnce()
         {
             EnterWorld();
@@ -184,7 +196,7 @@ namespace Game.Tests
             Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
             Assert.True(Player.Click("UI Root (2D)/SettingsCamera/SaveExit"));
             Player.Wait(3f);
-            Assert.StartsWith("30:1_30_", server.state.diamondLedgers[LDUtil.UserID][0]);
+            Assert.StartsWith("30:1_30_", Assert.Single(server.state.diamondLedgers[LDUtil.UserID]));
             Assert.DoesNotContain("30", File.ReadAllText(ledger));
         }
 

@@ -78,6 +78,7 @@ public class AccountSystem : MonoBehaviour {
       }
       if (string.IsNullOrEmpty (LDUtil.UserID)) {
         IsLogin = true;
+        PlayerPrefs.SetString ("LDLoginTime", DateTime.Now.ToString ());
         LDUtil.UserID = account_List [0];
       }
     } else { //如果本机没有账号列表独自去注册一个  
@@ -149,6 +150,7 @@ public class AccountSystem : MonoBehaviour {
   public void LoginResult (Dictionary<string, object> table) {
     if (table ["result"].ToString () == "1") { //登陆成功
       isLogin = true;
+      PlayerPrefs.SetString ("LDLoginTime", DateTime.Now.ToString ());
     } else {
       int lockTime = Convert.ToInt32 (table ["result"].ToString ()); 
       if (lockTime > 20000) {
@@ -176,6 +178,7 @@ public class AccountSystem : MonoBehaviour {
       userId = table ["userId"].ToString ();
       LDUtil.UserID = userId;
       isLogin = true;
+      PlayerPrefs.SetString ("LDLoginTime", DateTime.Now.ToString ());
     } else {
       isLogin = false; //登陆失败; 
     }

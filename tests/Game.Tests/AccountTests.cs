@@ -252,6 +252,7 @@ namespace Game.Tests
         [Fact]
         public void SaveAndExitPostsTheActionLog()
         {
+            StartMenu();
             EnterWorld();
             Assert.True(Player.Click("UI Root (2D)/Camera/PlayerHUD/SettingsButton"));
             Assert.True(Player.Click("UI Root (2D)/SettingsCamera/SaveExit"));
@@ -261,6 +262,8 @@ namespace Game.Tests
             Assert.Equal("2", sent["level"]);
             Assert.Equal("0", sent["diamonds"]);
             Assert.Equal(LDUtil.UID, sent["uid"]);
+            DateTime today = DateTime.Now;
+            Assert.StartsWith(today.Year + "/" + today.Month + "/" + today.Day + " ", sent["loginTime"]);
         }
 
         [Fact]

@@ -68,7 +68,8 @@ namespace GameServer
             }
         }
 
-        /// <summary>Lines "code <code> <short name> <count> ..." and "coupon <code> <diamonds>".</summary>
+        /// <summary>Lines "code <code> <short name> <count> ...", "coupon <code> <diamonds>" and
+        /// "special <title>|<text>|<item name> <count> ..." (a special gift).</summary>
         public void LoadGiftCodes()
         {
             string file = Path.Combine(folder, "giftcodes.txt");
@@ -76,7 +77,10 @@ namespace GameServer
             foreach (string line in File.ReadAllLines(file))
             {
                 string[] parts = line.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
-                if (parts.Length == 3 && parts[0] == "coupon") AddCoupon(parts[1], int.Parse(parts[2]));
+                string[] fields = line.Split('|');
+                if (parts.Length > 0 && parts[0] == "special" && fields.Length == 3)
+                    AddSpecialGift(fields[0].Trim().Substring(7).Trim(), fields[1].Trim(), fields[2].Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries));
+                else if (parts.Length == 3 && parts[0] == "coupon") AddCoupon(parts[1], int.Parse(parts[2]));
                 else if (parts.Length >= 4 && parts[0] == "code")
                 {
                     object[] awards = new object[parts.Length - 2];

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 using GameServer;
 using Start;
@@ -213,8 +214,12 @@ namespace Game.Tests
         [Fact]
         public void TheSpecialGiftIsClaimedOnce()
         {
-            SpecialGift gift = server.state.AddSpecialGift("Welcome", "For the first days", "Diamond", 20, "Bread", 2);
+            // A person offers it in the server's giftcodes.txt, which the server reads as it starts.
+            File.WriteAllText(Path.Combine(dataDir, "server", "giftcodes.txt"), "special Welcome|For the first days|Diamond 20 Bread 2\n");
+            lock (server.state.sync) server.state.LoadGiftCodes();
+            SpecialGift gift = Assert.Single(server.state.specialGifts);
             EnterWorld();
+            Assert.Contains(Shop + "/SpecialGift/Panel/Des: For the first days", Player.Screen());
             Assert.Contains(Shop + "/SpecialGift/Panel/Title: Welcome", Player.Screen());
             Assert.True(Player.Click(Shop + "/SpecialGift/Panel/Get"));
             Player.Wait(1f);

@@ -16,7 +16,8 @@ namespace Start
             Engine.RegisterPrefab(AccountRow, delegate { return AccountDisplayRow("Account", ""); });
             Engine.RegisterPrefab(NewAccountRow, delegate { return AccountDisplayRow("NewAccount", "New account"); });
             SceneKit.Add<AccountSystem>("UserSystem");
-            // Retention is measured from the first start of the game, once the A/B service is up.
+            // Retention is measured from the first start of the game, once the A/B service is up; it starts with the game.
+            SceneKit.Add<ABTestingService>("ABTesting");
             SplitforceVariant variant = SceneKit.Add<SplitforceVariant>("Retention");
             variant.variantName = "Retention";
             TrackRetention retention = SceneKit.Add<TrackRetention>("Retention");

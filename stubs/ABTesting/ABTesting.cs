@@ -1,7 +1,7 @@
 // Stand-in for the A/B testing SDK (a Splitforce-based service) the game uses: the manager that starts the
 // service and hands out each variant's data, the variants, and the experiments built on them. There is no A/B
-// service here: the manager stays disabled until Initialise hands it the experiment data, and goals are kept
-// in a list instead of being sent.
+// experiment server here: the service starts when the game starts (ABTestingService in the first scene) with no
+// experiment data, so every experiment keeps its default variant, and goals are kept in a list instead of being sent.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -43,6 +43,17 @@ public static partial class ABTestingManager
     internal static void TrackGoal(string variantName, string goal, int value)
     {
         trackedGoals.Add(variantName + ": " + goal + " = " + value);
+    }
+}
+
+/// <summary>The service's object in the game's first scene: it starts the service once, when the game starts.</summary>
+public class ABTestingService : MonoBehaviour
+{
+    void Awake()
+    {
+        if (!ABTestingManager.StatusDisabled) return;
+        ABTestingManager.Initialise(null);
+        Debug.Log("A/B testing service started: every experiment on its default variant");
     }
 }
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using GameServer;
 using Start;
 using UnityEngine;
@@ -267,24 +266,15 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void RetentionGoalsAreTrackedOnceTheServiceStarts()
+        public void TheABServiceStartsWithTheGameAndTracksRetentionOnALaterDay()
         {
             PlayerPrefs.SetString("StartDateTime", DateTime.Now.AddDays(-8).ToString());
             ABTestingManager.trackedGoals.Clear();
             StartMenu();
-            Assert.Empty(ABTestingManager.trackedGoals);
-            try
-            {
-                ABTestingManager.Initialise(null);
-                Assert.Equal(new string[] { "Retention: 1-Day Retention Rate = 1", "Retention: 7-Day Retention Rate = 1" }, ABTestingManager.trackedGoals);
-                Assert.Equal(7, PlayerPrefs.GetInt("Retention Retention Rate"));
-            }
-            finally
-            {
-                // The service stays off for the other tests, as it is at launch.
-                typeof(ABTestingManager).GetField("initialised", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-                ABTestingManager.trackedGoals.Clear();
-            }
+            Assert.True(ABTestingManager.StatusEnabled);
+            Assert.Equal(new string[] { "Retention: 1-Day Retention Rate = 1", "Retention: 7-Day Retention Rate = 1" }, ABTestingManager.trackedGoals);
+            Assert.Equal(7, PlayerPrefs.GetInt("Retention Retention Rate"));
+            ABTestingManager.trackedGoals.Clear();
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using GameServer;
 using Start;
 using UnityEngine;
@@ -190,6 +189,25 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterASignInThroughThePickerTheNextMenuStartsKeepTheCharacters()
+        {
+            ServerAccount("", true);
+            Account second = ServerAccount("", true);
+            StartMenu();
+            StartMenu();
+            Assert.True(Player.Click(MenuScene.Menu + "/Accounts/Account(Clone)[2]"));
+            Player.Wait(1f);
+            Assert.Equal(second.userId, LDUtil.UserID);
+
+            // The Menu start after the sign-in binds the saves to the new account.
+            StartMenu();
+            CharPrefs.Create("Kept");
+            StartMenu();
+            StartMenu();
+            Assert.True(File.Exists(Path.Combine(dataDir, "characters", "Kept.chr")));
+        }
+
+        [Fact]
         public void WithoutTheServerTheAccountJobsShowTheNetworkNotice()
         {
             Environment.SetEnvironmentVariable("http_proxy", null);
@@ -233,6 +251,7 @@ namespace Game.Tests
         [Fact]
         public void SaveAndExitPostsTheActionLog()
         {
+            StartMenu();
             EnterWorld();
             Assert.True(Player.Click("UI Root (2D)/Camera/PlayerHUD/SettingsButton"));
             Assert.True(Player.Click("UI Root (2D)/SettingsCamera/SaveExit"));
@@ -242,27 +261,20 @@ namespace Game.Tests
             Assert.Equal("2", sent["level"]);
             Assert.Equal("0", sent["diamonds"]);
             Assert.Equal(LDUtil.UID, sent["uid"]);
+            DateTime today = DateTime.Now;
+            Assert.StartsWith(today.Year + "/" + today.Month + "/" + today.Day + " ", sent["loginTime"]);
         }
 
         [Fact]
-        public void RetentionGoalsAreTrackedOnceTheServiceStarts()
+        public void TheABServiceStartsWithTheGameAndTracksRetentionOnALaterDay()
         {
             PlayerPrefs.SetString("StartDateTime", DateTime.Now.AddDays(-8).ToString());
             ABTestingManager.trackedGoals.Clear();
             StartMenu();
-            Assert.Empty(ABTestingManager.trackedGoals);
-            try
-            {
-                ABTestingManager.Initialise(null);
-                Assert.Equal(new string[] { "Retention: 1-Day Retention Rate = 1", "Retention: 7-Day Retention Rate = 1" }, ABTestingManager.trackedGoals);
-                Assert.Equal(7, PlayerPrefs.GetInt("Retention Retention Rate"));
-            }
-            finally
-            {
-                // The service stays off for the other tests, as it is at launch.
-                typeof(ABTestingManager).GetField("initialised", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-                ABTestingManager.trackedGoals.Clear();
-            }
+            Assert.True(ABTestingManager.StatusEnabled);
+            Assert.Equal(new string[] { "Retention: 1-Day Retention Rate = 1", "Retention: 7-Day Retention Rate = 1" }, ABTestingManager.trackedGoals);
+            Assert.Equal(7, PlayerPrefs.GetInt("Retention Retention Rate"));
+            ABTestingManager.trackedGoals.Clear();
         }
     }
 }

@@ -22,14 +22,14 @@ public class BlockUse : MonoBehaviour
 	{
 		GameObject settings = GameObject.FindWithTag("Settings");
 		// A pet in reach ahead opens its storage; the name dialog then names that pet.
-		PetHealth pet = Pet(view != null ? view : transform);
+		PetHealth pet = (PetHealth)Nearest(view != null ? view : transform, typeof(PetHealth));
 		if (pet != null)
 		{
 			PetNames.current = pet.petType;
 			settings.SendMessage("ShowPetInventoryDialog", pet.GetComponentInChildren<InventoryStorage>());
 			return;
 		}
-		PlayerMounted vehicle = Vehicle(view != null ? view : transform);
+		PlayerMounted vehicle = (PlayerMounted)Nearest(view != null ? view : transform, typeof(PlayerMounted));
 		if (vehicle != null)
 		{
 			vehicle.Mount();
@@ -61,38 +61,30 @@ public class BlockUse : MonoBehaviour
 		settings.SendMessage(show, block);
 	}
 
-	/// <summary>The nearest living pet with a storage within reach in front of the view, or null.</summary>
-	PetHealth Pet(Transform from)
+	/// <summary>The nearest object of the type within reach in front of the view that a use reaches, or null.</summary>
+	Component Nearest(Transform from, System.Type type)
 	{
-		PetHealth best = null;
+		Component best = null;
 		float bestDistance = reach;
-		foreach (Object o in FindObjectsOfType(typeof(PetHealth)))
+		foreach (Object o in FindObjectsOfType(type))
 		{
-			PetHealth pet = (PetHealth)o;
-			Vector3 to = pet.transform.position - from.position;
-			if (pet.IsDead() || pet.GetComponentInChildren<InventoryStorage>() == null || to.magnitude > bestDistance || Vector3.Dot(from.forward, to.normalized) <= 0.5f)
+			Component found = (Component)o;
+			Vector3 to = found.transform.position - from.position;
+			if (!Usable(found) || to.magnitude > bestDistance || Vector3.Dot(from.forward, to.normalized) <= 0.5f)
 				continue;
-			best = pet;
+			best = found;
 			bestDistance = to.magnitude;
 		}
 		return best;
 	}
 
-	/// <summary>The nearest vehicle not ridden within reach in front of the view, or null.</summary>
-	PlayerMounted Vehicle(Transform from)
+	/// <summary>A living pet with a storage, or a vehicle not ridden.</summary>
+	static bool Usable(Component found)
 	{
-		PlayerMounted best = null;
-		float bestDistance = reach;
-		foreach (Object o in FindObjectsOfType(typeof(PlayerMounted)))
-		{
-			PlayerMounted mount = (PlayerMounted)o;
-			Vector3 to = mount.transform.position - from.position;
-			if (mount.mounted || to.magnitude > bestDistance || Vector3.Dot(from.forward, to.normalized) <= 0.5f)
-				continue;
-			best = mount;
-			bestDistance = to.magnitude;
-		}
-		return best;
+		PetHealth pet = found as PetHealth;
+		if (pet != null)
+			return !pet.IsDead() && pet.GetComponentInChildren<InventoryStorage>() != null;
+		return !((PlayerMounted)found).mounted;
 	}
 
 	/// <summary>

@@ -1,5 +1,7 @@
 using System;
 using System.Globalization;
+using System.IO;
+using GameServer;
 using Start;
 using Syravia.MathLib;
 using Syravia.Terrain;
@@ -10,7 +12,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>In the world behind the Start button: dug blocks, tool wear, crafted stations and armour, thrown items, the recipe book's ingredients and the slots' icons.</summary>
-    public class MaterialsTests : GameTest
+    public class MaterialsTests : ServerTest
     {
         const string UI = "UI Root (2D)/Camera";
         const string Bag = UI + "/Inventory/Bag/";
@@ -19,15 +21,25 @@ namespace Game.Tests
         InventoryStorage bag, quick;
         InventoryCollector inventory;
         IWorld world;
-        Vector3i near;
+        Transform player, eye;
+        int codes;
 
-        /// <summary>The character's world entered; near is the cell ahead of the view.</summary>
+        /// <summary>The character's world entered (a new one of a set seed), with an account on the server stand-in.</summary>
         void Enter(bool fresh)
         {
             TerrainLoader.GlobalPersistence = null;
             UserDataPrefs.ReleaseInstance();
             DiamondDataPrefs.Reload();
-            if (fresh) CharPrefs.Create("Miner");
+            if (fresh)
+            {
+                LDUtil.UserID = server.state.NewAccount().userId;
+                CharPrefs.Create("Miner");
+                // The same world each run, as MobsTests makes it: where the ores lie and how deep the ground goes.
+                string folder = Path.Combine(dataDir, "worlds", "Miner");
+                Directory.CreateDirectory(folder);
+                File.WriteAllText(Path.Combine(folder, "world.json"), "{\"seed\":\"miner\"}");
+                File.WriteAllLines(Path.Combine(folder, "world.txt"), new string[] { "miner", "Survival" });
+            }
             PlayerPrefs.SetString("DefaultCharacter", "Miner");
             Engine.LoadScene("PlayingMobile");
             Player.Wait(3f);
@@ -35,38 +47,75 @@ namespace Game.Tests
             quick = SceneKit.AtPath("Player/Inventory/QuickSlots").GetComponent<InventoryStorage>();
             inventory = GameObject.FindWithTag("Inventory").GetComponent<InventoryCollector>();
             world = MasterDatabase.instance.terrain.world;
-            Vector3i eye = Vector3i.Floor(SceneKit.AtPath("Player/Camera/Tools").transform.position);
-            near = new Vector3i(eye.X, eye.Y, eye.Z + 1);
+            player = GameObject.FindWithTag("Player").transform;
+            eye = SceneKit.AtPath("Player/Camera/Tools").transform;
         }
 
-        /// <summary>The station block ahead, used: its panel opens.</summary>
+        void Gift(params object[] items)
+        {
+            Redeem(server, "MINER" + (++codes).ToString("D3"), items);
+        }
+
+        /// <summary>A gift code made on the server stand-in for these items (short names and counts), typed into the HUD's Gift code window.</summary>
+        public static void Redeem(GameServerHost server, string code, params object[] items)
+        {
+            server.state.AddGiftCode(code, items);
+            Assert.True(Player.Click(UI + "/PlayerHUD/GiftCode"));
+            Assert.True(Player.Type(Shop + "/Exchange/Code " + code));
+            Assert.True(Player.Click(Shop + "/Exchange/Get"));
+            Player.Wait(1f);
+            Assert.True(Player.Click(Shop + "/ExchangeItems/Close"));
+        }
+
+        /// <summary>The path of the quick-bar or bag slot holding the item.</summary>
+        string SlotOf(string item)
+        {
+            for (int i = 0; i < quick.size; i++)
+                if (quick[i].item != null && quick[i].item.name == item) return UI + "/QuickSlots/Slot" + i;
+            for (int i = 0; i < bag.size; i++)
+                if (bag[i].item != null && bag[i].item.name == item) return BagSlot(i);
+            Assert.Fail(item + " not held");
+            return null;
+        }
+
+        /// <summary>The item's slot tapped: it comes into the hand.</summary>
+        InvGameItem Hold(string item)
+        {
+            string slot = SlotOf(item);
+            Assert.True(Player.Click(slot));
+            return SceneKit.AtPath(slot).GetComponent<UIItemSlot>().observedItem;
+        }
+
+        static void LookDown()
+        {
+            Assert.True(Player.Hold(UI + "/TouchArea 0 -250 0.2"));
+        }
+
+        /// <summary>Turns the player half round (0.2 degrees a pixel dragged).</summary>
+        static void TurnRound()
+        {
+            Assert.True(Player.Hold(UI + "/TouchArea 900 0 0.2"));
+        }
+
+        /// <summary>The station item held and used on the ground in view: the station stands there, and used, its panel opens.</summary>
+        void Place(string station)
+        {
+            Hold(station);
+            Player.Key("use");
+            Use(station.Replace(" ", ""));
+        }
+
         void Use(string station)
         {
-            if (world[near].type != BlockTypes.GetByName(station)) world[near] = new Block(BlockTypes.GetByName(station));
             Player.Key("use");
             Assert.Contains(UI + "/Inventory/" + station + "/Title:", Player.Screen());
         }
 
-        /// <summary>The pick in the first quick slot, tapped into the hand.</summary>
-        void HoldPick()
+        /// <summary>Lays one item of the ingredient's slot on each of the craft grid's cells, then takes the output.</summary>
+        void Craft(string ingredient, params int[] cells)
         {
-            quick[0].item = InvDatabase.CreateItem("Iron Dig", 0, 250);
-            Assert.True(Player.Click(UI + "/QuickSlots/Slot0"));
-        }
-
-        void Dig(BlockType type)
-        {
-            world[near] = new Block(type);
-            Player.Key("use");
-            Assert.Equal(BlockTypes.None, world[near].type);
-        }
-
-        /// <summary>Lays one item of the first bag slot on each of the craft grid's cells, then takes the output.</summary>
-        void Craft(params int[] cells)
-        {
-            Use("CraftTable");
             foreach (int cell in cells)
-                Assert.True(Player.Drag(BagSlot(0) + " " + UI + "/Inventory/CraftTable/Slot" + cell));
+                Assert.True(Player.Drag(SlotOf(ingredient) + " " + UI + "/Inventory/CraftTable/Slot" + cell));
             Assert.True(Player.Click(UI + "/Inventory/CraftTable/Output"));
             Assert.True(Player.Click(UI + "/Inventory/Close"));
         }
@@ -81,28 +130,78 @@ namespace Game.Tests
             return SceneKit.AtPath(UI + path).GetComponent<UIItemSlot>().observedItem;
         }
 
-        /// <summary>As if the player had been away: the station's saved start (and tick) moved back by minutes.</summary>
+        /// <summary>
+        /// The nearest block of the kind, read from the world, dug from above with the held pick: the player flies
+        /// over it, lands, looks straight down and digs its way down to it; then looks ahead again.
+        /// </summary>
+        void DigNearest(BlockType type)
+        {
+            Vector3i at = Vector3i.Floor(player.position), target = at;
+            int best = int.MaxValue, top = at.Y;
+            for (int x = -40; x <= 40; x++)
+                for (int z = -40; z <= 40; z++)
+                    for (int y = -16; y <= 24; y++)
+                    {
+                        Block block = world[at.X + x, at.Y + y, at.Z + z];
+                        int d = x * x + z * z + 4 * y * y;
+                        if (block.type == type && d < best)
+                        {
+                            best = d;
+                            target = new Vector3i(at.X + x, at.Y + y, at.Z + z);
+                        }
+                    }
+            Assert.True(best < int.MaxValue, type.name);
+            for (int x = Math.Min(at.X, target.X); x <= Math.Max(at.X, target.X); x++)
+                for (int z = Math.Min(at.Z, target.Z); z <= Math.Max(at.Z, target.Z); z++)
+                    for (int y = top; y < at.Y + 40; y++)
+                        if (world[x, y, z].IsSolid) top = y;
+
+            Assert.True(Player.Click(UI + "/PlayerHUD/Fly"));
+            while (player.position.y < top + 3f) Assert.True(Player.Hold(UI + "/PlayerHUD/Elevator/Up 0 0 0.2"));
+            for (int i = 0; i < 200; i++)
+            {
+                float dx = target.X + 0.5f - player.position.x, dz = target.Z + 0.5f - player.position.z;
+                if (Mathf.Abs(dx) < 0.1f && Mathf.Abs(dz) < 0.1f) break;
+                Assert.True(Player.Hold(string.Format(CultureInfo.InvariantCulture, "{0}/PlayerHUD/MoveJoystick {1} {2} 0.1", UI, Mathf.Clamp(dx * 60f, -60f, 60f), Mathf.Clamp(dz * 60f, -60f, 60f))));
+            }
+            Assert.True(Player.Click(UI + "/PlayerHUD/Fly"));
+            Player.Wait(2f);
+            Assert.True(Player.Hold(UI + "/TouchArea 0 -1000 0.2"));
+            for (int i = 0; i < 60 && world[target].type == type; i++)
+            {
+                Player.Key("use");
+                Player.Wait(0.5f);
+            }
+            Assert.NotEqual(type, world[target].type);
+            Assert.True(Player.Hold(UI + "/TouchArea 0 400 0.2"));
+        }
+
+        /// <summary>As if the player had been away: the saved start (and tick) of the station in view moved back by minutes.</summary>
         void Rewind(int minutes)
         {
-            string[] state = ((string)world.GetData(near)).Split('|');
+            Vector3i hit, before;
+            Assert.True(BlockUse.Aim(eye, 4f, out hit, out before));
+            string[] state = ((string)world.GetData(hit)).Split('|');
             for (int i = 0; i < 2; i++)
                 state[i] = new DateTime(long.Parse(state[i], CultureInfo.InvariantCulture)).AddMinutes(-minutes).Ticks.ToString(CultureInfo.InvariantCulture);
-            world.SetData(near, string.Join("|", state));
+            world.SetData(hit, string.Join("|", state));
         }
 
         [Fact]
         public void DugBlocksComeAsTheItemsThatPlaceThemAndTheDugOreSmeltsOverTheDugCoal()
         {
             Enter(true);
-            HoldPick();
-            string[] blocks = { "IronOre", "CoalOre", "Stone", "Bark", "Wheat" };
-            foreach (string block in blocks) Dig(BlockTypes.GetByName(block));
+            Gift("tg", 1, "rl", 1);
+            Hold("Iron Dig");
+            string[] blocks = { "IronOre", "CoalOre", "Bark", "Wheat" };
+            foreach (string block in blocks) DigNearest(BlockTypes.GetByName(block));
             foreach (string item in new string[] { "Iron Ore", "Coal Ore", "Stone", "Bark", "Wheat" })
-                Assert.Equal(1, inventory.Count(item, 0));
+                Assert.True(inventory.Count(item, 0) > 0, item);
 
-            Use("Furnace");
-            Assert.True(Player.Drag(UI + "/QuickSlots/Slot1 " + UI + "/Inventory/Furnace/Input"));
-            Assert.True(Player.Drag(UI + "/QuickSlots/Slot2 " + UI + "/Inventory/Furnace/Fuel"));
+            LookDown();
+            Place("Furnace");
+            Assert.True(Player.Drag(SlotOf("Iron Ore") + " " + UI + "/Inventory/Furnace/Input"));
+            Assert.True(Player.Drag(SlotOf("Coal Ore") + " " + UI + "/Inventory/Furnace/Fuel"));
             Assert.True(Player.Click(UI + "/Inventory/Close"));
             Rewind(5);
             Use("Furnace");
@@ -112,7 +211,10 @@ namespace Game.Tests
         [Fact]
         public void TheWorldAroundANewCharacterHoldsEveryBlockTheFurnaceAndTheCauldronTake()
         {
-            Enter(true);
+            // A world of a new seed.
+            PlayNewCharacter("Anyone");
+            Player.Wait(3f);
+            world = MasterDatabase.instance.terrain.world;
             Vector3i at = Vector3i.Floor(GameObject.FindWithTag("Player").transform.position);
             string[] wanted = { "IronOre", "CoalOre", "Stone", "Bark", "Wheat" };
             foreach (string name in wanted)
@@ -131,18 +233,24 @@ namespace Game.Tests
         public void EachDigWearsThePickAUnitAndTheAnvilMendsIt()
         {
             Enter(true);
-            HoldPick();
-            for (int i = 0; i < 10; i++) Dig(BlockTypes.Rock);
-            Assert.Equal(240, quick[0].item.count);
-            Assert.Equal(0.96f, SceneKit.AtPath(UI + "/QuickSlots/Slot0/Durability").GetComponent<UIFilledSprite>().fillAmount, 4);
-            Assert.Equal(10, inventory.Count("Stone", 0));
-
-            bag[0].item = InvDatabase.CreateItem("Iron Hammer", 0, 10);
-            Use("Anvil");
-            for (int i = 0; i < 10; i++) Assert.True(Player.Drag(BagSlot(0) + " " + UI + "/Inventory/Anvil/Hammers"));
-            Assert.True(Player.Drag(UI + "/QuickSlots/Slot0 " + UI + "/Inventory/Anvil/Item"));
+            Gift("tg", 1, "tc", 3, "tz", 1);
+            LookDown();
+            Place("Anvil");
             Assert.True(Player.Click(UI + "/Inventory/Close"));
-            Rewind(10);
+            TurnRound();
+            InvGameItem pick = Hold("Iron Dig");
+            // Each use digs the next block along the view, while one is in reach.
+            for (int i = 0; i < 3; i++) Player.Key("use");
+            Assert.Equal(247, pick.count);
+            Assert.Equal(0.988f, SceneKit.AtPath(SlotOf("Iron Dig") + "/Durability").GetComponent<UIFilledSprite>().fillAmount, 4);
+            Assert.Equal(3, inventory.Count("Stone", 0));
+
+            TurnRound();
+            Use("Anvil");
+            for (int i = 0; i < 3; i++) Assert.True(Player.Drag(SlotOf("Iron Hammer") + " " + UI + "/Inventory/Anvil/Hammers"));
+            Assert.True(Player.Drag(SlotOf("Iron Dig") + " " + UI + "/Inventory/Anvil/Item"));
+            Assert.True(Player.Click(UI + "/Inventory/Close"));
+            Rewind(3);
             Use("Anvil");
             Assert.Equal(250, Shown("/Inventory/Anvil/Item").count);
         }
@@ -151,44 +259,53 @@ namespace Game.Tests
         public void UndiggableRockStaysUnwornAndAFullBagLeavesTheDugBlockLying()
         {
             Enter(true);
-            HoldPick();
-            world[near] = new Block(BlockTypes.UndiggableRock);
+            // Every open slot of the quick bar and the bag taken, one by the pick.
+            Gift("tg", 1, "pg", 1, "mb", 1, "hb", 1, "td", 1, "tnt", 1, "lzhq", 1, "tc", 1, "muban", 1, "xk", 1, "mk", 1, "gzt", 1, "rl", 1, "tz", 1, "mg", 1, "mt", 1, "tk", 1, "xm", 1);
+            InvGameItem pick = Hold("Iron Dig");
+            LookDown();
             Player.Key("use");
-            Assert.Equal(BlockTypes.UndiggableRock, world[near].type);
-            Assert.Equal(250, quick[0].item.count);
-
-            foreach (ItemStorage storage in inventory.storage)
-                foreach (ItemSlot slot in storage)
-                    if (!slot.Locked && slot.item == null) slot.item = InvDatabase.CreateItem("Apple", 0, 1);
-            Dig(BlockTypes.Iron);
             Player.Wait(0.5f);
-            Assert.Equal(0, inventory.Count("Iron Ore", 0));
-            Assert.Equal("Iron Ore", UnityEngine.Object.FindObjectOfType<LootPickup>().itemName);
+            Assert.Equal(0, inventory.Count("Stone", 0));
+            Assert.Equal("Stone", UnityEngine.Object.FindObjectOfType<LootPickup>().itemName);
+
+            // Flying, the player digs straight down to the undiggable floor at the world's bottom.
+            Assert.True(Player.Click(UI + "/PlayerHUD/Fly"));
+            Assert.True(Player.Hold(UI + "/TouchArea 0 -1000 0.2"));
+            Vector3i under = Vector3i.Floor(player.position + Vector3.down * 1.4f);
+            for (int i = 0; i < 600 && world[under].type != BlockTypes.UndiggableRock; i++)
+            {
+                Player.Key("use");
+                Assert.True(Player.Hold(UI + "/PlayerHUD/Elevator/Down 0 0 0.4"));
+                under = Vector3i.Floor(player.position + Vector3.down * 1.4f);
+            }
+            int units = pick.count;
+            Player.Key("use");
+            Assert.Equal(BlockTypes.UndiggableRock, world[under].type);
+            Assert.Equal(units, pick.count);
         }
 
         [Fact]
         public void ACraftedChestPlacedAndFilledKeepsItsItemsAcrossSaveAndExit()
         {
             Enter(true);
-            bag[0].item = InvDatabase.CreateItem("Plank", 0, 8);
-            bag[1].item = InvDatabase.CreateItem("Apple", 0, 3);
-            Craft(0, 1, 2, 3, 5, 6, 7, 8);
-            Assert.Equal("Chest", quick[0].item.name);
+            Gift("gzt", 1, "muban", 8, "pg", 3);
+            LookDown();
+            TurnRound();
+            Place("Craft Table");
+            Craft("Plank", 0, 1, 2, 3, 5, 6, 7, 8);
+            Assert.Equal(1, inventory.Count("Chest", 0));
 
-            // Ahead of the view a free cell, then rock: the chest goes in the free cell.
-            world[near] = new Block(BlockTypes.None);
-            world[new Vector3i(near.X, near.Y, near.Z + 1)] = new Block(BlockTypes.Rock);
-            Assert.True(Player.Click(UI + "/QuickSlots/Slot0"));
-            Player.Key("use");
-            Assert.Equal(BlockTypes.Chest, world[near].type);
-            Player.Key("use");
-            Assert.True(Player.Drag(BagSlot(1) + " " + UI + "/Inventory/Chest/Slot0"));
+            // The chest goes on the ground the other way, where the player looks as it comes back.
+            TurnRound();
+            Place("Chest");
+            Assert.True(Player.Drag(SlotOf("Apple") + " " + UI + "/Inventory/Chest/Slot0"));
             Assert.True(Player.Click(UI + "/Inventory/Close"));
             Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
             Assert.True(Player.Click("UI Root (2D)/SettingsCamera/SaveExit"));
             Player.Wait(6f);
 
             Enter(false);
+            LookDown();
             Player.Key("use");
             InvGameItem kept = Shown("/Inventory/Chest/Slot0");
             Assert.Equal("Apple", kept.name);
@@ -199,11 +316,12 @@ namespace Game.Tests
         public void ACraftedHatIsWornAndTakenOff()
         {
             Enter(true);
-            bag[0].item = InvDatabase.CreateItem("Iron Bar", 0, 5);
-            Craft(0, 1, 2, 3, 5);
-            Assert.Equal("Skeletone Helmet", quick[0].item.name);
+            Gift("gzt", 1, "td", 5);
+            LookDown();
+            Place("Craft Table");
+            Craft("Iron Bar", 0, 1, 2, 3, 5);
 
-            Assert.True(Player.Click(UI + "/QuickSlots/Slot0"));
+            Hold("Skeletone Helmet");
             InventoryStorage worn = SceneKit.AtPath("Player/Inventory/Equipment").GetComponent<InventoryStorage>();
             Assert.Equal("Skeletone Helmet", worn[(int)InvBaseItem.Slot.Hat].item.name);
             Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
@@ -216,9 +334,9 @@ namespace Game.Tests
         public void AThrownIronBarLiesInTheWorldAndIsPickedUpAgain()
         {
             Enter(true);
-            bag[0].item = InvDatabase.CreateItem("Iron Bar", 0, 1);
+            Gift("td", 1);
             Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
-            Assert.True(Player.Drag(BagSlot(0) + " -"));
+            Assert.True(Player.Drag(SlotOf("Iron Bar") + " -"));
             LootPickup loot = UnityEngine.Object.FindObjectOfType<LootPickup>();
             Assert.Equal("Iron Bar", loot.itemName);
             Assert.Equal(0, inventory.Count("Iron Bar", 0));
@@ -235,8 +353,9 @@ namespace Game.Tests
         public void AnIngredientTappedInTheRecipeBookIsDescribedAndBoughtAndTheAnvilPageListsItsRecipe()
         {
             Enter(true);
-            DiamondManager.Award(100 - DiamondManager.value);
-            Use("CraftTable");
+            Gift("zs", 100, "gzt", 1, "tz", 1);
+            LookDown();
+            Place("Craft Table");
             Player.Key("recipe book");
             Player.Wait(0.2f);
             DisplayRecipe torch = null;
@@ -250,7 +369,8 @@ namespace Game.Tests
             Assert.Equal(1, inventory.Count("Coal Ore", 0));
 
             Assert.True(Player.Click(Shop + "/RecipeBook/Close"));
-            Use("Anvil");
+            TurnRound();
+            Place("Anvil");
             Player.Key("recipe book");
             Player.Wait(0.2f);
             Assert.Contains(Shop + "/RecipeBook/List/a_recipe/Title: " + T.ItemNames("Iron Dig") + "\n", Player.Screen());
@@ -260,12 +380,11 @@ namespace Game.Tests
         public void TheBagsSlotsShowTheirItemsSprites()
         {
             Enter(true);
-            bag[0].item = InvDatabase.CreateItem("Iron Dig", 0, 250);
-            bag[1].item = InvDatabase.CreateItem("Coal Ore", 0, 4);
+            Gift("tg", 1, "mk", 4);
             Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
             string screen = Player.Screen();
-            Assert.Contains(BagSlot(0) + "/Icon/Icon [IronPickAxe]", screen);
-            Assert.Contains(BagSlot(1) + "/Icon/Icon [LootCoal]", screen);
+            Assert.Contains(SlotOf("Iron Dig") + "/Icon/Icon [IronPickAxe]", screen);
+            Assert.Contains(SlotOf("Coal Ore") + "/Icon/Icon [LootCoal]", screen);
         }
     }
 }

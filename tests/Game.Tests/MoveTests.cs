@@ -8,7 +8,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>Walking, jumping, flying and looking around with the HUD's sticks and buttons, held with the start's hold.</summary>
-    public class MoveTests : GameTest
+    public class MoveTests : ServerTest
     {
         const string UI = "UI Root (2D)/Camera";
         const string HUD = UI + "/PlayerHUD";
@@ -21,6 +21,7 @@ namespace Game.Tests
         /// <summary>A new character in the world, on flat rock with free air around it.</summary>
         void Enter()
         {
+            LDUtil.UserID = server.state.NewAccount().userId;
             PlayNewCharacter("Hero");
             Player.Wait(3f);
             player = GameObject.FindWithTag("Player").transform;
@@ -125,8 +126,9 @@ namespace Game.Tests
         public void ADragDownTiltsTheViewSoABlockGoesOnTheGround()
         {
             Enter();
+            MaterialsTests.Redeem(server, "SNOW0005", "xk", 5);
             InventoryStorage quick = SceneKit.AtPath("Player/Inventory/QuickSlots").GetComponent<InventoryStorage>();
-            quick[0].item = InvDatabase.CreateItem("Snow", 0, 5);
+            Assert.Equal("Snow", quick[0].item.name);
             Assert.True(Player.Click(UI + "/QuickSlots/Slot0"));
             Player.Key("use");
             Assert.Equal(5, quick[0].item.count);
@@ -154,17 +156,18 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ALongHoldOnABagSlotThenADragMovesTheWholeStack()
+        public void ALongHoldOnASlotThenADragMovesTheWholeStack()
         {
             Enter();
+            MaterialsTests.Redeem(server, "SNOW0030", "xk", 30);
+            InventoryStorage quick = SceneKit.AtPath("Player/Inventory/QuickSlots").GetComponent<InventoryStorage>();
             InventoryStorage bag = SceneKit.AtPath("Player/Inventory/Bag").GetComponent<InventoryStorage>();
-            bag[0].item = InvDatabase.CreateItem("Snow", 0, 30);
             Assert.True(Player.Click(HUD + "/InventoryButton"));
-            string first = UI + "/Inventory/Bag/Slot(Clone)", second = first + "[2]";
+            string first = UI + "/QuickSlots/Slot0", second = UI + "/Inventory/Bag/Slot(Clone)";
             Assert.True(Player.Hold(first + " 0 0 1.5"));
             Assert.True(Player.Drag(first + " " + second));
-            Assert.Null(bag[0].item);
-            Assert.Equal(30, bag[1].item.count);
+            Assert.Null(quick[0].item);
+            Assert.Equal(30, bag[0].item.count);
         }
     }
 }

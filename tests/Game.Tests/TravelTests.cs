@@ -329,16 +329,27 @@ namespace Game.Tests
         [Fact]
         public void TheWorldListListsEachWorldOnDiskAndATapLoadsIt()
         {
-            Build(delegate { return new GameObject("W").AddComponent<JsonWorldManager>(); }).Load("Other");
-            EnterWorld("Home", WorldMode.Survival);
+            // The character's own world, then a second one made in the Menu's New world panel.
+            PlayNewCharacter("Home");
+            Player.Wait(3f);
+            Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
+            Assert.True(Player.Click("UI Root (2D)/SettingsCamera/SaveExit"));
+            Player.Wait(6f);
+            MenuTests.OpenCharacterPanel();
+            Assert.True(Player.Click(MenuScene.Menu + "/Characters/World"));
+            Assert.True(Player.Type(MenuScene.Menu + "/NewWorld/Name Other"));
+            Assert.True(Player.Click(MenuScene.Menu + "/NewWorld/Create"));
+            Player.Wait(3f);
+            Assert.Equal("Other", ((FSWorldPersistence)TerrainLoader.GlobalPersistence).directory.Name);
+
             Assert.True(Player.Click(UI + "/PlayerHUD/WorldsButton"));
             string screen = Player.Screen();
-            Row(screen, "/label: Home");
-            Assert.True(Player.Click(Row(screen, "/label: Other")));
+            Row(screen, "/label: Other");
+            Assert.True(Player.Click(Row(screen, "/label: Home")));
             Player.Wait(1f);
             Assert.Equal("PlayingMobile", Application.loadedLevelName);
-            Assert.Equal("Other", ((FSWorldPersistence)TerrainLoader.GlobalPersistence).directory.Name);
-            Assert.Equal("Other", PlayerPrefs.GetString(LDGameState.KEY_DEFAULT_WORLD));
+            Assert.Equal("Home", ((FSWorldPersistence)TerrainLoader.GlobalPersistence).directory.Name);
+            Assert.Equal("Home", PlayerPrefs.GetString(LDGameState.KEY_DEFAULT_WORLD));
         }
     }
 }

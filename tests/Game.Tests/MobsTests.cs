@@ -159,13 +159,9 @@ namespace Game.Tests
         }
 
         /// <summary>The Dragon's summoner from a gift code, held from the quick-slot bar and used: the Dragon comes out.</summary>
-        GameObject Summon(string code)
+        GameObject Summon()
         {
-            Assert.True(Player.Click(UI + "/PlayerHUD/GiftCode"));
-            Assert.True(Player.Type(Shop + "/Exchange/Code " + code));
-            Assert.True(Player.Click(Shop + "/Exchange/Get"));
-            Player.Wait(1f);
-            Assert.True(Player.Click(Shop + "/ExchangeItems/Close"));
+            MaterialsTests.Redeem(server, "DRAGON01", "lzhq", 1);
             InventoryStorage quick = SceneKit.AtPath("Player/Inventory/QuickSlots").GetComponent<InventoryStorage>();
             for (int i = 0; i < quick.size; i++)
                 if (quick[i].item != null && quick[i].item.name == "Dragon Summoner")
@@ -198,9 +194,8 @@ namespace Game.Tests
         public void APetLevelsFromItsShareOfAKillIsFedAndKeepsTheNameGivenIt()
         {
             LDUtil.UserID = server.state.NewAccount().userId;
-            server.state.AddGiftCode("DRAGON01", "lzhq", 1);
             EnterWorld();
-            GameObject pet = Summon("DRAGON01");
+            GameObject pet = Summon();
             GoDownAtNight();
             Health mob = FirstMob();
             PetExperience experience = pet.GetComponent<PetExperience>();

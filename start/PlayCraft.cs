@@ -28,19 +28,23 @@ namespace Start
 
             // The craft table: a 3x3 grid over the block's slots and the output it makes.
             RecipeManager tableRecipes = Recipes<RecipeManager>("Table");
-            ItemStorage table = inventory.craftTableStorage.GetComponent<ItemStorage>();
-            string craft = UI + "/Inventory/CraftTable/";
-            for (int i = 0; i < 9; i++)
-            {
-                UIStorageSlot cell = StationSlot(craft + "Slot" + i, typeof(UICraftingSlot), table, i);
-                cell.transform.localPosition = new Vector3(80f * (i % 3), -80f * (i / 3), 0f);
-            }
-            CraftingOutputSlot output = (CraftingOutputSlot)SlotParts(SceneKit.Path(craft + "Output"), typeof(CraftingOutputSlot));
-            output.maxRow = 3;
-            output.maxCol = 3;
-            output.craftSlots = table;
-            output.recipeManager = tableRecipes;
-            output.inventoryCollector = collector;
+            CraftGrid(UI + "/Inventory/CraftTable/CraftTable3x3/", inventory.craftTableStorage.GetComponent<ItemStorage>(), 3, tableRecipes, collector);
+
+            // The inventory window's Crafting tab: the player's own 2x2 grid, making the table's recipes that fit it.
+            ItemStorage small = SceneKit.Add<ItemStorage>("MasterDatabase/CraftPlayerStorage");
+            small.size = 4;
+            CraftGrid(UI + "/Inventory/Crafting/CraftTable2x2/", small, 2, tableRecipes, collector);
+            inventory.Crafting = SceneKit.Path(UI + "/Inventory/Crafting");
+            inventory.invCraftPlayer = SceneKit.Path(UI + "/Inventory/Crafting/CraftTable2x2");
+            inventory.invPlayerTabs = SceneKit.Path(UI + "/Inventory/Tabs");
+            SceneKit.Button(UI + "/Inventory/Tabs/PlayerSlots", inventory.gameObject, "CloseCraft");
+            SceneKit.Label(UI + "/Inventory/Tabs/PlayerSlots/Label", "Player");
+            inventory.playerSlotsCheck = SceneKit.Sprite(UI + "/Inventory/Tabs/PlayerSlots/Check", "check").gameObject;
+            SceneKit.Button(UI + "/Inventory/Tabs/Crafting", inventory.gameObject, "ShowCrafting");
+            SceneKit.Label(UI + "/Inventory/Tabs/Crafting/Label", "Crafting");
+            inventory.craftCheck = SceneKit.Sprite(UI + "/Inventory/Tabs/Crafting/Check", "check").gameObject;
+            inventory.craftCheck.SetActive(false);
+            inventory.Crafting.SetActive(false);
 
             // The furnace and the cauldron: the ingredient over the fuel, burning for the recipe's minutes.
             MasterDatabase master = MasterDatabase.instance ?? SceneKit.Path("MasterDatabase").GetComponent<MasterDatabase>();
@@ -80,11 +84,11 @@ namespace Start
             pages.book = book;
             inventory.recipeBookGo = bookWindow;
             inventory.recipeBookManager = pages;
-            inventory.recipeBookStandard = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Table");
-            inventory.recipeBookFurnace = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Furnace");
-            inventory.recipeBookCauldron = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Cauldron");
-            inventory.recipeBookAnvil = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Anvil");
-            inventory.recipeBookColoring = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/Coloring");
+            inventory.recipeBookStandard = BookTab("Table", "ShowRecipeBookStandard", inventory);
+            inventory.recipeBookFurnace = BookTab("Furnace", "ShowRecipeBookFurnace", inventory);
+            inventory.recipeBookCauldron = BookTab("Cauldron", "ShowRecipeBookCauldron", inventory);
+            inventory.recipeBookAnvil = BookTab("Anvil", "ShowRecipeBookAnvil", inventory);
+            inventory.recipeBookColoring = BookTab("Coloring", "ShowRecipeBookColoring", inventory);
             SceneKit.Button(Windows + "/RecipeBook/Close", SceneKit.Path("MasterDatabase/Settings"), "GameMode");
             bookWindow.SetActive(false);
 
@@ -189,6 +193,33 @@ namespace Start
                 experiments.variantName = station;
             }
             return manager;
+        }
+
+        /// <summary>A square craft grid over the storage's first cells and the output it makes.</summary>
+        static void CraftGrid(string grid, ItemStorage storage, int side, RecipeManager recipes, InventoryCollector collector)
+        {
+            for (int i = 0; i < side * side; i++)
+            {
+                UIStorageSlot cell = StationSlot(grid + "Slot" + i, typeof(UICraftingSlot), storage, i);
+                cell.transform.localPosition = new Vector3(80f * (i % side), -80f * (i / side), 0f);
+            }
+            CraftingOutputSlot output = (CraftingOutputSlot)SlotParts(SceneKit.Path(grid + "Output"), typeof(CraftingOutputSlot));
+            output.maxRow = side;
+            output.maxCol = side;
+            output.craftSlots = storage;
+            output.recipeManager = recipes;
+            output.inventoryCollector = collector;
+        }
+
+        /// <summary>A recipe book tab: a tap checks it alone and shows its station's page.</summary>
+        static UICheckbox BookTab(string name, string page, Inventory inventory)
+        {
+            UICheckbox tab = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/" + name);
+            tab.radioButtonRoot = tab.transform.parent;
+            UIRadioEvent tap = tab.gameObject.AddComponent<UIRadioEvent>();
+            tap.eventReceiver = inventory.gameObject;
+            tap.functionName = page;
+            return tab;
         }
 
         static UIStorageSlot StationSlot(string path, System.Type type, ItemStorage storage, int index)

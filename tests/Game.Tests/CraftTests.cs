@@ -85,21 +85,21 @@ namespace Game.Tests
             Give(0, "Bark", 3);
             Give(1, "Plank", 1);
             Use("CraftTable");
-            Assert.True(Player.Drag(BagSlot(0) + " " + UI + "/Inventory/CraftTable/Slot4"));
-            Assert.Equal("Plank", Shown("/Inventory/CraftTable/Output").name);
+            Assert.True(Player.Drag(BagSlot(0) + " " + UI + "/Inventory/CraftTable/CraftTable3x3/Slot4"));
+            Assert.Equal("Plank", Shown("/Inventory/CraftTable/CraftTable3x3/Output").name);
 
-            Assert.True(Player.Click(UI + "/Inventory/CraftTable/Output"));
+            Assert.True(Player.Click(UI + "/Inventory/CraftTable/CraftTable3x3/Output"));
             Assert.Equal(5, inventory.Count("Plank", 0));
-            Assert.Null(Shown("/Inventory/CraftTable/Slot4"));
-            Assert.Null(Shown("/Inventory/CraftTable/Output"));
+            Assert.Null(Shown("/Inventory/CraftTable/CraftTable3x3/Slot4"));
+            Assert.Null(Shown("/Inventory/CraftTable/CraftTable3x3/Output"));
 
             // Bark beside a plank is no recipe: nothing shows and a click makes nothing.
-            Assert.True(Player.Drag(BagSlot(0) + " " + UI + "/Inventory/CraftTable/Slot4"));
-            Assert.True(Player.Drag(BagSlot(1) + " " + UI + "/Inventory/CraftTable/Slot3"));
-            Assert.Null(Shown("/Inventory/CraftTable/Output"));
-            Assert.True(Player.Click(UI + "/Inventory/CraftTable/Output"));
+            Assert.True(Player.Drag(BagSlot(0) + " " + UI + "/Inventory/CraftTable/CraftTable3x3/Slot4"));
+            Assert.True(Player.Drag(BagSlot(1) + " " + UI + "/Inventory/CraftTable/CraftTable3x3/Slot3"));
+            Assert.Null(Shown("/Inventory/CraftTable/CraftTable3x3/Output"));
+            Assert.True(Player.Click(UI + "/Inventory/CraftTable/CraftTable3x3/Output"));
             Assert.Equal(4, inventory.Count("Plank", 0));
-            Assert.Equal("Bark", Shown("/Inventory/CraftTable/Slot4").name);
+            Assert.Equal("Bark", Shown("/Inventory/CraftTable/CraftTable3x3/Slot4").name);
         }
 
         [Fact]
@@ -170,6 +170,21 @@ namespace Game.Tests
             int price = InvDatabase.FindByName("Torch").price * torch.recipe.result.stackCount;
             Assert.Equal(100 - price, DiamondManager.value);
             Assert.Equal(torch.recipe.result.count, inventory.Count("Torch", 0));
+        }
+
+        [Fact]
+        public void TheRecipeBooksTabsTurnToTheirStationsPages()
+        {
+            Enter(true);
+            Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
+            Player.Key("recipe book");
+            Assert.True(Player.Click(Shop + "/RecipeBook/Furnace"));
+            Assert.Contains("/RecipeBook/List/a_recipe/Title: " + T.ItemNames("Coal") + "\n", Player.Screen());
+            Assert.True(Player.Click(Shop + "/RecipeBook/Anvil"));
+            Assert.Contains("/RecipeBook/List/a_recipe/Title: " + T.ItemNames("Iron Dig") + "\n", Player.Screen());
+            Assert.False(SceneKit.AtPath(Shop + "/RecipeBook/Furnace").GetComponent<UICheckbox>().isChecked);
+            Assert.True(Player.Click(Shop + "/RecipeBook/Table"));
+            Assert.Contains("]/Title: " + T.ItemNames("Plank") + "\n", Player.Screen());
         }
 
         [Fact]

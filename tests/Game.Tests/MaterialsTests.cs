@@ -17,6 +17,7 @@ namespace Game.Tests
         const string UI = "UI Root (2D)/Camera";
         const string Bag = UI + "/Inventory/Bag/";
         const string Shop = "UI Root (2D)/ShopCamera";
+        const string Small = UI + "/Inventory/Crafting/CraftTable2x2/";
 
         InventoryStorage bag, quick;
         InventoryCollector inventory;
@@ -115,8 +116,8 @@ namespace Game.Tests
         void Craft(string ingredient, params int[] cells)
         {
             foreach (int cell in cells)
-                Assert.True(Player.Drag(SlotOf(ingredient) + " " + UI + "/Inventory/CraftTable/Slot" + cell));
-            Assert.True(Player.Click(UI + "/Inventory/CraftTable/Output"));
+                Assert.True(Player.Drag(SlotOf(ingredient) + " " + UI + "/Inventory/CraftTable/CraftTable3x3/Slot" + cell));
+            Assert.True(Player.Click(UI + "/Inventory/CraftTable/CraftTable3x3/Output"));
             Assert.True(Player.Click(UI + "/Inventory/Close"));
         }
 
@@ -310,6 +311,36 @@ namespace Game.Tests
             InvGameItem kept = Shown("/Inventory/Chest/Slot0");
             Assert.Equal("Apple", kept.name);
             Assert.Equal(1, kept.count);
+        }
+
+        [Fact]
+        public void GiftedBarkCraftedOnTheInventorysOwnGridBecomesPlanksSticksAndACraftTable()
+        {
+            Enter(true);
+            Gift("sp", 2);
+            Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
+            Assert.True(Player.Click(UI + "/Inventory/Tabs/Crafting"));
+            Assert.DoesNotContain(UI + "/Inventory/PlayerSlots/", Player.Screen());
+            for (int i = 0; i < 2; i++)
+            {
+                Assert.True(Player.Drag(SlotOf("Bark") + " " + Small + "Slot0"));
+                Assert.True(Player.Click(Small + "Output"));
+            }
+            Assert.Equal(8, inventory.Count("Plank", 0));
+            foreach (int cell in new int[] { 0, 2 }) Assert.True(Player.Drag(SlotOf("Plank") + " " + Small + "Slot" + cell));
+            Assert.True(Player.Click(Small + "Output"));
+            Assert.Equal(4, inventory.Count("Stick", 0));
+            for (int cell = 0; cell < 4; cell++) Assert.True(Player.Drag(SlotOf("Plank") + " " + Small + "Slot" + cell));
+            Assert.True(Player.Click(Small + "Output"));
+            Assert.Equal(1, inventory.Count("Craft Table", 0));
+
+            // A plank beside a stick is no recipe: nothing shows.
+            Assert.True(Player.Drag(SlotOf("Plank") + " " + Small + "Slot0"));
+            Assert.True(Player.Drag(SlotOf("Stick") + " " + Small + "Slot1"));
+            Assert.Null(SceneKit.AtPath(Small + "Output").GetComponent<UIItemSlot>().observedItem);
+            Assert.True(Player.Click(UI + "/Inventory/Tabs/PlayerSlots"));
+            Assert.Contains(UI + "/Inventory/PlayerSlots/Hat", Player.Screen());
+            Assert.DoesNotContain(Small, Player.Screen());
         }
 
         [Fact]

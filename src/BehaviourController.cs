@@ -108,7 +108,8 @@ public class BehaviourController : MonoBehaviour
     private bool IsAngryMob(GameObject mob)
     {
         Health other = mob.GetComponent<Health>();
-        return other != null && other.angry && !other.IsDead();
+        // The pet stands among the mob manager's children too: it never takes itself for the mob to fight.
+        return mob != gameObject && other != null && other.angry && !other.IsDead();
     }
 
     private bool InSight(Transform other)

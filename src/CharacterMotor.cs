@@ -43,6 +43,8 @@ public class CharacterMotor : MonoBehaviour
         public float speedFactor = 0.5f;
         public float sinkSpeed = 1.5f;
         public float swimUpSpeed = 3f;
+        /// <summary>A boat floats: it comes up to the water's surface and rides there instead of sinking.</summary>
+        public bool floats;
     }
 
     [Serializable]
@@ -139,6 +141,10 @@ public class CharacterMotor : MonoBehaviour
         if (flying || inputElevate != 0)
         {
             velocity.y = Mathf.Clamp(vertical, -1, 1) * movement.maxForwardSpeed;
+        }
+        else if (swimming.swimming && swimming.floats)
+        {
+            velocity.y = underwater ? swimming.swimUpSpeed : 0f;
         }
         else if (swimming.swimming)
         {

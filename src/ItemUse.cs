@@ -74,7 +74,10 @@ public class ItemUse : MonoBehaviour
 		case Action.SetDown:
 			Vector3 ahead = player.transform.forward;
 			ahead.y = 0f;
-			Instantiate(Resources.Load(resource), player.transform.position + ahead.normalized * 2f, player.transform.rotation);
+			GameObject down = (GameObject)Instantiate(Resources.Load(resource), player.transform.position + ahead.normalized * 2f, player.transform.rotation);
+			// A pet stands among the mob manager's children, as spawned mobs do: its name reloads there.
+			if (down.GetComponent<PetHealth>() != null)
+				down.transform.parent = MasterDatabase.instance.mobManager.transform;
 			Take(held, held.item.durability);
 			break;
 		}
@@ -99,7 +102,7 @@ public class ItemUse : MonoBehaviour
 			slot.item = null;
 	}
 
-	/// <summary>The nearest living actor within reach in front of the view, not the player.</summary>
+	/// <summary>The nearest living actor within reach in front of the view and not behind a solid block, not the player.</summary>
 	HealthBase Target(GameObject player)
 	{
 		HealthBase best = null;
@@ -111,12 +114,26 @@ public class ItemUse : MonoBehaviour
 				continue;
 			Vector3 to = actor.transform.position - transform.position;
 			float distance = to.magnitude;
-			if (distance <= bestDistance && Vector3.Dot(transform.forward, to.normalized) > 0.5f)
+			if (distance <= bestDistance && Vector3.Dot(transform.forward, to.normalized) > 0.5f && InSight(to + Vector3.up * 0.5f))
 			{
 				best = actor;
 				bestDistance = distance;
 			}
 		}
 		return best;
+	}
+
+	/// <summary>No solid block on the line from the view to the point (an actor's body, above its feet).</summary>
+	bool InSight(Vector3 to)
+	{
+		foreach (RayTracer.Hit h in RayTracer.trace(transform.position, to))
+		{
+			Vector3 centre = new Vector3(h.x + 0.5f, h.y + 0.5f, h.z + 0.5f);
+			if ((centre - transform.position).magnitude > to.magnitude)
+				return true;
+			if (MasterDatabase.instance.terrain.world[h.x, h.y, h.z].IsSolid)
+				return false;
+		}
+		return true;
 	}
 }

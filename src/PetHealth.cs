@@ -13,6 +13,18 @@ public class PetHealth : Health
         InitDamageBar();
     }
 
+	protected override void Start()
+	{
+		base.Start();
+		ReloadNames();
+	}
+
+	/// <summary>The label shows the pet's name from PetNames, sent by PetNames.SaveNames.</summary>
+	void ReloadNames()
+	{
+		nameLabel.text = PetNames.GetPetName(petType);
+	}
+
 	/// <summary>
 	/// Both events fire from OnDestroy, so listeners see the position at destruction time.
 	/// </summary>

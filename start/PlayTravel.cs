@@ -53,6 +53,7 @@ namespace Start
             {
                 GameObject boat = Vehicle("Boat");
                 BoatMotor motor = boat.AddComponent<BoatMotor>();
+                motor.swimming.floats = true;
                 motor.boat = boat.AddComponent<Boat>();
                 motor.boat.mountMotor = motor;
                 return boat;

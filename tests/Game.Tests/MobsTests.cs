@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using Start;
+using Syravia.MathLib;
+using Syravia.Terrain.chunk;
 using UnityEngine;
 using Xunit;
 
@@ -54,7 +56,7 @@ namespace Game.Tests
             foreach (Transform child in manager.transform)
             {
                 Health health = child.GetComponent<Health>();
-                if (health != null && !health.IsDead()) mobs.Add(health);
+                if (health != null && !health.IsDead() && !(health is PetHealth)) mobs.Add(health);
             }
             return mobs;
         }
@@ -117,16 +119,26 @@ namespace Game.Tests
         [Fact]
         public void HitsWithTheHeldItemKillTheMobWhichDropsItsLootAndGivesExperience()
         {
+            LDUtil.UserID = server.state.NewAccount().userId;
             EnterWorld();
+            Hold("SWORD001", "sj", "Stone Sword");
             GoDownAtNight();
             Health mob = FirstMob();
             Experience experience = player.GetComponent<Experience>();
             InvBaseItem axe = InvDatabase.FindByName("Iron Axe");
 
-            axe.ApplyEffects(player.gameObject, mob.gameObject);
-            Assert.Equal("55/59", mob.hpLabel.text);
+            // The held sword: a mob before the view behind a block is not hit; in the open it is.
+            Transform eye = SceneKit.AtPath("Player/Camera/Tools").transform;
+            mob.transform.position = eye.position + eye.forward * 3f + Vector3.down * 0.5f;
+            Vector3i between = Vector3i.Floor(eye.position + eye.forward * 1.5f);
+            MasterDatabase.instance.terrain.world[between] = new Block(BlockTypes.Rock);
+            Player.Key("use");
+            Assert.Equal("59/59", mob.hpLabel.text);
+            MasterDatabase.instance.terrain.world[between] = new Block(BlockTypes.None);
+            Player.Key("use");
+            Assert.Equal("54/59", mob.hpLabel.text);
             Assert.True(mob.angry);
-            Assert.Contains(Mobs + "/SpiderWeb(Clone)/HitLabel(Clone)/Text: -4", Player.Screen());
+            Assert.Contains(Mobs + "/SpiderWeb(Clone)/HitLabel(Clone)/Text: -5", Player.Screen());
 
             for (int i = 0; i < 20 && !mob.IsDead(); i++) axe.ApplyEffects(player.gameObject, mob.gameObject);
             Assert.True(mob.IsDead());
@@ -158,14 +170,20 @@ namespace Game.Tests
             Assert.Contains(Mobs + "/SpiderWeb(Clone)/SpeakBubble(Clone)/Text: Who walks into my web?", Player.Screen());
         }
 
-        /// <summary>The Dragon's summoner from a gift code, held from the quick-slot bar and used: the Dragon comes out.</summary>
-        GameObject Summon()
+        /// <summary>The item of a gift code (its short name), tapped in the quick-slot bar: the hand holds it.</summary>
+        void Hold(string code, string shortName, string item)
         {
-            MaterialsTests.Redeem(server, "DRAGON01", "lzhq", 1);
+            MaterialsTests.Redeem(server, code, shortName, 1);
             InventoryStorage quick = SceneKit.AtPath("Player/Inventory/QuickSlots").GetComponent<InventoryStorage>();
             for (int i = 0; i < quick.size; i++)
-                if (quick[i].item != null && quick[i].item.name == "Dragon Summoner")
+                if (quick[i].item != null && quick[i].item.name == item)
                     Assert.True(Player.Click(UI + "/QuickSlots/Slot" + i));
+        }
+
+        /// <summary>The Dragon's summoner from a gift code, held and used: the Dragon comes out.</summary>
+        GameObject Summon(string code)
+        {
+            Hold(code, "lzhq", "Dragon Summoner");
             Player.Key("use");
             PetHealth dragon = Object.FindObjectOfType<PetHealth>();
             Assert.Equal(PetNames.Type.Dragon, dragon.petType);
@@ -195,7 +213,7 @@ namespace Game.Tests
         {
             LDUtil.UserID = server.state.NewAccount().userId;
             EnterWorld();
-            GameObject pet = Summon();
+            GameObject pet = Summon("DRAGON01");
             GoDownAtNight();
             Health mob = FirstMob();
             PetExperience experience = pet.GetComponent<PetExperience>();
@@ -235,12 +253,18 @@ namespace Game.Tests
             Assert.Contains(UI + "/Notify/Label: " + notice, Player.Screen());
             Rename(pet, "Smaug");
             Assert.Equal("Smaug", PetNames.GetPetName(PetNames.Type.Dragon));
+            Assert.Contains(Mobs + "/Dragon(Clone)/Canvas/Name: Smaug", Player.Screen());
 
+            // Saved, the name comes back with the character: a Dragon summoned then is called so too.
             Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
             Assert.True(Player.Click("UI Root (2D)/SettingsCamera/SaveExit"));
             Player.Wait(6f);
-            CharPrefs.Load("Hero");
-            Assert.Equal("Smaug", CharPrefs.Current().GetString("Dragon_Name", ""));
+            MenuTests.OpenCharacterPanel();
+            Assert.True(Player.Click(MenuScene.Menu + "/Characters/List/Profile(Clone)"));
+            Player.Wait(3f);
+            Summon("DRAGON02");
+            Player.Wait(0.1f);
+            Assert.Contains(Mobs + "/Dragon(Clone)/Canvas/Name: Smaug", Player.Screen());
         }
     }
 }

@@ -205,7 +205,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ACarSetDownIsMountedDrivesAndIsLeftAndABoatStaysOnLand()
+        public void ACarSetDownIsMountedDrivesAndIsLeftAndABoatDrivesOnlyOnTheWatersSurface()
         {
             EnterWorld("Home", WorldMode.Creative);
             // A clear road ahead, whatever the world's seed put there.
@@ -242,13 +242,15 @@ namespace Game.Tests
             Walk(Vector3.forward, 1f);
             Assert.True(Math.Abs(dry.z - boat.transform.position.z) < 0.1f, dry + " " + boat.transform.position);
 
+            // Deep water rising a block over it: the boat comes up to the surface and rides there as it drives.
             Vector3i cell = Vector3i.Floor(boat.transform.position);
             for (int x = -2; x <= 2; x++)
-                for (int z = -2; z <= 8; z++)
-                    for (int y = 0; y <= 2; y++) Put(new Vector3i(cell.X + x, cell.Y + y, cell.Z + z), y == 0 ? BlockTypes.Water : BlockTypes.Sunlit);
-            Player.Wait(0.5f);
-            Walk(Vector3.forward, 1f);
-            Assert.True(boat.transform.position.z > dry.z + 0.5f);
+                for (int z = -2; z <= 20; z++)
+                    for (int y = -3; y <= 3; y++) Put(new Vector3i(cell.X + x, cell.Y + y, cell.Z + z), y <= 1 ? BlockTypes.Water : BlockTypes.Sunlit);
+            Player.Wait(1f);
+            Walk(Vector3.forward, 5f);
+            Assert.True(boat.transform.position.z > dry.z + 5f, dry + " " + boat.transform.position);
+            Assert.Equal(cell.Y + 1, Vector3i.Floor(boat.transform.position).Y);
         }
 
         [Fact]

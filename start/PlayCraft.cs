@@ -94,12 +94,14 @@ namespace Start
             RecipeItemDescription description = SceneKit.Add<RecipeItemDescription>("MasterDatabase/QuestGUI");
             description.collector = collector;
             description.panel = SceneKit.Path(Windows + "/ItemDescription");
+            inventory.purchaseRecipeItemWindow = description.panel;
             SceneKit.Sprite(about + "Background", "frame");
             description.itemIcon = SceneKit.Add<UISlicedSprite>(about + "Icon");
             description.itemName = SceneKit.Label(about + "itemName", "");
             description.itemDescription = SceneKit.Label(about + "itemDescription", "");
             description.itemCost = SceneKit.Label(about + "itemCost", "");
             description.purchaseButton = SceneKit.Button(about + "Buy", description.gameObject, "Purchase").gameObject;
+            SceneKit.Label(about + "Buy/Label", "Buy");
             description.cancelButton = SceneKit.Button(about + "Close", description.gameObject, "Close").gameObject;
             description.panel.SetActive(false);
 
@@ -309,6 +311,7 @@ namespace Start
             entry.AddComponent<SplitforceVariant>();
             display.price = Child<UILabel>(entry, "Price");
             display.buy = SceneKit.Child(entry, "Buy");
+            Child<UILabel>(display.buy, "Label").text = "Buy";
             display.buy.AddComponent<BoxCollider>();
             UIButtonMessage buy = display.buy.AddComponent<UIButtonMessage>();
             buy.target = entry;

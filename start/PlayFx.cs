@@ -75,10 +75,13 @@ namespace Start
             quests.infoTemplate.lineWidth = 400;
             quests.infoTemplate.gameObject.AddComponent<Typewriter>().drag = scroll;
 
-            // Death: the die panel, over which FadeDie darkens the screen.
+            // Death: the die panel, over which FadeDie darkens the screen; on a camera of its own, as the death turns the
+            // HUD's off.
             inventory.dieGameObject = SceneKit.Path(UI + "/Die");
+            SceneKit.Add<Camera>(UI + "/Die");
+            SceneKit.Add<UICamera>(UI + "/Die");
             SceneKit.Label(UI + "/Die/Title", "You died");
-            inventory.nonRewardedDiePanel = SceneKit.Path(UI + "/Die/Respawn");
+            inventory.nonRewardedDiePanel = SceneKit.Button(UI + "/Die/Respawn", inventory.gameObject, "ExitToMenuWithoutSaving").gameObject;
             SceneKit.Label(UI + "/Die/Respawn/Label", "Respawn");
             inventory.rewardedDiePanel = SceneKit.Path(UI + "/Die/WatchAd");
             inventory.dieGameObject.SetActive(false);

@@ -131,6 +131,10 @@ namespace Start
             exit.target = settings;
             exit.functionName = "ExitToMenu";
             SceneKit.Label("UI Root (2D)/SettingsCamera/SaveExit/Label", "Save and Exit");
+            SceneKit.Button("UI Root (2D)/SettingsCamera/ExitNoSave", settings, "ExitToMenuWithoutSaving");
+            SceneKit.Label("UI Root (2D)/SettingsCamera/ExitNoSave/Label", "Exit without Saving");
+            SceneKit.Button("UI Root (2D)/SettingsCamera/ExitDesktop", settings, "ExitToDesctop");
+            SceneKit.Label("UI Root (2D)/SettingsCamera/ExitDesktop/Label", "Exit to Desktop");
             SceneKit.Button("UI Root (2D)/SettingsCamera/Back", settings, "GameMode");
             SceneKit.Label("UI Root (2D)/SettingsCamera/Back/Label", "Back");
             settingsCamera.SetActive(false);

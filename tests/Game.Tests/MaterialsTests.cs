@@ -350,7 +350,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnIngredientTappedInTheRecipeBookIsDescribedAndBoughtAndTheAnvilPageListsItsRecipe()
+        public void AnIngredientTappedInTheRecipeBookIsDescribedAndBoughtAndGoesWithTheBookAndTheAnvilPageListsItsRecipe()
         {
             Enter(true);
             Gift("zs", 100, "gzt", 1, "tz", 1);
@@ -363,12 +363,16 @@ namespace Game.Tests
                 if (entry.recipe.name == "Torch") torch = entry;
             Assert.True(Player.Click(SceneKit.PathOf(torch.buttons[0].gameObject)));
             InvBaseItem coal = InvDatabase.FindByName("Coal Ore");
-            Assert.Contains(Shop + "/ItemDescription/itemName: " + T.ItemNames("Coal Ore"), Player.Screen());
+            string screen = Player.Screen();
+            Assert.Contains(Shop + "/ItemDescription/itemName: " + T.ItemNames("Coal Ore"), screen);
+            Assert.Contains(Shop + "/ItemDescription/Buy/Label: Buy", screen);
+            Assert.Contains(SceneKit.PathOf(torch.buy) + "/Label: Buy", screen);
             Assert.True(Player.Click(Shop + "/ItemDescription/Buy"));
             Assert.Equal(100 - coal.price, DiamondManager.value);
             Assert.Equal(1, inventory.Count("Coal Ore", 0));
 
             Assert.True(Player.Click(Shop + "/RecipeBook/Close"));
+            Assert.DoesNotContain("ItemDescription", Player.Screen());
             TurnRound();
             Place("Anvil");
             Player.Key("recipe book");

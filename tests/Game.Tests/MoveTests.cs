@@ -156,6 +156,33 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AfterAFallOf72BlocksTheDieButtonLeadsToTheMenuWhenceTheCharacterPlaysAgainAsLastSaved()
+        {
+            Enter();
+            MaterialsTests.Redeem(server, "SNOW0001", "xk", 1);
+            // The snow moved to the bag is not saved.
+            Assert.True(Player.Click(HUD + "/InventoryButton"));
+            Assert.True(Player.Drag(UI + "/QuickSlots/Slot0 " + UI + "/Inventory/Bag/Slot(Clone)"));
+            Assert.True(Player.Click(UI + "/Inventory/Close"));
+            Assert.True(Player.Click(HUD + "/Fly"));
+            Assert.True(Player.Hold(HUD + "/Elevator/Up 0 0 12"));
+            Assert.True(Player.Click(HUD + "/Fly"));
+            Player.Wait(4f);
+            Assert.Contains(UI + "/Die/Title: You died", Player.Screen());
+
+            Assert.True(Player.Click(UI + "/Die/Respawn"));
+            Player.Wait(6f);
+            MenuTests.OpenCharacterPanel();
+            Assert.Contains(MenuScene.Menu + "/Characters/List/Profile(Clone)/Label: Hero", Player.Screen());
+            Assert.True(Player.Click(MenuScene.Menu + "/Characters/List/Profile(Clone)"));
+            Player.Wait(3f);
+            Assert.False(PlayerHealth.instance.IsDead());
+            string screen = Player.Screen();
+            Assert.Contains(HUD + "/Level: LV1", screen);
+            Assert.Contains(UI + "/QuickSlots/Slot0/Icon/Icon [" + InvDatabase.FindByName("Snow").iconName + "]", screen);
+        }
+
+        [Fact]
         public void ALongHoldOnASlotThenADragMovesTheWholeStack()
         {
             Enter();

@@ -1,3 +1,4 @@
+using System.IO;
 using Start;
 using Syravia.Terrain.chunk;
 using UnityEngine;
@@ -76,6 +77,29 @@ namespace Game.Tests
             Assert.Equal(1f, At<UISlider>(Page + "/FOV").sliderValue, 4);
             Assert.False(At<UICheckbox>(Page + "/Sound").isChecked);
             Assert.True(NGUITools.mute);
+        }
+
+        [Fact]
+        public void ExitWithoutSavingGoesToTheMenuLeavingTheLastSaveAsItWas()
+        {
+            Enter("Hero", true);
+            string save = CharPrefs.GetCharPath("Hero");
+            System.DateTime saved = File.GetLastWriteTimeUtc(save);
+            Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
+            Assert.Contains(Page + "/ExitNoSave/Label: Exit without Saving", Player.Screen());
+            Assert.True(Player.Click(Page + "/ExitNoSave"));
+            Player.Wait(6f);
+            Assert.Equal("Menu", Application.loadedLevelName);
+            Assert.Equal(saved, File.GetLastWriteTimeUtc(save));
+        }
+
+        [Fact]
+        public void ExitToDesktopQuitsTheGame()
+        {
+            Enter("Hero", true);
+            Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
+            Assert.True(Player.Click(Page + "/ExitDesktop"));
+            Assert.True(Engine.quitRequested);
         }
 
         [Fact]

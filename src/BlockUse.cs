@@ -93,10 +93,15 @@ public class BlockUse : MonoBehaviour
 	/// </summary>
 	public static bool Aim(Transform from, float reach, out Vector3i hit, out Vector3i before)
 	{
-		Vector3 start = from.position;
-		float reach2 = reach * reach;
+		return Aim(from.position, from.forward * reach, out hit, out before);
+	}
+
+	/// <summary>The first solid block along the ray, within its length, and the cell before it.</summary>
+	public static bool Aim(Vector3 start, Vector3 ray, out Vector3i hit, out Vector3i before)
+	{
+		float reach2 = ray.sqrMagnitude;
 		hit = before = Vector3i.Floor(start);
-		foreach (RayTracer.Hit h in RayTracer.trace(start, from.forward * reach))
+		foreach (RayTracer.Hit h in RayTracer.trace(start, ray))
 		{
 			Vector3 centre = new Vector3(h.x + 0.5f, h.y + 0.5f, h.z + 0.5f);
 			if ((centre - start).sqrMagnitude > reach2)

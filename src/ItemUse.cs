@@ -126,14 +126,7 @@ public class ItemUse : MonoBehaviour
 	/// <summary>No solid block on the line from the view to the point (an actor's body, above its feet).</summary>
 	bool InSight(Vector3 to)
 	{
-		foreach (RayTracer.Hit h in RayTracer.trace(transform.position, to))
-		{
-			Vector3 centre = new Vector3(h.x + 0.5f, h.y + 0.5f, h.z + 0.5f);
-			if ((centre - transform.position).magnitude > to.magnitude)
-				return true;
-			if (MasterDatabase.instance.terrain.world[h.x, h.y, h.z].IsSolid)
-				return false;
-		}
-		return true;
+		Vector3i hit, before;
+		return !BlockUse.Aim(transform.position, to, out hit, out before);
 	}
 }

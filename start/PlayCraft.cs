@@ -45,6 +45,17 @@ namespace Start
             inventory.craftCheck = SceneKit.Sprite(UI + "/Inventory/Tabs/Crafting/Check", "check").gameObject;
             inventory.craftCheck.SetActive(false);
             inventory.Crafting.SetActive(false);
+            inventory.invTabs = new GameObject[] { SceneKit.Path(UI + "/Inventory/Tabs/PlayerSlots"), SceneKit.Path(UI + "/Inventory/Tabs/Crafting") };
+
+            // The tutorial's hints in the HUD: the hand by the inventory button, beside which the three others rest until
+            // a step moves them from a quick slot to a grid, and the apple thrown to the dragon.
+            inventory.Hecheng = inventory.invCraftPlayer.transform;
+            inventory.CraftTable = SceneKit.Path(UI + "/Inventory/CraftTable/CraftTable3x3").transform;
+            inventory.Hand_InvSlots = Hint("Hand_InvSlots", "hand");
+            inventory.Hand_QuickSlots = Hint("Hand_QuickSlots", "hand");
+            inventory.Hand_QuickSlots2 = Hint("Hand_QuickSlots2", "hand");
+            inventory.Hand_QuickSlots3 = Hint("Hand_QuickSlots3", "hand");
+            inventory.throwApple = Hint("ThrowApple", "Apple");
 
             // The furnace and the cauldron: the ingredient over the fuel, burning for the recipe's minutes.
             MasterDatabase master = MasterDatabase.instance ?? SceneKit.Path("MasterDatabase").GetComponent<MasterDatabase>();
@@ -213,15 +224,28 @@ namespace Start
             output.inventoryCollector = collector;
         }
 
-        /// <summary>A recipe book tab: a tap checks it alone and shows its station's page.</summary>
+        /// <summary>A recipe book tab with its station's name: a tap checks it alone (its mark shows) and shows its station's page.</summary>
         static UICheckbox BookTab(string name, string page, Inventory inventory)
         {
             UICheckbox tab = SceneKit.Add<UICheckbox>(Windows + "/RecipeBook/" + name);
             tab.radioButtonRoot = tab.transform.parent;
+            SceneKit.Label(Windows + "/RecipeBook/" + name + "/Label", name);
+            GameObject mark = SceneKit.Sprite(Windows + "/RecipeBook/" + name + "/Check", "check").gameObject;
+            mark.SetActive(false);
+            tab.onStateChange = mark.SetActive;
             UIRadioEvent tap = tab.gameObject.AddComponent<UIRadioEvent>();
             tap.eventReceiver = inventory.gameObject;
             tap.functionName = page;
             return tab;
+        }
+
+        /// <summary>A hidden hint in the HUD; a hand moves as the quest sets its tween.</summary>
+        static GameObject Hint(string name, string spriteName)
+        {
+            GameObject hint = SceneKit.Sprite(UI + "/PlayerHUD/" + name, spriteName).gameObject;
+            hint.AddComponent<TweenPosition>();
+            hint.SetActive(false);
+            return hint;
         }
 
         static UIStorageSlot StationSlot(string path, System.Type type, ItemStorage storage, int index)

@@ -62,16 +62,16 @@ namespace Start
             SceneKit.Add<DoorsSound>(UI + "/Inventory/Close");
 
             // The journal in the quest window: an entry for each active quest, its lines typed out.
-            SceneKit.Add<UITable>(UI + "/Quests/Journal");
-            UIDraggablePanel scroll = SceneKit.Add<UIDraggablePanel>(UI + "/Quests/Journal");
-            UIQuestsStorage journal = SceneKit.Add<UIQuestsStorage>(UI + "/Quests/Journal");
-            QuestEntry entry = SceneKit.Add<QuestEntry>(UI + "/Quests/QuestEntry");
-            entry.title = SceneKit.Label(UI + "/Quests/QuestEntry/Title", "");
-            entry.contents = SceneKit.Path(UI + "/Quests/QuestEntry/Tween/Contents");
+            SceneKit.Add<UITable>(Windows + "/Quests/Journal");
+            UIDraggablePanel scroll = SceneKit.Add<UIDraggablePanel>(Windows + "/Quests/Journal");
+            UIQuestsStorage journal = SceneKit.Add<UIQuestsStorage>(Windows + "/Quests/Journal");
+            QuestEntry entry = SceneKit.Add<QuestEntry>(Windows + "/Quests/QuestEntry");
+            entry.title = SceneKit.Label(Windows + "/Quests/QuestEntry/Title", "");
+            entry.contents = SceneKit.Path(Windows + "/Quests/QuestEntry/Tween/Contents");
             entry.contents.AddComponent<UITable>();
             entry.gameObject.SetActive(false);
             journal.template = entry;
-            quests.infoTemplate.font = SceneKit.Add<UIFont>(UI + "/Quests/Font");
+            quests.infoTemplate.font = SceneKit.Add<UIFont>(Windows + "/Quests/Font");
             quests.infoTemplate.lineWidth = 400;
             quests.infoTemplate.gameObject.AddComponent<Typewriter>().drag = scroll;
 

@@ -97,6 +97,8 @@ namespace Start
                 UIQuickStorageSlot quickSlot = SlotParts(slot, typeof(UIQuickStorageSlot)) as UIQuickStorageSlot;
                 quickSlot.storage = quick;
                 quickSlot.SlotIndex = i;
+                // The frame a tutorial hint puts round the slot holding the item it points at.
+                SceneKit.Sprite(UI + "/QuickSlots/Slot" + i + "/Frame", "frame").gameObject.SetActive(false);
                 slot.transform.localPosition = new Vector3(80f * i, 0f, 0f);
                 quickSlots.Add(slot);
             }
@@ -109,16 +111,16 @@ namespace Start
             SceneKit.Button(UI + "/Inventory/Close", settings, "GameMode");
             SceneKit.Label(UI + "/Inventory/Close/Label", "Close");
 
-            // The quest window, shown by the quests button.
+            // The quest window, shown by the quests button: on the shop's camera, as opening it turns the HUD's off.
             QuestManager quests = SceneKit.Add<QuestManager>("MasterDatabase/QuestManager");
-            quests.questTitle = SceneKit.Label(UI + "/Quests/Title", "");
-            quests.questText = SceneKit.Label(UI + "/Quests/Text", "");
-            quests.options = SceneKit.Path(UI + "/Quests/Options");
-            quests.infos = SceneKit.Path(UI + "/Quests/Infos");
-            quests.optionTemplate = SceneKit.Path(UI + "/Quests/OptionTemplate");
-            SceneKit.Label(UI + "/Quests/OptionTemplate/Label", "");
+            quests.questTitle = SceneKit.Label(Windows + "/Quests/Title", "");
+            quests.questText = SceneKit.Label(Windows + "/Quests/Text", "");
+            quests.options = SceneKit.Path(Windows + "/Quests/Options");
+            quests.infos = SceneKit.Path(Windows + "/Quests/Infos");
+            quests.optionTemplate = SceneKit.Path(Windows + "/Quests/OptionTemplate");
+            SceneKit.Label(Windows + "/Quests/OptionTemplate/Label", "");
             quests.optionTemplate.SetActive(false);
-            quests.infoTemplate = SceneKit.Label(UI + "/Quests/QuestLabelInfo", "");
+            quests.infoTemplate = SceneKit.Label(Windows + "/Quests/QuestLabelInfo", "");
             quests.infoTemplate.gameObject.SetActive(false);
             quests.hint = hint;
 
@@ -159,7 +161,7 @@ namespace Start
             inventory.quickSlotStorage = quick;
             inventory.inventoryGameObject = SceneKit.Path(UI + "/Inventory");
             inventory.invInventory = SceneKit.Path(UI + "/Inventory/Bag");
-            inventory.questGameObject = SceneKit.Path(UI + "/Quests");
+            inventory.questGameObject = SceneKit.Path(Windows + "/Quests");
             inventory.questGameObject.SetActive(false);
             SceneKit.Path("MasterDatabase/Settings/PurchaseBuybutton/Button");
             inventory.PurchaseBuybutton = SceneKit.Path("MasterDatabase/Settings/PurchaseBuybutton");

@@ -173,6 +173,7 @@ public abstract partial class UITweener : MonoBehaviour
     {
         Reset();
         startTime = Time.time + delay;
+        enabled = true;
     }
 
     void Start()

@@ -182,7 +182,10 @@ namespace Game.Tests
             Assert.Contains("/RecipeBook/List/a_recipe/Title: " + T.ItemNames("Coal") + "\n", Player.Screen());
             Assert.True(Player.Click(Shop + "/RecipeBook/Anvil"));
             Assert.Contains("/RecipeBook/List/a_recipe/Title: " + T.ItemNames("Iron Dig") + "\n", Player.Screen());
-            Assert.False(SceneKit.AtPath(Shop + "/RecipeBook/Furnace").GetComponent<UICheckbox>().isChecked);
+            string screen = Player.Screen();
+            Assert.Contains(Shop + "/RecipeBook/Furnace/Label: Furnace", screen);
+            Assert.Contains(Shop + "/RecipeBook/Anvil/Check [check]", screen);
+            Assert.DoesNotContain(Shop + "/RecipeBook/Furnace/Check", screen);
             Assert.True(Player.Click(Shop + "/RecipeBook/Table"));
             Assert.Contains("]/Title: " + T.ItemNames("Plank") + "\n", Player.Screen());
         }

@@ -12,7 +12,8 @@ namespace Game.Tests
     public class FxTests : GameTest
     {
         const string UI = "UI Root (2D)/Camera";
-        const string Entry = UI + "/Quests/Journal/QuestEntry(Clone)";
+        const string Window = "UI Root (2D)/ShopCamera/Quests";
+        const string Entry = Window + "/Journal/QuestEntry(Clone)";
 
         static void EnterWorldAs(string name, params string[] prefs)
         {
@@ -55,6 +56,17 @@ namespace Game.Tests
             screen = Player.Screen();
             Assert.Contains(Entry + "/Tween/Contents/QuestLabelInfo(Clone): Break the tree at the arrow to get bark", screen);
             Assert.DoesNotContain("Walk to the arrow", screen);
+        }
+
+        [Fact]
+        public void AnAnswerTappedInTheQuestWindowMovesItsQuestOn()
+        {
+            EnterWorldAs("Hero", "Quest: Tutorial", "#end");
+            Player.Key("quests");
+            Assert.Contains(Window + "/Options/Option1/Label: Yes", Player.Screen());
+            Assert.True(Player.Click(Window + "/Options/Option1"));
+            Assert.Equal("ask_dark3", QuestManager.instance.FindQuest("Dragon Master").StepID);
+            Assert.Contains(Window + "/Infos/QuestLabelInfo(Clone): Go to the dark cave at the arrow", Player.Screen());
         }
 
         [Fact]

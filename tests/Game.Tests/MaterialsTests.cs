@@ -25,8 +25,8 @@ namespace Game.Tests
         Transform player, eye;
         int codes;
 
-        /// <summary>The character's world entered (a new one of a set seed), with an account on the server stand-in.</summary>
-        void Enter(bool fresh)
+        /// <summary>The character's world entered (a new one of a set seed, with these saved values), with an account on the server stand-in.</summary>
+        void Enter(bool fresh, params string[] prefs)
         {
             TerrainLoader.GlobalPersistence = null;
             UserDataPrefs.ReleaseInstance();
@@ -35,6 +35,7 @@ namespace Game.Tests
             {
                 LDUtil.UserID = server.state.NewAccount().userId;
                 CharPrefs.Create("Miner");
+                for (int i = 0; i < prefs.Length; i += 2) CharPrefs.Current().SetString(prefs[i], prefs[i + 1]);
                 // The same world each run, as MobsTests makes it: where the ores lie and how deep the ground goes.
                 string folder = Path.Combine(dataDir, "worlds", "Miner");
                 Directory.CreateDirectory(folder);
@@ -341,6 +342,44 @@ namespace Game.Tests
             Assert.True(Player.Click(UI + "/Inventory/Tabs/PlayerSlots"));
             Assert.Contains(UI + "/Inventory/PlayerSlots/Hat", Player.Screen());
             Assert.DoesNotContain(Small, Player.Screen());
+        }
+
+        [Fact]
+        public void TheQuickSlotKeysTurnTheInventoryWindowsTabs()
+        {
+            Enter(true);
+            Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
+            Player.Key("quick slot next");
+            Assert.Contains(UI + "/Inventory/Tabs/Crafting/Check [check]", Player.Screen());
+            Assert.Contains(Small + "Output", Player.Screen());
+            Player.Key("quick slot next");
+            Assert.Contains(UI + "/Inventory/PlayerSlots/Hat", Player.Screen());
+            Assert.DoesNotContain(Small, Player.Screen());
+            Player.Key("quick slot prev");
+            Assert.Contains(Small + "Output", Player.Screen());
+        }
+
+        [Fact]
+        public void TheTutorialsHandGoesFromTheBarksSlotToTheSmallGridUntilThePlanksAreMade()
+        {
+            Enter(true, "Quest: Tutorial", "ask_bark");
+            Gift("sp", 1);
+            string slot = SlotOf("Bark");
+            Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
+            Assert.True(Player.Click(UI + "/Inventory/Tabs/Crafting"));
+            Assert.Contains(slot + "/Frame [frame]", Player.Screen());
+            Transform hand = SceneKit.AtPath(UI + "/Inventory/Crafting/Hand_QuickSlots").transform;
+            Assert.Contains(UI + "/Inventory/Crafting/Hand_QuickSlots [hand]", Player.Screen());
+            Vector3 from = hand.localPosition;
+            Player.Wait(0.5f);
+            Assert.True(hand.localPosition.y < from.y - 50f);
+
+            Assert.True(Player.Drag(slot + " " + Small + "Slot0"));
+            Assert.True(Player.Click(Small + "Output"));
+            Player.Wait(1.5f);
+            Assert.Equal("talk_plank", QuestManager.instance.FindQuest("Tutorial").StepID);
+            Assert.DoesNotContain("/Hand_QuickSlots", Player.Screen());
+            Assert.DoesNotContain("/Frame [frame]", Player.Screen());
         }
 
         [Fact]

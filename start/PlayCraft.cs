@@ -52,9 +52,9 @@ namespace Start
             inventory.Hecheng = inventory.invCraftPlayer.transform;
             inventory.CraftTable = SceneKit.Path(UI + "/Inventory/CraftTable/CraftTable3x3").transform;
             inventory.Hand_InvSlots = Hint("Hand_InvSlots", "hand");
-            inventory.Hand_QuickSlots = Hint("Hand_QuickSlots", "hand");
-            inventory.Hand_QuickSlots2 = Hint("Hand_QuickSlots2", "hand");
-            inventory.Hand_QuickSlots3 = Hint("Hand_QuickSlots3", "hand");
+            inventory.Hand_QuickSlots = Hand("Hand_QuickSlots");
+            inventory.Hand_QuickSlots2 = Hand("Hand_QuickSlots2");
+            inventory.Hand_QuickSlots3 = Hand("Hand_QuickSlots3");
             inventory.throwApple = Hint("ThrowApple", "Apple");
 
             // The furnace and the cauldron: the ingredient over the fuel, burning for the recipe's minutes.
@@ -239,13 +239,20 @@ namespace Start
             return tab;
         }
 
-        /// <summary>A hidden hint in the HUD; a hand moves as the quest sets its tween.</summary>
+        /// <summary>A hidden hint in the HUD.</summary>
         static GameObject Hint(string name, string spriteName)
         {
             GameObject hint = SceneKit.Sprite(UI + "/PlayerHUD/" + name, spriteName).gameObject;
-            hint.AddComponent<TweenPosition>();
             hint.SetActive(false);
             return hint;
+        }
+
+        /// <summary>A hidden hand in the HUD, moving over and over along the way a quest step sets on its tween.</summary>
+        static GameObject Hand(string name)
+        {
+            GameObject hand = Hint(name, "hand");
+            hand.AddComponent<TweenPosition>().style = UITweener.Style.Loop;
+            return hand;
         }
 
         static UIStorageSlot StationSlot(string path, System.Type type, ItemStorage storage, int index)

@@ -129,10 +129,15 @@ public partial class UIButtonTween : MonoBehaviour
     }
 }
 
-/// <summary>Moves its factor from 0 to 1 (or back) over duration once delay has passed, then reports onFinished.</summary>
+/// <summary>Moves its factor from 0 to 1 (or back) over duration once delay has passed, then reports onFinished;
+/// a looping tween starts again from its start instead and stays on.</summary>
 public abstract partial class UITweener : MonoBehaviour
 {
     public delegate void OnFinished(UITweener tween);
+
+    public enum Style { Once, Loop }
+
+    public Style style = Style.Once;
 
     public float duration = 1f;
     public float delay;
@@ -185,8 +190,10 @@ public abstract partial class UITweener : MonoBehaviour
     {
         if (Time.time < startTime) return;
         float step = duration > 0f ? Time.deltaTime / duration : 1f;
-        factor = Mathf.Clamp01(factor + step * direction);
-        bool finished = (direction > 0f && factor >= 1f) || (direction < 0f && factor <= 0f);
+        factor += step * direction;
+        if (style == Style.Loop) factor -= Mathf.Floor(factor);
+        factor = Mathf.Clamp01(factor);
+        bool finished = style == Style.Once && ((direction > 0f && factor >= 1f) || (direction < 0f && factor <= 0f));
         Sample(factor, finished);
         if (!finished) return;
         enabled = false;

@@ -373,6 +373,13 @@ namespace Game.Tests
             Vector3 from = hand.localPosition;
             Player.Wait(0.5f);
             Assert.True(hand.localPosition.y < from.y - 50f);
+            Assert.True(Player.Click(UI + "/Inventory/Close"));
+            Assert.True(Player.Click(UI + "/PlayerHUD/InventoryButton"));
+            Assert.True(Player.Click(UI + "/Inventory/Tabs/Crafting"));
+            Player.Wait(0.7f);
+            Vector3 again = hand.localPosition;
+            Player.Wait(0.2f);
+            Assert.True(hand.localPosition.y < again.y - 20f);
 
             Assert.True(Player.Drag(slot + " " + Small + "Slot0"));
             Assert.True(Player.Click(Small + "Output"));

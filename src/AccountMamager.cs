@@ -45,17 +45,8 @@ public class AccountMamager : MonoBehaviour
     {
         // Same text that Awake copied from the account list.
         currentUserID = AccountName.GetComponentInChildren<UILabel>().text;
+        // The panel is chosen in GetUsersPwResult, once the server has answered.
         HasAccountPw(GetUsersPwResult);
-        if (hasAccountPw)
-        {
-            this.gameObject.SetActive(false);
-            loginPanel.SetActive(true);
-        }
-        else
-        {
-            this.gameObject.SetActive(false);
-            mainMenu.SetActive(true);
-        }
     }
 
     //检查是否有密码 check_pass_exist
@@ -74,7 +65,17 @@ public class AccountMamager : MonoBehaviour
             Notify.Notification("获取密码失败，请稍候再试", Color.red, 2);
             return;
         }
-        if (table["result"].ToString() == "1") hasAccountPw = true;
+        hasAccountPw = table["result"].ToString() == "1";
+        if (hasAccountPw)
+        {
+            this.gameObject.SetActive(false);
+            loginPanel.SetActive(true);
+        }
+        else
+        {
+            this.gameObject.SetActive(false);
+            mainMenu.SetActive(true);
+        }
     }
 
     public void NetResquest(string url, NetCallBack ncb, float waitSeconds, bool showNotifys, WWWForm form = null)
@@ -125,7 +126,10 @@ public class AccountMamager : MonoBehaviour
             {
                 Dictionary<string, object> table = Json.Deserialize(www.text) as Dictionary<string, object>;
                 Debug.Log(www.text + "," + url);
-                ncb(table);
+                if (table == null)
+                    Notify.Notification(T.UI("Network connection exception, please try again later"), Color.red, 2);
+                else
+                    ncb(table);
             }
             else //超时或其他异常
             {

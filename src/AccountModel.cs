@@ -9,6 +9,10 @@ public class AccountModel
 
     public Action LoginFailDelegate;
 
+    private Action loginSuccessFunc;
+
+    private Action loginFailFunc;
+
     private bool isLogin;
 
     public List<string> serverWorldList = new List<string>() { null, null, null, null, null };
@@ -59,8 +63,9 @@ public class AccountModel
 		string url = URLs.SetAccountSecret+ "?";
         url += "userId=" + LDUtil.UserID;
         url += "&uid=" + LDUtil.UID;
-		url += "&pwd="+System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(accountKey));
-		LoginView._inst.NetResquest (url, SetAccountSecretDone, GameCommon.TIMEOUT, false);
+		WWWForm form = new WWWForm();
+		form.AddField("pwd", System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(accountKey)));
+		LoginView._inst.NetResquest (url, SetAccountSecretDone, GameCommon.TIMEOUT, false, form);
 	}
 
 	//修改账户密码
@@ -71,8 +76,11 @@ public class AccountModel
         password = newKey;
 		string url = URLs.ChangeAccountSecret + "?";
 		url += "accountId=" + accountID;
-		url += "&pwd=" + System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(newKey));
-		LoginView._inst.NetResquest (url, ChangeSecretDone, GameCommon.TIMEOUT, false);
+		// The old password proves the change, as AccountSystem.setPwd sends it to the same address.
+		WWWForm form = new WWWForm();
+		form.AddField("pwd", System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(oldKey)));
+		form.AddField("newPwd", System.Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(newKey)));
+		LoginView._inst.NetResquest (url, ChangeSecretDone, GameCommon.TIMEOUT, false, form);
 	}
 
     public bool IsLogin
@@ -112,12 +120,15 @@ public class AccountModel
 
     public void Login(string userId, string uid,string pwd, System.Action SuccessFunc, System.Action FailFunc)
     {
+        loginSuccessFunc = SuccessFunc;
+        loginFailFunc = FailFunc;
 		string url = URLs.AccountLogin + "?";
         url += "userId=" + userId;
-        url += "&pwd=" + Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(pwd));
 		url += "&protocal=234";
         url += "&ver=13.0.4";
-        LoginView._inst.NetResquest(url, LoginResult, GameCommon.TIMEOUT, false);
+        WWWForm form = new WWWForm();
+        form.AddField("pwd", Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(pwd)));
+        LoginView._inst.NetResquest(url, LoginResult, GameCommon.TIMEOUT, false, form);
     }
 
     private void LoginResult(Dictionary<string, object> table)
@@ -126,6 +137,7 @@ public class AccountModel
         if (result == 1)
         {
             IsLogin = true;
+            if (loginSuccessFunc != null) loginSuccessFunc();
             GetServerWorldList();
             GetServerCharacterList();
         }
@@ -162,6 +174,7 @@ public class AccountModel
                 IsLogin = false;
                 LoginView._inst.getWorldListFailUilabel.text = "网络连接超时。";
             }
+            if (loginFailFunc != null) loginFailFunc();
             
         }
     }

@@ -76,7 +76,7 @@ public class AccountSystem : MonoBehaviour {
       for (int i=0; i<userIDList.Count; i++) {
         account_List.Add (userIDList [i].ToString ());
       }
-      if (string.IsNullOrEmpty (LDUtil.UserID)) {
+      if (string.IsNullOrEmpty (LDUtil.UserID) && account_List.Count > 0) {
         IsLogin = true;
         PlayerPrefs.SetString ("LDLoginTime", DateTime.Now.ToString ());
         LDUtil.UserID = account_List [0];
@@ -118,7 +118,9 @@ public class AccountSystem : MonoBehaviour {
       if (www.error == null) {
         Dictionary<string, object> table = Json.Deserialize (www.text) as Dictionary<string, object>;
         Debug.Log (www.text + "," + url.Split ('?') [0]);
-        if (ncb != null)
+        if (table == null)
+          Notify.Notification (T.UI ("Network connection exception, please try again later"), Color.red, 2.0f);
+        else if (ncb != null)
           ncb (table);
       }
       // network error
@@ -142,9 +144,10 @@ public class AccountSystem : MonoBehaviour {
     url += "uid=" + LDUtil.UID;   
     url += "&userId=" + LDUtil.UserID;   
     string pwd = LDUtil.Pwd;
-    url += "&pwd=" + System.Convert.ToBase64String (
-      System.Text.Encoding.UTF8.GetBytes (pwd));
-    NetResquest (url, LoginResult, GameCommon.TIMEOUT, false);
+    WWWForm form = new WWWForm ();
+    form.AddField ("pwd", System.Convert.ToBase64String (
+      System.Text.Encoding.UTF8.GetBytes (pwd)));
+    NetResquest (url, LoginResult, GameCommon.TIMEOUT, false, form);
   }
 
   public void LoginResult (Dictionary<string, object> table) {
@@ -189,9 +192,10 @@ public class AccountSystem : MonoBehaviour {
     string url = URLs.AccountLogin + "?";
     url += "uid=" + LDUtil.UID;   
     url += "&userId=" + userId;   
-    url += "&pwd=" + System.Convert.ToBase64String (
-        System.Text.Encoding.UTF8.GetBytes (pwd));
-    NetResquest (url, netCallBack, GameCommon.TIMEOUT, false);
+    WWWForm form = new WWWForm ();
+    form.AddField ("pwd", System.Convert.ToBase64String (
+        System.Text.Encoding.UTF8.GetBytes (pwd)));
+    NetResquest (url, netCallBack, GameCommon.TIMEOUT, false, form);
   }
 
   public void Login (NetCallBack netCallBack) {
@@ -200,9 +204,10 @@ public class AccountSystem : MonoBehaviour {
     url += "uid=" + LDUtil.UID;   
     url += "&userId=" + LDUtil.UserID;   
     string pwd = LDUtil.Pwd;
-    url += "&pwd=" + System.Convert.ToBase64String (
-        System.Text.Encoding.UTF8.GetBytes (pwd));
-    NetResquest (url, netCallBack, GameCommon.TIMEOUT, false);
+    WWWForm form = new WWWForm ();
+    form.AddField ("pwd", System.Convert.ToBase64String (
+        System.Text.Encoding.UTF8.GetBytes (pwd)));
+    NetResquest (url, netCallBack, GameCommon.TIMEOUT, false, form);
   }
 
   public void checkSignature (NetCallBack netCallBack)
@@ -219,11 +224,12 @@ public class AccountSystem : MonoBehaviour {
     string url = URLs.SetAccountSecret + "?";
     url += "uid=" + LDUtil.UID;  
     url += "&userId=" + LDUtil.UserID;  
-		url += "&pwd=" + System.Convert.ToBase64String (
-      System.Text.Encoding.UTF8.GetBytes (pwd));
-		url += "&newPwd=" + System.Convert.ToBase64String (
-      System.Text.Encoding.UTF8.GetBytes (newPwd));
-    NetResquest (url, netCallBack, GameCommon.TIMEOUT, false);
+    WWWForm form = new WWWForm ();
+		form.AddField ("pwd", System.Convert.ToBase64String (
+      System.Text.Encoding.UTF8.GetBytes (pwd)));
+		form.AddField ("newPwd", System.Convert.ToBase64String (
+      System.Text.Encoding.UTF8.GetBytes (newPwd)));
+    NetResquest (url, netCallBack, GameCommon.TIMEOUT, false, form);
   }
 
   public void HasAccountPw (string userId, NetCallBack hasAccountPwDone) {

@@ -15,7 +15,7 @@ public class LDReYun : ReYun
         if (ISDebug)
         {
             int level = CharPrefs.Current().GetInt("Current Level");
-            Game_Login(LDUtil.UserID, Gender.reyun_o, age, serveId, level);
+            Game_Login(LDUtil.UserID, gender == "m" ? Gender.reyun_m : (gender == "f" ? Gender.reyun_f : Gender.reyun_o), age, serveId, level);
         }
     }
 

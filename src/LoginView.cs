@@ -607,11 +607,17 @@ public class LoginView : MonoBehaviour
 					table["data"]=www.bytes;
 					ncb(table);
 				}else{
-					// A reply that is not a JSON object gives null here, and ncb is still called
-					// with that null table.
+					// A reply that is not a JSON object gives null here, and fails as a network error does.
 					Dictionary<string,object> table = BlockStory.MiniJSON.Json.Deserialize(www.text) as Dictionary<string,object>;
 					Debug.Log(www.text+ ","+url);
-					ncb(table);
+					if(table == null)
+					{
+						Notify.Notification(T.UI("Network connection exception, please try again later"),Color.red,2f);
+						HidePanel();
+					}else
+					{
+						ncb(table);
+					}
 				}
 			}
 			else

@@ -230,9 +230,9 @@ public class UIAccountStorage : MonoBehaviour
 			for (int i = 0; i < listDic.Count; i++) {
 				AccountSystem.account_List.Add (listDic [i].ToString ());
 			}
-			// The first returned id becomes the current user; an empty list makes this index
-			// throw.
-			LDUtil.UserID = AccountSystem.account_List [0];
+			// The first returned id becomes the current user; an empty list keeps the current one.
+			if (AccountSystem.account_List.Count > 0)
+				LDUtil.UserID = AccountSystem.account_List [0];
 			Refresh ();
 			SetFocus ();
 			

@@ -1,5 +1,5 @@
 // Game server stand-in, accounts: register a device account, sign in, the device's account list, the password
-// (set and changed, Base64 on the wire as the game sends it) and the chat nickname.
+// (set and changed, Base64 in a POST form as the game sends it) and the chat nickname.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -32,7 +32,7 @@ namespace GameServer
                 }
             });
 
-            app.MapGet(user + "login.html", delegate(HttpRequest request)
+            app.MapPost(user + "login.html", delegate(HttpRequest request)
             {
                 lock (state.sync)
                 {
@@ -67,7 +67,7 @@ namespace GameServer
             });
 
             // The old password must match (empty while the account has none); newPwd becomes the password.
-            app.MapGet(user + "setPwd.html", delegate(HttpRequest request)
+            app.MapPost(user + "setPwd.html", delegate(HttpRequest request)
             {
                 lock (state.sync)
                 {

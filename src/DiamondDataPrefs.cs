@@ -20,9 +20,15 @@ public sealed class DiamondDataPrefs
     static readonly string myDiamondDataFileName = "diamond";
 	
     Dictionary<string, object> values = new Dictionary<string, object>(StringComparer.Ordinal);
+
+    string fileName;
+
+    // The entries of the upload on its way: only these are cleared when the server takes it.
+    Dictionary<string, object> uploading;
 	
     private DiamondDataPrefs(string rfileName)
 	{	
+		fileName = rfileName;
 		string rFile = GetFullPath(rfileName);		
 		if (File.Exists(rFile))
 		{
@@ -72,12 +78,12 @@ public sealed class DiamondDataPrefs
 	
 	public void Save()
 	{
-		string path = GetFullPath(myDiamondDataFileName);
+		string path = GetFullPath(fileName);
 		
 		string dir = Path.GetDirectoryName(path);
 		Directory.CreateDirectory(dir);
 		
-		string rPath = GetFullPath(myDiamondDataFileName);
+		string rPath = GetFullPath(fileName);
 		string tmp = rPath + ".tmp"; // hope there is no way I ever store a file which contains .tmp somewhere :)
 		try
 		{
@@ -193,6 +199,7 @@ public sealed class DiamondDataPrefs
             {
                 return (v.GetType() == typeof(double)) ?
 				(float)(double)v :
+				(v.GetType() == typeof(long)) ? (float)(long)v :
 				(float)v;
             }
 		}
@@ -270,6 +277,7 @@ public sealed class DiamondDataPrefs
 		} 
 
 		string data = sb.Remove(sb.Length-1, 1).ToString();
+		uploading = new Dictionary<string, object>(values);
 				
 		AccountSystem.GetInstance().addDiamondChangeLog (data, DiamondManager.value, uploadCallback);
 	}
@@ -277,7 +285,11 @@ public sealed class DiamondDataPrefs
 	{
 		if (table["result"].ToString() == "1") 
 		{
-		    values.Clear();
+		    foreach (KeyValuePair<string, object> pair in uploading)
+		    {
+		        object v;
+		        if (values.TryGetValue(pair.Key, out v) && object.Equals(v, pair.Value)) values.Remove(pair.Key);
+		    }
 		    Save();	
 		}  
 		else Save();	

@@ -39,7 +39,7 @@ public class ExchangeBase : MonoBehaviour
 	public IEnumerator request(string url)
 	{
 		Data = new WWW(url);
-		yield return new WaitForSeconds(10f);
+		yield return Data;
 		if (Data.error != null)
 		{
 			Debug.Log(Data.error);

@@ -82,9 +82,11 @@ public class GiftInventory : BaseWindow
         }
 
         // If the last stored day is past the current day, the cycle has restarted and the saved
-        // record is reset to "0"; the list in memory is still used for this draw.
+        // record is reset to "0"; the list in memory is cleared with it, so the old cycle's days
+        // neither show as signed nor keep today from being added.
         if(dailySignInfo.Count > 0 && int.Parse(dailySignInfo[dailySignInfo.Count - 1]) > LDDailyAwards.currentNormalDay){
             playerPrefManager.saveStringData(PlayerPrefEnums.PlayerPref_DailyRewardInfo, "0");
+            dailySignInfo.Clear();
         }
         if(!dailySignInfo.Contains(LDDailyAwards.currentNormalDay + string.Empty) && state > 0) {
             dailySignInfo.Add(LDDailyAwards.currentNormalDay + string.Empty);
@@ -299,6 +301,8 @@ public class GiftInventory : BaseWindow
             GetRewards();
         } else if(System.Convert.ToInt32(table["result"]) == 10003) {
             Notify.Notification(T.UI("You had get the award"), Color.red, 2f);
+        } else {
+            Notify.Notification(T.UI("Network connection exception, please try again later"), Color.red, 2f);
         }
     }
 

@@ -498,14 +498,14 @@ public class LDChangeBuyGift : MonoBehaviour
     private bool isHasCount()
     {
         // Collects name, count and data for the visible slots only, so hidden slots from another
-        // pack are not counted. The Count text must parse as a 16-bit integer; an empty text
-        // throws.
+        // pack are not counted. A slot with no count (the VIP card) takes no room in the bag; any
+        // other Count text must parse as a 16-bit integer.
         List<string> _itemName = new List<string>();
         List<int> _itemCount = new List<int>();
         List<byte> _itemData = new List<byte>();
         foreach (var item in GiftItems)
         {
-            if (item.gameObject.activeSelf)
+            if (item.gameObject.activeSelf && item.Count.text != string.Empty)
             {
                 _itemName.Add(item.getItemEnName());
                 _itemCount.Add(System.Convert.ToInt16(item.Count.text));

@@ -133,7 +133,8 @@ public class LDExchange : ExchangeBase
 				isBreak = false;
 			}
 			catch (Exception e) {
-
+				Debug.LogException(e);
+				Notify.Notification(T.UI("Network connection exception, please try again later"), Color.red, 2);
 			}
 		}
 	}

@@ -192,11 +192,19 @@ namespace Game.Tests
             Assert.Contains("30", File.ReadAllText(ledger));
             Assert.False(server.state.diamondLedgers.ContainsKey(LDUtil.UserID));
 
+            // A spend recorded while the ledger is on its way stays for the next upload.
             Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.port);
+            Inventory.Instance.Save();
+            DiamondDataPrefs.GetInstance().useDiamond(5, "later");
+            Player.Wait(1f);
+            Assert.StartsWith("30:1_30_", Assert.Single(server.state.diamondLedgers[LDUtil.UserID]));
+            Assert.Contains("\"2later\":5", File.ReadAllText(ledger));
+
             Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
             Assert.True(Player.Click("UI Root (2D)/SettingsCamera/SaveExit"));
             Player.Wait(3f);
-            Assert.StartsWith("30:1_30_", Assert.Single(server.state.diamondLedgers[LDUtil.UserID]));
+            Assert.Equal(2, server.state.diamondLedgers[LDUtil.UserID].Count);
+            Assert.Equal("30:2_5_later", server.state.diamondLedgers[LDUtil.UserID][1]);
             Assert.DoesNotContain("30", File.ReadAllText(ledger));
         }
 

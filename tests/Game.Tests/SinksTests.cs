@@ -168,6 +168,15 @@ namespace Game.Tests
             Assert.True(Player.Type(Shop + "/Exchange/Code ABC"));
             Assert.True(Player.Click(Shop + "/Exchange/Get"));
             Assert.Contains(Notice + "兑换码长度不符!", Player.Screen());
+
+            // A second code shows only its own items.
+            server.state.AddGiftCode("EFGH5678", "pg", 2);
+            Assert.True(Player.Type(Shop + "/Exchange/Code EFGH5678"));
+            Assert.True(Player.Click(Shop + "/Exchange/Get"));
+            Player.Wait(1f);
+            screen = Player.Screen();
+            Assert.Contains(Shop + "/ExchangeItems/Grid/Item(Clone)/Label: " + T.ItemNames("Apple") + " x2", screen);
+            Assert.DoesNotContain("Item(Clone)[2]", screen);
         }
 
         [Fact]

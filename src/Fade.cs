@@ -29,7 +29,7 @@ public class Fade: MonoBehaviour {
 		Texture2D tex = new Texture2D(Screen.width, Screen.height);
 		tex.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		tex.Apply();
-		fade.guiTexture.texture = tex;
+		guiTexture.texture = tex;
 		yield return new WaitForSeconds(wait);
 		StartCoroutine(DoFadeBack(backLenght, true, null));
 	}

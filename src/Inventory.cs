@@ -785,7 +785,9 @@ public class Inventory : MonoBehaviour
             }
             else
             {
-                invPlayerSlots.SetActive(false);
+                // A station's panel or the Crafting tab hid the player slots: the checked tab shows again.
+                invPlayerSlots.SetActive(!craftCheck.activeSelf);
+                Crafting.SetActive(craftCheck.activeSelf);
             }
             
             UICustomCursor.current.Locked = false;

@@ -20,7 +20,9 @@ public class UIBagSlotStorage : UIItemStorage
 		// Looked up lazily, each frame, until the tagged settings object is found.
 		if (settings == null)
 		{
-			settings = GameObject.FindWithTag("Settings").GetComponent<Inventory>();
+			GameObject tagged = GameObject.FindWithTag("Settings");
+			if (tagged != null)
+				settings = tagged.GetComponent<Inventory>();
 		}
 		
 		if (settings != null)

@@ -18,12 +18,10 @@ public class UIBedList : MonoBehaviour
     /// Rebuilds the list from scratch, adding beds from last to first.
     /// </summary>
     public void ReloadBeds(){
-        Helper.DestroyChildren(gameObject, false);
+        Helper.DestroyChildren(gameObject, true);
 
         if (template != null) {
             Transform trans = transform;
-            // b is never grown, so the background gets the size of an empty Bounds.
-            var b = new Bounds();
 
             List<Bed> beds = terrain.world.GetBeds();
             
@@ -38,11 +36,13 @@ public class UIBedList : MonoBehaviour
             }
             
             
-            if (background != null)
-                background.transform.localScale = b.size;
-
             // The table lays out the new rows; it is required on this object.
             GetComponent<UITable>().Reposition();
+
+            // The background covers the rows where the table laid them.
+            var b = NGUIMath.CalculateRelativeWidgetBounds(trans);
+            if (background != null)
+                background.transform.localScale = b.size;
         }
     }
     /// <summary>

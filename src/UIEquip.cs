@@ -153,6 +153,7 @@ public class UIEquip : MonoBehaviour
 				// handler does not fire for a hand this slot no longer holds.
 				if (holding)
 				{
+					equipment.EquippedRightHand -= OnItemEquipped;
 					equipment.EquippedRightHand += OnItemEquipped;
 					lastEquipped = item;
 				}
@@ -166,6 +167,7 @@ public class UIEquip : MonoBehaviour
 			{
 				if (holding)
 				{
+					equipment.EquippedLeftHand -= OnItemEquipped;
 					equipment.EquippedLeftHand += OnItemEquipped;
 					lastEquipped = item;
 				}
@@ -184,7 +186,8 @@ public class UIEquip : MonoBehaviour
 		slot = GetComponent<UIItemSlot>();
 		// Falls back to the object tagged "Inventory" when no equipment was assigned in the
 		// inspector.
-		equipment = equipment ?? GameObject.FindWithTag("Inventory").GetComponent<InvEquipment>();
+		if (equipment == null)
+			equipment = GameObject.FindWithTag("Inventory").GetComponent<InvEquipment>();
 		slot.OnClicked += OnClicked;	
 		// Runs on MasterDatabase.instance, so the coroutine is not tied to this object's active
 		// state.

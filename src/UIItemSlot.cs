@@ -577,8 +577,10 @@ public abstract class UIItemSlot : MonoBehaviour
 
         InvGameItem obs = observedItem;
 
+        // As TakeItem merges: two worn stacks are never joined.
         return obs.baseItemID == item.baseItemID
-            && obs.data == item.data;
+            && obs.data == item.data
+            && (obs.count % obs.durability == 0 || item.count % item.durability == 0);
     }
 	
     /// <summary>

@@ -57,7 +57,9 @@ public class UIItemStorage : MonoBehaviour, IEnumerable<UIStorageSlot>
 		int i = 0;
 		foreach (UIStorageSlot slot in this.slots)
 		{	
-			slot.Bind(this.storage[i+this.slotIndex]);
+			// Awake keeps a null entry for a template without a storage slot.
+			if (slot != null)
+				slot.Bind(this.storage[i+this.slotIndex]);
 			if (++i >= this.maxItemCount)
 				break;
 		}

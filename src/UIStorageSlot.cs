@@ -111,7 +111,7 @@ public class UIStorageSlot : UIItemSlot
 
 	public void DisableUnlockedSprite()
 	{
-		LockedSprite.gameObject.SetActive(false);
+		UnlockedSprite.gameObject.SetActive(false);
 	}
 
 	#region Item Name Display

@@ -54,9 +54,8 @@ public class WaitingWindow : MonoBehaviour {
 	}
 
 	public void stop(){
-        // Only "PlayingMobile" gets GameMode back here, while show also covers
-        // "PlayingMobileMines".
-        if (Application.loadedLevelName == "PlayingMobile")
+        // Both play scenes get back the GUI that show killed.
+        if (Application.loadedLevelName == "PlayingMobile" || Application.loadedLevelName == "PlayingMobileMines")
         {
             Inventory.Instance.GameMode();
         }

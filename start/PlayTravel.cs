@@ -192,6 +192,7 @@ namespace Start
             UIBedList beds = SceneKit.Add<UIBedList>(Teleport + "/Beds");
             beds.template = Resources.Load<UIBedItem>("UI/BedItem");
             beds.terrain = SceneKit.Path("MasterDatabase/Terrain").GetComponent<TerrainLoader>();
+            beds.background = SceneKit.Sprite(Teleport + "/BedsBackground", "frame");
             inventory.bedList = beds.gameObject;
             SceneKit.Add<UITable>(Teleport + "/Worlds");
             UIWorldList worlds = SceneKit.Add<UIWorldList>(Teleport + "/Worlds");

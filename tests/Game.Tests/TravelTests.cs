@@ -97,6 +97,26 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APaymentRefusedInTheMinesGivesTheHudBack()
+        {
+            LDUtil.UserID = server.state.NewAccount().userId;
+            PlayNewCharacter("Hero");
+            Player.Wait(3f);
+            Assert.True(Player.Click(UI + "/PlayerHUD/FubenButton"));
+            Assert.True(Player.Click(Fuben + "/EnterButton"));
+            Player.Wait(5f);
+            Assert.Equal("PlayingMobileMines", Application.loadedLevelName);
+
+            // The wait window hides the HUD while the order is made; the refusal closes it.
+            Assert.True(Player.Click(UI + "/PlayerHUD/Shop"));
+            Assert.True(Player.Click(Shop + "/PurchaseDiamonds/Net/Diamond_100"));
+            Player.Wait(1f);
+            string screen = Player.Screen();
+            Assert.Contains(Shop + "/Notify/Label: Pay failed", screen);
+            Assert.Contains(UI + "/PlayerHUD/InventoryButton/Label: Inventory", screen);
+        }
+
+        [Fact]
         public void AnEventWorldOpensOnlyInItsHoursByTheServersClockAndComesBack()
         {
             ServerClockAt(10, 0);
@@ -307,6 +327,13 @@ namespace Game.Tests
             Assert.True(Player.Click(Shop + "/PetName/Ok"));
             Assert.True(Player.Click(UI + "/PlayerHUD/BedsButton"));
             Assert.Contains("UI Root (2D)/Teleport/Beds/Bed(Clone)/label: Home", Player.Screen());
+            // The background covers the row, the same each time the list opens.
+            Transform background = SceneKit.AtPath("UI Root (2D)/Teleport/BedsBackground").transform;
+            Vector3 size = background.localScale;
+            Assert.True(size.x > 0f && size.y > 0f, size.ToString());
+            Assert.True(Player.Click("UI Root (2D)/Teleport/Close"));
+            Assert.True(Player.Click(UI + "/PlayerHUD/BedsButton"));
+            Assert.Equal(size, background.localScale);
 
             Engine.LoadScene("PlayingMobile");
             Player.Wait(2f);

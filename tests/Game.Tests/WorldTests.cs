@@ -128,6 +128,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AStackHeldAndDroppedOnAWornStackLosesNoneOfTheWornOnes()
+        {
+            Enter();
+            bag[0].item = Item("Apple", 1);
+            bag[1].item = Item("Iron Dig", 249);
+            bag[2].item = Item("Iron Dig", 100);
+            OpenInventory();
+
+            // The apple taken by a long press, then a drag from one worn pick to the other: the two picks cannot join.
+            Assert.True(Player.Hold(BagSlot(0) + " 0 0 1.2"));
+            Assert.True(Player.Drag(BagSlot(1) + " " + BagSlot(2)));
+            Assert.Equal(249, bag[1].item.count);
+            Assert.Equal(100, bag[2].item.count);
+            Assert.Null(UIItemSlot.draggedItem);
+        }
+
+        [Fact]
         public void ASecondFingerOnAnEmptySlotSplitsAStackInHalves()
         {
             Enter();

@@ -330,6 +330,7 @@ public class AccountSystem : MonoBehaviour {
 			StartCoroutine (SyncGetJson (url, ncb, waitSeconds, showNotifys, form,clearUI,postData,isDownload));
     } else {
       Notify.Notification (T.UI ("Please connect to the network"), Color.red, 2.0f);
+      ncb (null);
     } 
   }
 
@@ -394,6 +395,7 @@ public class AccountSystem : MonoBehaviour {
         Notify.Notification (T.UI ("Network connection exception, please try again later"), Color.red, 2.0f);
         Debug.Log (www.error + "," + url);
         CancelInvoke ();   
+        ncb (null);
       }
     } 
     // timeout, most likely network error
@@ -401,6 +403,7 @@ public class AccountSystem : MonoBehaviour {
       Notify.Notification (T.UI ("The request timed out. Please try again later"), Color.red, 2.0f);
       Debug.Log (www.progress + "," + url);
       CancelInvoke ();
+      ncb (null);
     }
     System.GC.Collect ();
   }
@@ -434,7 +437,8 @@ public class AccountSystem : MonoBehaviour {
   private void UploadAllResult(Dictionary<string, object> table)
   {
     isUploading = false;
-    if (table ["result"].ToString () == "1") {
+    // A null table is a failed or timed-out request.
+    if (table != null && table ["result"].ToString () == "1") {
 			scb(UploadStatusEnum.Success);
 		} else {
 			scb(UploadStatusEnum.Error_NetError);

@@ -291,14 +291,15 @@ public sealed class CharPrefs
             else
             {
                 Type t = val.GetType();
-                // Loaded floats come back as double; values set this session are already float.
+                // Loaded floats come back as double, or as long when written without a decimal point;
+                // values set this session are already float.
                 if (t == typeof(double))
                 {
                     double dd = (double)val;
                     return (float)(dd);
                 }
                 else
-                    return (float)val;
+                    return Convert.ToSingle(val);
             }
         }
         if (PlayerPrefs.HasKey(key))

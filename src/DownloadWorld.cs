@@ -491,6 +491,11 @@ public class DownloadWorld : MonoBehaviour {
         }
         catch (Exception ex)
         {
+            // Worlds already moved into backup when the characters' move failed go back.
+            if (!Directory.Exists(Path.Combine(pathBasicStr, "worlds")))
+            {
+                IOUtils.moveFolder(Path.Combine(pathBasicStr, "backup/worlds"), Path.Combine(pathBasicStr, "worlds"));
+            }
             downloadStatusEnum = DownloadStatusEnum.Error_NetError;
         }
     }

@@ -110,6 +110,8 @@ public class LDLocalUsrID : MonoBehaviour {
                 catch (IOException e)
                 {
                     Debug.LogException(e);
+                    // An unreadable record names no other account, so the saves stay.
+                    return true;
                 }
                 finally
                 {

@@ -273,6 +273,8 @@ public class SyncProfile : MonoBehaviour
 	IEnumerator  UploadAll ()
 	{
 		this.isCompressComplete = false;
+		// An error left by an earlier attempt must not stop this one before the worker starts.
+		uploadStatus = UploadStatusEnum.Compressing;
 		uploadThread = new Thread (new ThreadStart (CompressAllThread));
 		uploadThread.Start ();
 		while (!this.isCompressComplete) {
@@ -447,7 +449,7 @@ public class SyncProfile : MonoBehaviour
 	/// </summary>
 	void DirDownloadAllFunc ()
 	{
-		
+		List<string> moved = new List<string> ();
 		try {
 			File.WriteAllBytes (downloadFilePath, downloadZipBytes);
 			downloadStatusEnum = DownloadStatusEnum.Verifying;
@@ -473,6 +475,7 @@ public class SyncProfile : MonoBehaviour
 					dirBackupWorld.Delete (true);
 				}
 				Directory.Move (Path.Combine (pathBasicStr, "worlds"), Path.Combine (pathBasicStr, "backup/worlds")); 
+				moved.Add ("worlds");
 			}
 			DirectoryInfo dirCharacters = new DirectoryInfo (Path.Combine (pathBasicStr, "characters"));
 			if (dirCharacters.Exists) {
@@ -481,6 +484,7 @@ public class SyncProfile : MonoBehaviour
 					dirBackupcharacter.Delete (true);
 				}
 				Directory.Move (Path.Combine (pathBasicStr, "characters"), Path.Combine (pathBasicStr, "backup/characters"));
+				moved.Add ("characters");
 			}
 			DirectoryInfo dirMines = new DirectoryInfo (Path.Combine (pathBasicStr, "Mines"));
 			if (dirMines.Exists) {
@@ -489,6 +493,7 @@ public class SyncProfile : MonoBehaviour
 					dirBackupMines.Delete (true);
 				}
 				Directory.Move (Path.Combine (pathBasicStr, "Mines"), Path.Combine (pathBasicStr, "backup/Mines"));
+				moved.Add ("Mines");
 			}
 
 			DirectoryInfo newDirInfo = new DirectoryInfo (pathBasicStr);
@@ -516,6 +521,10 @@ public class SyncProfile : MonoBehaviour
 		} catch (Exception e) {
 			
 			Debug.LogException (e);
+			// The folders already moved into backup go back, as when unzipping fails.
+			foreach (string folder in moved) {
+				IOUtils.moveFolder (Path.Combine (pathBasicStr, "backup/" + folder), Path.Combine (pathBasicStr, folder));
+			}
 			downloadStatusEnum = DownloadStatusEnum.Error_NetError;
 		}
 	}

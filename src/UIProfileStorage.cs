@@ -103,9 +103,9 @@ public class UIProfileStorage : MonoBehaviour {
             if (i > 0) {
                 selectableSlot.upTarget = slots[i - 1].GetComponent<ReferenceObject>().GetComponent<UIAutoButtonKey>();
             }
-            // The slot before last gets no down link, so the last profile and the new slot are not
-            // chained downward.
-            if (i < slots.Count - 2) {
+            // Each slot links down to the next, the last profile to the new slot; the last slot's
+            // down link is set below.
+            if (i < slots.Count - 1) {
                 selectableSlot.downTarget = slots[i + 1].GetComponent<ReferenceObject>().GetComponent<UIAutoButtonKey>();
             }
             selectableSlot.leftTarget = defaultKey;

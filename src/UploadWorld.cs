@@ -248,7 +248,7 @@ public class UploadWorld : MonoBehaviour {
 		url += "&md5=" + bytesmd5;
 		url+="&protocal=234";
 		url+="&ver=13.0.4";
-		url+="&name="+Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(AccountModel.GetInstance().uploadWorldName));
+		url+="&name="+Uri.EscapeDataString(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(AccountModel.GetInstance().uploadWorldName)));
 		// The signature covers only user ID, UID and the plain world name, not the slot index or
 		// the md5.
 		url+="&sign="+LDUtil.EncryptToSHA1(LDUtil.UserID+LDUtil.UID+AccountModel.GetInstance().uploadWorldName);
@@ -391,7 +391,7 @@ public class UploadWorld : MonoBehaviour {
 		url+="&md5="+fileMD5;
 		url+="&protocal=234";
 		url+="&ver=13.0.4";
-        url += "&name="+Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(AccountModel.GetInstance().uploadCharacterName));
+        url += "&name="+Uri.EscapeDataString(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(AccountModel.GetInstance().uploadCharacterName)));
         url += "&sign="+LDUtil.EncryptToSHA1(LDUtil.UserID + LDUtil.UID + AccountModel.GetInstance().uploadCharacterName);
 
         LoginView._inst.NetResquest(url, UploadCharacterResult, GameCommon.TIMEOUT, false, null, false, fileBytes,false);

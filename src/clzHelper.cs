@@ -33,7 +33,8 @@ public class clzHelper : MonoBehaviour {
 	{
 		string strDir = Path.Combine(Application.persistentDataPath, "worlds");
 		DirectoryInfo dir = new DirectoryInfo(strDir); 
-		dir.Delete(true);
+		if (dir.Exists)
+			dir.Delete(true);
 	}
 	
 	[ContextMenu("删除人物")]
@@ -41,7 +42,8 @@ public class clzHelper : MonoBehaviour {
 	{
 		string strDir = Path.Combine(Application.persistentDataPath, "characters");
 		DirectoryInfo dir = new DirectoryInfo(strDir); 
-		dir.Delete(true);
+		if (dir.Exists)
+			dir.Delete(true);
 	}
 	
 	[ContextMenu("无限能量")]

@@ -208,6 +208,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnEmptyAccountRecordOfTheSavesKeepsThem()
+        {
+            StartMenu();
+            StartMenu();
+            CharPrefs.Create("Kept");
+            File.WriteAllBytes(Path.Combine(dataDir, "worlds", UserDataPrefs.GetInstance().GetWorldDataName() + ".dat"), new byte[0]);
+            StartMenu();
+            Assert.True(File.Exists(Path.Combine(dataDir, "characters", "Kept.chr")));
+        }
+
+        [Fact]
         public void WithoutTheServerTheAccountJobsShowTheNetworkNotice()
         {
             Environment.SetEnvironmentVariable("http_proxy", null);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.IO.Compression;
 using Start;
 using Syravia.MathLib;
 using Syravia.Terrain.chunk;
@@ -188,6 +189,10 @@ namespace Game.Tests
             Assert.True(Player.Click(Dialogs + "/WorldSlots/Close"));
             Assert.True(Player.Click(Account + "/Upload/Characters/0"));
             Assert.Contains(Dialogs + "/CharacterSlots/3/Name: Hero", Player.Screen());
+            Assert.True(Player.Click(Account + "/Upload/All"));
+            WaitFor(Dialogs + "/Upload/Title: 上传成功");
+            using (ZipArchive all = ZipFile.OpenRead(Path.Combine(server.state.folder, "uploads", id, "all.zip")))
+                Assert.NotNull(all.GetEntry("characters/Hero.chr"));
 
             string second = SecondFolder(id);
             Assert.True(Player.Click(Title + "/Account"));
@@ -227,7 +232,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheSettingsPageUploadsEverythingAfterSaving()
+        public void TheSettingsPageUploadsEverythingAfterSavingAndAgainAfterAFailedUpload()
         {
             SignInWithPassword();
             PlayAndSave("Hero");
@@ -236,6 +241,11 @@ namespace Game.Tests
             Engine.LoadScene("PlayingMobile");
             Player.Wait(2f);
             Assert.True(Player.Click(UI + "/PlayerHUD/SettingsButton"));
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1");
+            Assert.True(Player.Click("UI Root (2D)/SettingsCamera/Cloud/Upload"));
+            WaitFor("UI Root (2D)/SettingsCamera/Cloud/Notice/Text: Network connection exception, please try again later");
+            Assert.True(Player.Click("UI Root (2D)/SettingsCamera/Cloud/Notice/Cancel"));
+            Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.port);
             Assert.True(Player.Click("UI Root (2D)/SettingsCamera/Cloud/Upload"));
             string screen = WaitFor("UI Root (2D)/SettingsCamera/Cloud/Notice/Text: Upload Success");
             Assert.DoesNotContain("SettingsCamera/SaveExit", screen);

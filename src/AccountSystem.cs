@@ -336,6 +336,7 @@ public class AccountSystem : MonoBehaviour {
 			StartCoroutine (SyncGetJson (url, ncb, waitSeconds, showNotifys, form,clearUI,postData,isDownload));
     } else {
       Notify.Notification (T.UI ("Please connect to the network"), Color.red, 2.0f);
+      ncb (null);
     } 
   }
 
@@ -400,6 +401,7 @@ public class AccountSystem : MonoBehaviour {
         Notify.Notification (T.UI ("Network connection exception, please try again later"), Color.red, 2.0f);
         Debug.Log (www.error + "," + url);
         CancelInvoke ();   
+        ncb (null);
       }
     } 
     // timeout, most likely network error
@@ -407,6 +409,7 @@ public class AccountSystem : MonoBehaviour {
       Notify.Notification (T.UI ("The request timed out. Please try again later"), Color.red, 2.0f);
       Debug.Log (www.progress + "," + url);
       CancelInvoke ();
+      ncb (null);
     }
     System.GC.Collect ();
   }
@@ -440,7 +443,8 @@ public class AccountSystem : MonoBehaviour {
   private void UploadAllResult(Dictionary<string, object> table)
   {
     isUploading = false;
-    if (table ["result"].ToString () == "1") {
+    // A null table is a failed or timed-out request.
+    if (table != null && table ["result"].ToString () == "1") {
 			scb(UploadStatusEnum.Success);
 		} else {
 			scb(UploadStatusEnum.Error_NetError);

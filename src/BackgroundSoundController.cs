@@ -163,6 +163,8 @@ public class BackgroundSoundController : MonoBehaviour
         if (bossMusicPlaying)
         {
             StartCoroutine(StopPlayer());
+            // The next poll plays the biome's music again, though the biome is the same.
+            previousBiome = (Syravia.Terrain.Biome)(-1);
         }
         bossNear = false;
         bossMusicPlaying = false;

@@ -687,7 +687,7 @@ public class Health : HealthBase
 			{
 				if (randomProbability > 33)
 				{
-					curHealth += maxHealth * 0.2f;
+					curHealth = Mathf.Min(curHealth + maxHealth * 0.2f, maxHealth);
 				}
 			}
 		}

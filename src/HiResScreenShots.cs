@@ -130,10 +130,16 @@ public class HiResScreenShots : MonoBehaviour
 
         byte[] bytes = screenShot.EncodeToPNG();
 
+        // Released before the file is written, so a failed write leaves no camera or target behind.
+        photoCamera.targetTexture = null;
+        RenderTexture.active = null;
+        Destroy(rt);
+        Destroy(photoCameraObj);
+
         pathname = GameCommon.s_DCIM_Path;
-        // The file name comes from the slash-separated parts of the local date string, so its
-        // shape depends on the device culture.
-        string[] time = System.DateTime.Now.ToString().Split('/');
+        // The file name comes from the slash-separated parts of the date, written the same on every
+        // device culture, with no colon in the time.
+        string[] time = System.DateTime.Now.ToString("MM/dd/yyyy HH-mm-ss", System.Globalization.CultureInfo.InvariantCulture).Split('/');
         name = "/" + time[0] + time[1] + time[2] + ".png";
         if (!File.Exists(pathname))
         {
@@ -142,11 +148,6 @@ public class HiResScreenShots : MonoBehaviour
         }
         filename = pathname + name;
         File.WriteAllBytes(filename, bytes);
-
-        photoCamera.targetTexture = null;
-        RenderTexture.active = null;
-        Destroy(rt);
-        Destroy(photoCameraObj);
 
         string savedAt = filename;
 

@@ -29,7 +29,7 @@ public class Hunger : MonoBehaviour {
 		public InvEffect hunger;
 		public InvEffect health;
 	}
-	private List<Consumable> foodItems;
+	private List<Consumable> foodItems = new List<Consumable>();
 	private Health _health;
 	public Health health { get { return _health; } }
 

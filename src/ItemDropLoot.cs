@@ -24,6 +24,8 @@ public class ItemDropLoot : MonoBehaviour
 
     public void OnDisable()
     {
+        // Subscribed again at the next enable; a disabled or destroyed drop is not activated by init.
+        ABTestingManager.OnInit -= Init;
         if (number != null)
         {
             number.Deactivate();

@@ -131,9 +131,8 @@ public partial class MOBManagement : MonoBehaviour
     {
         Color temp = timeManager.realSun;
         // Each channel is block light plus sun colour times sky light, scaled by 16. For example,
-        // R = 3, sun r = 0.5 and S = 10 give (3 + 5) * 16 = 128. Sums of 16 or more wrap around
-        // when cast to byte.
-        return new Color32( ( byte )( ( light.R + temp.r * light.S ) * 16 ), ( byte )( ( light.G + temp.g * light.S ) * 16 ), ( byte )( ( light.B + temp.b * light.S ) * 16 ), 255 );
+        // R = 3, sun r = 0.5 and S = 10 give (3 + 5) * 16 = 128. Sums of 16 or more give 255.
+        return new Color32( ( byte )Mathf.Min( ( light.R + temp.r * light.S ) * 16, 255 ), ( byte )Mathf.Min( ( light.G + temp.g * light.S ) * 16, 255 ), ( byte )Mathf.Min( ( light.B + temp.b * light.S ) * 16, 255 ), 255 );
     }
     /// <summary>
     /// 生物控制
@@ -420,6 +419,12 @@ public partial class MOBManagement : MonoBehaviour
         if ( TerrainLoader.GlobalPersistence.Mode == chunk.WorldMode.Wild )
         {
             return;
+        }
+
+        // The parameter's default can only be all zeros, which is no rotation: none given means identity.
+        if ( rotation.x == 0f && rotation.y == 0f && rotation.z == 0f && rotation.w == 0f )
+        {
+            rotation = Quaternion.identity;
         }
 
         MobSpec mob = mobs[ ( byte)mobId ];

@@ -26,6 +26,12 @@ public class MapCamFellowPlayer : MonoBehaviour {
         rt.DiscardContents();
         tex.mainTexture = rt;
     }
+
+    // The render texture is made in Start, so it goes with the map camera.
+    void OnDestroy()
+    {
+        Destroy(rt);
+    }
     void Update()
     {
         Vector3 pp = player.position;

@@ -448,7 +448,7 @@ public class MinesSphereMapGenerator : IMapGenerator
             height = (short)height,
             depth = -300,
             waterHeight = (short)ocess,
-            sinkHole = (byte)(sinkHole * 100f),
+            sinkHole = (byte)(Mathf.Max(sinkHole, 0f) * 100f),
             volcanoOrCloud = (byte)(cloud * 100f),
             biome = b,
             temperature = (sbyte)continent

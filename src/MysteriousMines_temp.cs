@@ -248,7 +248,8 @@ public class MysteriousMines_temp : MonoBehaviour {
 		int second = Mathf.CeilToInt(thisTime1 - getTime);
 		DateTime enterMinesTime = date.AddSeconds(second);
 
-        PlayerPrefs.SetString("LastEnterMinesTime", enterMinesTime.ToString());
+        // Less the seconds already used today, so the stored time plus StayMinesTime is when this visit ends.
+        PlayerPrefs.SetString("LastEnterMinesTime", enterMinesTime.AddSeconds(-amountSeconds).ToString());
 
         GameObject go = GameObject.Find("UI Root (2D)");
 

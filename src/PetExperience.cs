@@ -21,6 +21,7 @@ public class PetExperience : MonoBehaviour
 	private AICharacterMotor motor;
 	private float localSize;
 	private float realSize;
+	private float rightParticleSize, leftParticleSize;
 	private SpeakBubbleControl speakControl;
 	public UnityEngine.ParticleSystem rightParticle;
 	public UnityEngine.ParticleSystem leftParticle;
@@ -38,6 +39,10 @@ public class PetExperience : MonoBehaviour
 		// name.
 		curLvl = CharPrefs.Current().GetInt(this.gameObject.name + " Current Level", 0);
 		localSize = transform.localScale.x;
+		if (rightParticle)
+			rightParticleSize = rightParticle.startSize;
+		if (leftParticle)
+			leftParticleSize = leftParticle.startSize;
 		this.speakControl = GetComponent<SpeakBubbleControl>();
 		health = this.gameObject.GetComponent<Health>();
 		controller = this.gameObject.GetComponent<BehaviourController>();
@@ -96,9 +101,9 @@ public class PetExperience : MonoBehaviour
 			transform.localScale = new Vector3(realSize, realSize, realSize);
 
 			if (rightParticle)
-				rightParticle.startSize *= adjustFactor;
+				rightParticle.startSize = rightParticleSize * adjustFactor;
 			if (leftParticle)
-				leftParticle.startSize *= adjustFactor;
+				leftParticle.startSize = leftParticleSize * adjustFactor;
 
 		}
 		
@@ -138,10 +143,8 @@ public class PetExperience : MonoBehaviour
 			health.maxHealth += hpEachLvl * lvlGain;
 			this.StartCoroutine(Talk());
 			
-			if (!fixedSize)
-			{
-				this.AdjustSize();
-			}
+			// A fixed size still gets the level's speed and attack range.
+			this.AdjustSize();
 
 			if (OnLevelUp != null)
 			{

@@ -55,9 +55,8 @@ public abstract class TerrainCharacterController : MonoBehaviour
 
 	public Bounds GetBounds ()
 	{
-	    // Bounds takes a full size, so passing eRadius gives a box half as large as the collider,
-	    // which uses eRadius as half-extents.
-	    return new Bounds (tr.position, eRadius);
+	    // Bounds takes a full size: twice the half-extents, scaled as Move scales the collider's box.
+	    return new Bounds (tr.position, Vector3.Scale (eRadius*2, tr.lossyScale));
 	}
 
 	// Intended for debugging purposes only
@@ -208,10 +207,9 @@ public abstract class TerrainCharacterController : MonoBehaviour
 		
 		// Raise touching event	
 		if (OnTouching != null){
-			// The touch scan uses unscaled eRadius, unlike the clipping box, so on scaled objects
-			// the two regions differ.
-			Vector3 min = tr.position - eRadius;
-			Vector3 max = tr.position + eRadius;			
+			// The touch scan covers the clipping box, scaled as it is.
+			Vector3 min = tr.position + collider.aabb.min;
+			Vector3 max = tr.position + collider.aabb.max;
 			int minx = Mathf.FloorToInt(min.x);
 			int miny = Mathf.FloorToInt(min.y);
 			int minz = Mathf.FloorToInt(min.z);

@@ -145,6 +145,9 @@ namespace Start
             experience.expBar = Child<UnityEngine.UI.Slider>(canvas, "Exp");
             experience.label = Child<UnityEngine.UI.Text>(canvas, "Level");
             experience.levelUpEffect = Resources.Load<GameObject>("Effects/Summon");
+            // The fire at its wings, grown with it.
+            experience.rightParticle = Child<ParticleSystem>(pet, "RightFire");
+            experience.leftParticle = Child<ParticleSystem>(pet, "LeftFire");
             Hunger hunger = pet.AddComponent<Hunger>();
             hunger.type = type;
             hunger.maxHunger = 20f;

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.IO.Compression;
 using Start;
@@ -114,6 +115,7 @@ namespace Game.Tests
 
             string[] shots = Directory.GetFiles(Path.Combine(dataDir, "DCIM"), "*.png");
             Assert.Single(shots);
+            Assert.DoesNotContain(":", Path.GetFileName(shots[0]));
             Assert.Contains("Shutter", AudioSource.played);
             Assert.Contains(UI + "/Picture/Path: Picture saved to " + shots[0], Player.Screen());
             int width, height;
@@ -127,6 +129,23 @@ namespace Game.Tests
             string shared = GameObject.Find("UI Root (2D)").transform.Find("Camera/Picture").GetComponent<SharePicture>().GetURLByQD();
             Assert.Equal(shared, result.Text);
             Assert.StartsWith("http://", shared);
+
+            // A phone whose dates are written without slashes keeps its photo too.
+            File.Delete(shots[0]);
+            Player.Key("exit");
+            Player.Wait(0.2f);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Player.Key("screenshot");
+                Player.Wait(0.2f);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+            Assert.Single(Directory.GetFiles(Path.Combine(dataDir, "DCIM"), "*.png"));
         }
 
         [Fact]
@@ -187,7 +206,7 @@ namespace Game.Tests
             // A boss near the player: its track takes over from the biome's.
             Player.Click(UI + "/Inventory/Close");
             AudioSource.played.Clear();
-            Build(delegate
+            BossSoundCheck near = Build(delegate
             {
                 GameObject boss = new GameObject("Boss");
                 boss.transform.position = player.position + new Vector3(30f, 0f, 0f);
@@ -195,6 +214,11 @@ namespace Game.Tests
             });
             Player.Wait(6f);
             Assert.Contains("Boss", AudioSource.played);
+            // Gone far off, the boss leaves the player in the same biome: its music comes back.
+            AudioSource.played.Clear();
+            near.transform.position = player.position + new Vector3(200f, 0f, 0f);
+            Player.Wait(6f);
+            Assert.Contains(AudioSource.played, delegate(string clip) { return Enum.IsDefined(typeof(Syravia.Terrain.Biome), clip); });
 
             // A mob calls from its own source within its first seconds.
             AudioSource.played.Clear();

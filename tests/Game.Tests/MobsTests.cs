@@ -262,9 +262,14 @@ namespace Game.Tests
             MenuTests.OpenCharacterPanel();
             Assert.True(Player.Click(MenuScene.Menu + "/Characters/List/Profile(Clone)"));
             Player.Wait(3f);
-            Summon("DRAGON02");
+            PetExperience again = Summon("DRAGON02").GetComponent<PetExperience>();
             Player.Wait(0.1f);
             Assert.Contains(Mobs + "/Dragon(Clone)/Canvas/Name: Smaug", Player.Screen());
+
+            // Back at its level, it grows at the next, and its wings' fire with it.
+            again.AddjustCurrentExperience(again.maxExp + 1);
+            Assert.Equal("Lv 3", again.label.text);
+            Assert.Equal(again.transform.localScale.x, again.rightParticle.startSize, 4);
         }
     }
 }

@@ -97,6 +97,29 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AMinesVisitLateInTheDayCountsOnFromTheSecondsUsedEarlier()
+        {
+            PlayNewCharacter("Hero");
+            Player.Wait(3f);
+            // 600 of today's 900 seconds used this morning; two short visits shortly before midnight.
+            PlayerPrefs.SetString("LastEnterMinesTime", DateTime.Now.Date.AddHours(9).ToString());
+            PlayerPrefs.SetInt("StayMinesTime", 600);
+            ServerClockAt(23, 55);
+            for (int visit = 0; visit < 2; visit++)
+            {
+                Assert.True(Player.Click(UI + "/PlayerHUD/FubenButton"));
+                Assert.True(Player.Click(Fuben + "/EnterButton"));
+                Player.Wait(5f);
+                Assert.Equal("PlayingMobileMines", Application.loadedLevelName);
+                Assert.True(PlayerPrefs.GetInt("StayMinesTime") > 600);
+                Assert.True(Player.Click(UI + "/PlayerHUD/FubenButton"));
+                Assert.True(Player.Click(Fuben + "/ExitBtn/Button"));
+                Player.Wait(5f);
+                Assert.Equal("PlayingMobile", Application.loadedLevelName);
+            }
+        }
+
+        [Fact]
         public void AnEventWorldOpensOnlyInItsHoursByTheServersClockAndComesBack()
         {
             ServerClockAt(10, 0);

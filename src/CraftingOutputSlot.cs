@@ -208,8 +208,8 @@ public class CraftingOutputSlot : UIItemSlot
 		// Clamps the request to what the grid can supply. When 0 are possible, the else branch
 		// returns false.
 		count = Mathf.Min(maxCrafts, count);
-		// Space is checked for a single batch only, then the full multiplied amount is collected.
-		if (count > 0 && inventoryCollector.CanCollect(result.name, result.data, result.count))
+		// Space is checked for the full multiplied amount that is then collected.
+		if (count > 0 && inventoryCollector.CanCollect(result.name, result.data, result.count * count))
 		{
 			inventoryCollector.Collect(result.name, result.data, result.count * recipe.Consume(inputReceipe, count));
 		}

@@ -165,7 +165,17 @@ public class CraftingOutputSlotSpeedUp : CraftingOutputSlot
 				}
 			}
 		}
+		else
+		{
+			// No batch of this station runs, whatever another station opened before left on.
+			speedUp.enabled = false;
+			timedFill.enabled = false;
+		}
 		
+		// CalculateDrop and CalculateNotification call this without OnDisable, so the handlers
+		// are taken off first and never added twice.
+		speedUp.OnPurchase -= OnPurchase;
+		timedFill.OnComplete -= OnComplete;
 		speedUp.OnPurchase += OnPurchase;
 		timedFill.OnComplete += OnComplete;
 		
@@ -419,7 +429,7 @@ public class CraftingOutputSlotSpeedUp : CraftingOutputSlot
 					{
 						// Same item and nothing in progress: the recipe's output is added straight
 						// to available.
-						available.count += recipeCount;
+						available.count += currentRecipe.result.count;
 					}
 				}
 				else
@@ -700,8 +710,8 @@ public class CraftingOutputSlotSpeedUp : CraftingOutputSlot
 		}
 		if (count <= 0) return;
 		
-		// Drags available.topStack.
-		count = available.topStack;
+		// Drags available.topStack, but no more than the pickable count.
+		count = Mathf.Min(count, available.topStack);
 		longHoldEnabled = false;
 		mDraggedItem = InvDatabase.CreateItem(available.baseItem, available.data, count);
 		dragOrigin = this;

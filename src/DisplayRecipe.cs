@@ -95,6 +95,7 @@ public class DisplayRecipe : MonoBehaviour
 				// Price is per unit times the stack, e.g. 5 each for a stack of 4 costs 20.
 				cost = (number != null ? (int)number.Value : result.price) * result.stackCount;
 				price.text = cost.ToString();
+				buy.SetActive(true);
 			}
 			else 
 			{
@@ -250,8 +251,9 @@ public class DisplayRecipe : MonoBehaviour
 						// Counts down the stock shared by all cells with the same name, so later
 						// cells see what earlier cells used.
 						dictionary[name] -= ingredientCount;
-						if (ruleExclusion != null && dictionary[name] > 0) {
-							ruleExclusion.enabled = false;
+						// Below zero, the inventory lacks some of this ingredient.
+						if (ruleExclusion != null && dictionary[name] < 0) {
+							ruleExclusion.enabled = true;
 						}
 					}
 					icon.color = ((ingredient2.baseItem.isRYB) ? Syravia.Terrain.renderer.RYBUtil.ToColor(ingredient2.data) : ingredient2.color);

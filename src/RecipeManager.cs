@@ -75,7 +75,8 @@ public class RecipeManager : MonoBehaviour
         var items = new InvGameItem[rows.Length, width];
         for (int i = 0; i < rows.Length; ++i)
         {
-            for (int k = 0; k < width; ++k)
+            // Cells past the end of a shorter row stay empty.
+            for (int k = 0; k < rows[i].items.Length; ++k)
             {
                 items[i,k] = ToGameItem(rows[i].items[k]);
             }
@@ -344,7 +345,7 @@ public class RecipeManager : MonoBehaviour
             if (item.name == name)
             {
                 //cloning recipes can double the memory usage so let's only do it when we want to.
-                return clone ? searchMatcher(item) : item;
+                return clone ? item.Clone() : item;
             }
         }
         return null;

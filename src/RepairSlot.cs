@@ -248,6 +248,10 @@ public class RepairSlot : UIStorageSlot
         RemoveLocation = MasterDatabase.instance.RemoveAnvil;
         AddCraftTime = AddRepairTime;
         RemoveCraftTime = RemoveRepairTime;
+        // CalculateDrop and CalculateNotification call this directly, so the handlers are taken
+        // off first and never added twice.
+        speedUp.OnPurchase -= OnPurchase;
+        timedFill.OnComplete -= OnComplete;
         speedUp.OnPurchase += OnPurchase;
         timedFill.OnComplete += OnComplete;
         speedUp.Activate();
@@ -301,7 +305,7 @@ public class RepairSlot : UIStorageSlot
 
     void Update()
     {
-        if (consume == null || repairItem == null || repairItem.damage <= 0)
+        if (RepairCount <= 0)
             return;
         if (repairTick < DateTime.Now)
         {
@@ -322,8 +326,9 @@ public class RepairSlot : UIStorageSlot
         if (repairItem != null)
         {
             Debug.Log("startTime = " + startTime.ToString());
-            // Measured from startTime, not from now, so reopening does not restart the wait.
-            finalTime = startTime.AddMinutes(ConsumptionTime);
+            // Measured from the last tick applied (the next tick less one period), not from now or
+            // from startTime, so reopening neither restarts the wait nor counts applied ticks again.
+            finalTime = (ConsumptionTime > 0 ? repairTick.AddMinutes(-consume.minutesPerTick) : startTime).AddMinutes(ConsumptionTime);
             CalculateCost();
             Debug.Log("finalTime = " + finalTime.ToString());
         }

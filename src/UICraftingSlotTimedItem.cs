@@ -41,9 +41,8 @@ public class UICraftingSlotTimedItem : UICraftingSlotTimed
                 int count = Mathf.Min(needed, item.count);
                 if (count > 0)
                 {
-                    // Here rate is the total burn time for the hammers still usable, not the time
-                    // per item.
-                    float rate = (float)(count / energyConsumptionRate);
+                    // Each hammer lasts 1 / energyConsumptionRate minutes.
+                    float rate = (float)(1 / energyConsumptionRate);
                     int use = Mathf.CeilToInt((float)minutes / rate); 
                     item.count -= use;
                     UpdateItem();

@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using Start;
 using Syravia.MathLib;
 using Syravia.Terrain;
@@ -103,6 +104,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void APlayersRecipeFileWithAShortRowMakesItsResultOnTheGrid()
+        {
+            Directory.CreateDirectory(Path.Combine(dataDir, "recipe"));
+            File.WriteAllText(Path.Combine(dataDir, "recipe", "ShortSword.xml"), "<recipe name=\"Short Sword\"><row><item name=\"Stone\"/>"
+                + "<item name=\"Stone\"/></row><row><item name=\"Stick\"/></row><result name=\"Stone Sword\" count=\"130\"/></recipe>");
+            Enter(true);
+            Give(0, "Stone", 2);
+            Give(1, "Stick", 1);
+            Use("CraftTable");
+            Assert.True(Player.Drag(BagSlot(0) + " " + UI + "/Inventory/CraftTable/CraftTable3x3/Slot0"));
+            Assert.True(Player.Drag(BagSlot(0) + " " + UI + "/Inventory/CraftTable/CraftTable3x3/Slot1"));
+            Assert.True(Player.Drag(BagSlot(1) + " " + UI + "/Inventory/CraftTable/CraftTable3x3/Slot3"));
+            Assert.Equal("Stone Sword", Shown("/Inventory/CraftTable/CraftTable3x3/Output").name);
+        }
+
+        [Fact]
         public void OreInALitFurnaceBecomesItsProductAfterTheRecipesMinutesAcrossSaveAndExit()
         {
             Enter(true);
@@ -131,6 +148,68 @@ namespace Game.Tests
             Assert.Equal(1, inventory.Count("Iron Ore", 0));
         }
 
+        /// <summary>A bag slot's item laid in the open furnace over the second bag slot's fuel, the panel closed.</summary>
+        void Smelt(int slot)
+        {
+            Assert.True(Player.Drag(BagSlot(slot) + " " + UI + "/Inventory/Furnace/Input"));
+            Assert.True(Player.Drag(BagSlot(1) + " " + UI + "/Inventory/Furnace/Fuel"));
+            Assert.True(Player.Click(UI + "/Inventory/Close"));
+        }
+
+        /// <summary>The batch done while away: the count of the furnace's output, opened again.</summary>
+        int Smelted()
+        {
+            Rewind(5);
+            Use("Furnace");
+            Player.Wait(0.2f);
+            InvGameItem output = Shown("/Inventory/Furnace/Output");
+            return output == null ? 0 : output.count;
+        }
+
+        [Fact]
+        public void AFurnacesCoalStaysWhileAnotherFurnaceSmeltsWhatItsGridHolds()
+        {
+            Enter(true);
+            Give(0, "Bark", 1);
+            Give(1, "Coal", 3);
+            Give(2, "Iron Ore", 2);
+            Use("Furnace");
+            Smelt(0);
+            Assert.Equal(1, Smelted());
+            // Ore over the fuel does not start beside the coal made.
+            Smelt(2);
+
+            // A second furnace, behind the player, starts smelting ore.
+            Vector3i first = near;
+            Assert.True(Player.Hold(UI + "/TouchArea 900 0 0.2"));
+            near = new Vector3i(near.X, near.Y, near.Z - 2);
+            Use("Furnace");
+            Smelt(2);
+            Assert.True(Player.Hold(UI + "/TouchArea 900 0 0.2"));
+            near = first;
+            Use("Furnace");
+            Assert.Equal("Coal", Shown("/Inventory/Furnace/Output").name);
+            Assert.True(Player.Click(UI + "/Inventory/Furnace/Output"));
+            Assert.Equal(1, inventory.Count("Coal", 0));
+        }
+
+        [Fact]
+        public void BarsLeftInTheFurnaceAreKeptWhenANewBatchFinishesAfterReturning()
+        {
+            Enter(true);
+            Give(0, "Iron Ore", 2);
+            Give(1, "Coal", 2);
+            Use("Furnace");
+            Smelt(0);
+            Assert.Equal(1, Smelted());
+            Assert.True(Player.Click(UI + "/Inventory/Close"));
+            SaveAndExit();
+            Enter(false);
+            Use("Furnace");
+            Smelt(0);
+            Assert.Equal(2, Smelted());
+        }
+
         [Fact]
         public void AWornToolOnTheAnvilComesBackRepairedAfterItsTime()
         {
@@ -149,6 +228,30 @@ namespace Game.Tests
             Assert.Equal(250, Shown("/Inventory/Anvil/Item").count);
             Assert.Null(Shown("/Inventory/Anvil/Hammers"));
             Assert.Equal(2, bag[0].item.count);
+        }
+
+        [Fact]
+        public void AnAnvilReopenedMendsAPointAMinuteAndStopsWhenItsHammersAreUsedUp()
+        {
+            Enter(true);
+            Give(0, "Iron Hammer", 3);
+            Give(1, "Iron Dig", 245);
+            Use("Anvil");
+            for (int i = 0; i < 3; i++) Assert.True(Player.Drag(BagSlot(0) + " " + UI + "/Inventory/Anvil/Hammers"));
+            Assert.True(Player.Drag(BagSlot(1) + " " + UI + "/Inventory/Anvil/Item"));
+            for (int minute = 1; minute <= 2; minute++)
+            {
+                Assert.True(Player.Click(UI + "/Inventory/Close"));
+                Rewind(1);
+                Use("Anvil");
+                Assert.Equal(245 + minute, Shown("/Inventory/Anvil/Item").count);
+            }
+            Assert.True(Player.Click(UI + "/Inventory/Close"));
+            Rewind(5);
+            Use("Anvil");
+            Player.Wait(1f);
+            Assert.Equal(248, Shown("/Inventory/Anvil/Item").count);
+            Assert.Null(Shown("/Inventory/Anvil/Hammers"));
         }
 
         [Fact]

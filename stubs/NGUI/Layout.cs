@@ -52,27 +52,13 @@ public partial class UITable : MonoBehaviour
         }
     }
 
-    /// <summary>The box the child's widgets cover, in the child's own units (a widget's scale is its size).</summary>
+    /// <summary>The box the child's widgets cover, in the child's own units scaled by its scale.</summary>
     static Bounds WidgetBounds(Transform child)
     {
-        bool any = false;
-        Bounds b = new Bounds();
-        foreach (UIWidget w in child.GetComponentsInChildren<UIWidget>())
-        {
-            for (int k = 0; k < 4; k++)
-            {
-                Vector3 corner = new Vector3((k & 1) == 0 ? -0.5f : 0.5f, (k & 2) == 0 ? -0.5f : 0.5f, 0f);
-                Vector3 p = child.InverseTransformPoint(w.transform.TransformPoint(corner));
-                p = Vector3.Scale(p, child.localScale);
-                if (!any)
-                {
-                    b = new Bounds(p, Vector3.zero);
-                    any = true;
-                }
-                else b.Encapsulate(p);
-            }
-        }
-        return b;
+        Bounds b = NGUIMath.CalculateRelativeWidgetBounds(child);
+        Bounds scaled = new Bounds(Vector3.Scale(b.min, child.localScale), Vector3.zero);
+        scaled.Encapsulate(Vector3.Scale(b.max, child.localScale));
+        return scaled;
     }
 
     void LateUpdate()

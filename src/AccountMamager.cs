@@ -41,10 +41,10 @@ public class AccountMamager : MonoBehaviour
         }
     }
     //账户点击（有aid会走密码页面，没有则进世界）
-    public void LoginBtnClick(GameObject AccountName)
+    public void LoginBtnClick(GameObject accountButton)
     {
         // Same text that Awake copied from the account list.
-        currentUserID = AccountName.GetComponentInChildren<UILabel>().text;
+        currentUserID = accountButton.GetComponentInChildren<UILabel>().text;
         // The panel is chosen in GetUsersPwResult, once the server has answered.
         HasAccountPw(GetUsersPwResult);
     }

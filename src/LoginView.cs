@@ -178,12 +178,12 @@ public class LoginView : MonoBehaviour
     /// <summary>
     /// 备份角色
     /// </summary>
-    /// <param name="var">Var.</param>
-    public void backupProfile(string var)
+    /// <param name="oldUserId">Old user id.</param>
+    public void backupProfile(string oldUserId)
     {
         // Clears any earlier backup under this id before the move, because Directory.Move throws
         // if the destination folder already exists.
-        DirectoryInfo di = new DirectoryInfo(Path.Combine(Path.Combine(pathBasicStr, "backup"), var));
+        DirectoryInfo di = new DirectoryInfo(Path.Combine(Path.Combine(pathBasicStr, "backup"), oldUserId));
         if (!di.Exists)
         {
             di.Create();
@@ -198,13 +198,13 @@ public class LoginView : MonoBehaviour
         {
             // Moves rather than copies, so after this the local "worlds" folder no longer exists
             // and the next account starts with no worlds on disk.
-            Directory.Move(Path.Combine(pathBasicStr, "worlds"), Path.Combine(pathBasicStr, "backup/" + var + "/worlds"));
+            Directory.Move(Path.Combine(pathBasicStr, "worlds"), Path.Combine(pathBasicStr, "backup/" + oldUserId + "/worlds"));
         }
        
         DirectoryInfo charsDi = new DirectoryInfo(Path.Combine(pathBasicStr, "characters"));
         if (charsDi.Exists)
         {
-            Directory.Move(Path.Combine(pathBasicStr, "characters"), Path.Combine(pathBasicStr, "backup/" + var + "/characters"));
+            Directory.Move(Path.Combine(pathBasicStr, "characters"), Path.Combine(pathBasicStr, "backup/" + oldUserId + "/characters"));
         }
     }
 
@@ -496,14 +496,14 @@ public class LoginView : MonoBehaviour
 
 	public void TestGetAccount(LDUtil.NetCallBack GetAccounIDDone)
 	{
-		StartCoroutine(hh(GetAccounIDDone));
+		StartCoroutine(TestGetAccountAnswer(GetAccounIDDone));
 		
 	}
 	
 	/// <summary>
 	/// Answers after a 2 s delay with a fixed id, without any network call.
 	/// </summary>
-	private IEnumerator hh(LDUtil.NetCallBack GetAccounIDDone)
+	private IEnumerator TestGetAccountAnswer(LDUtil.NetCallBack GetAccounIDDone)
 	{
 		yield return new WaitForSeconds(2f);
 		Dictionary<string,object> dic = new Dictionary<string,object>();
@@ -513,10 +513,10 @@ public class LoginView : MonoBehaviour
 	
 	public void TestSetAccountSecret(LDUtil.NetCallBack SetAccounSecretDone)
 	{
-		StartCoroutine(hh1(SetAccounSecretDone));
+		StartCoroutine(TestSetAccountSecretAnswer(SetAccounSecretDone));
 	}
 	
-	private IEnumerator hh1(LDUtil.NetCallBack SetAccounSecretDone)
+	private IEnumerator TestSetAccountSecretAnswer(LDUtil.NetCallBack SetAccounSecretDone)
 	{
 		yield return new WaitForSeconds(2f);
 		Dictionary<string,object> dic = new Dictionary<string,object>();
@@ -531,10 +531,10 @@ public class LoginView : MonoBehaviour
 	public void TestLogin(LDUtil.NetCallBack LoginDone)
 	{
 		
-		StartCoroutine(hh2(LoginDone));
+		StartCoroutine(TestLoginAnswer(LoginDone));
 	}
 	
-	private IEnumerator hh2(LDUtil.NetCallBack LoginDone)
+	private IEnumerator TestLoginAnswer(LDUtil.NetCallBack LoginDone)
 	{
 		yield return new WaitForSeconds(2f);
 		Dictionary<string,object> dic = new Dictionary<string,object>();

@@ -93,17 +93,17 @@ public class UIAccountStorage : MonoBehaviour
 			
 				// add the new player button on at the end after.
 			
-				AccountDisplay item2 = Instantiate(newAccountTemplate) as AccountDisplay;
-				item2.OnClick += OnNewAccount;
+				AccountDisplay newItem = Instantiate(newAccountTemplate) as AccountDisplay;
+				newItem.OnClick += OnNewAccount;
 				
-				GameObject go2 = item2.gameObject;
-				slots.Add(go2);
+				GameObject newGo = newItem.gameObject;
+				slots.Add(newGo);
 				
-				Transform tr2 = go2.transform;
-				tr2.parent = t;
-				tr2.localPosition = Vector3.zero;
-				tr2.localRotation = Quaternion.identity;
-				tr2.localScale = Vector3.one;
+				Transform newTr = newGo.transform;
+				newTr.parent = t;
+				newTr.localPosition = Vector3.zero;
+				newTr.localRotation = Quaternion.identity;
+				newTr.localScale = Vector3.one;
 				
 			}
 
@@ -225,10 +225,10 @@ public class UIAccountStorage : MonoBehaviour
 	public void getUserIdsResult (Dictionary<string, object> table)
 	{
 		if (table ["result"].ToString () == "1") {
-			List<object> listDic = table ["list"] as List<object>;
+			List<object> userIDList = table ["list"] as List<object>;
 			AccountSystem.account_List.Clear ();
-			for (int i = 0; i < listDic.Count; i++) {
-				AccountSystem.account_List.Add (listDic [i].ToString ());
+			for (int i = 0; i < userIDList.Count; i++) {
+				AccountSystem.account_List.Add (userIDList [i].ToString ());
 			}
 			// The first returned id becomes the current user; an empty list keeps the current one.
 			if (AccountSystem.account_List.Count > 0)

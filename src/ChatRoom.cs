@@ -114,12 +114,12 @@ public class ChatRoom : BaseWindow {
 	}
 
 	//创建弹幕
-	void createDM(string text,Vector3 v3,string color){
+	void createDM(string text,Vector3 position,string color){
 		GameObject  go = Instantiate(dmObject) as GameObject;
-		DM dm2 = go.GetComponent<DM>();
-		dm2.Init(text,color);
+		DM dm = go.GetComponent<DM>();
+		dm.Init(text,color);
 		go.transform.parent = dmParent;
-		go.transform.localPosition = v3;
+		go.transform.localPosition = position;
 		go.transform.localScale = dmObject.transform.localScale;
 	}
 	public void showChangeName(){

@@ -43,9 +43,9 @@ public class LDActionLogin
         }
         else
         {
-            DateTime data = DateTime.Parse(PlayerPrefs.GetString("LDLoginTime"));
+            DateTime lastLogin = DateTime.Parse(PlayerPrefs.GetString("LDLoginTime"));
             // Fields are not zero-padded, so 9:05:03 becomes "9:5:3".
-            loginTime = data.Year+"/"+data.Month+"/"+data.Day+" "+data.Hour+":"+data.Minute+":"+data.Second;
+            loginTime = lastLogin.Year+"/"+lastLogin.Month+"/"+lastLogin.Day+" "+lastLogin.Hour+":"+lastLogin.Minute+":"+lastLogin.Second;
         }      
         // Seconds since app launch, not since this login.
         durationLastTime = Time.realtimeSinceStartup;

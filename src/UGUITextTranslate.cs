@@ -3,11 +3,11 @@ using UnityEngine;
 public class UGUITextTranslate : MonoBehaviour {
 
 	private string text;
-	private UnityEngine.UI.Text tet;
+	private UnityEngine.UI.Text uiText;
 	void Start ()
 	{
-		tet = GetComponent<UnityEngine.UI.Text> ();
-		text = tet.text;
-		tet.text = T.UI(text);
+		uiText = GetComponent<UnityEngine.UI.Text> ();
+		text = uiText.text;
+		uiText.text = T.UI(text);
 	}
 }

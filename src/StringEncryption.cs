@@ -17,12 +17,12 @@ public class StringEncryption
     {
         try
         {
-            byte[] rgbIV = Encoding.UTF8.GetBytes(encryptKey.Substring(0, 8));
-            byte[] key = Keys;
+            byte[] rgbKey = Encoding.UTF8.GetBytes(encryptKey.Substring(0, 8));
+            byte[] rgbIV = Keys;
             byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptString);
             DESCryptoServiceProvider dcsp = new DESCryptoServiceProvider();
             MemoryStream ms = new MemoryStream();
-            CryptoStream cs = new CryptoStream(ms, dcsp.CreateEncryptor(rgbIV, key), CryptoStreamMode.Write);
+            CryptoStream cs = new CryptoStream(ms, dcsp.CreateEncryptor(rgbKey, rgbIV), CryptoStreamMode.Write);
             cs.Write(inputByteArray, 0, inputByteArray.Length);
             cs.FlushFinalBlock();
             cs.Close();
@@ -44,12 +44,12 @@ public class StringEncryption
     {
         try
         {
-            byte[] rgbIV = Encoding.UTF8.GetBytes(decryptKey.Substring(0, 8));
-            byte[] key = Keys;
+            byte[] rgbKey = Encoding.UTF8.GetBytes(decryptKey.Substring(0, 8));
+            byte[] rgbIV = Keys;
             byte[] inputByteArray = Convert.FromBase64String(decryptString);
             DESCryptoServiceProvider dcsp = new DESCryptoServiceProvider();
             MemoryStream ms = new MemoryStream();
-            CryptoStream cs = new CryptoStream(ms, dcsp.CreateDecryptor(rgbIV, key), CryptoStreamMode.Write);
+            CryptoStream cs = new CryptoStream(ms, dcsp.CreateDecryptor(rgbKey, rgbIV), CryptoStreamMode.Write);
             cs.Write(inputByteArray, 0, inputByteArray.Length);
             cs.FlushFinalBlock();
             cs.Close();

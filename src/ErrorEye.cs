@@ -53,7 +53,7 @@ public class ErrorEye : MonoBehaviour
         {
             logString += GameCommon.s_PhoneMsg;
             logString += GameCommon.s_QD_Index;
-            logString += "234";
+            logString += GameCommon.versionCode;
             mWriteTxt.Add(logString);
             mWriteTxt.Add(stackTrace);
 

@@ -241,11 +241,9 @@ public sealed class CharPrefs
         {
             // JSON deserialization yields long for whole numbers, so loaded values need narrowing;
             // values set this session are already int.
-            Type t = val.GetType();
-            if (t == typeof(long))
+            if (val.GetType() == typeof(long))
             {
-                long ll = (long)val;
-                return (int)ll;
+                return (int)(long)val;
             }
             else
             {
@@ -290,13 +288,11 @@ public sealed class CharPrefs
             }
             else
             {
-                Type t = val.GetType();
                 // Loaded floats come back as double, or as long when written without a decimal point;
                 // values set this session are already float.
-                if (t == typeof(double))
+                if (val.GetType() == typeof(double))
                 {
-                    double dd = (double)val;
-                    return (float)(dd);
+                    return (float)(double)val;
                 }
                 else
                     return Convert.ToSingle(val);
@@ -345,8 +341,7 @@ public sealed class CharPrefs
     }
     public string GetString(string key)
     {
-        string defaultValue = string.Empty;
-        return GetString(key, defaultValue);
+        return GetString(key, string.Empty);
     }
 
     /// <summary>

@@ -42,8 +42,8 @@ public sealed class CharPrefs
 			// Indexing the first character throws on an empty file.
 			if(json.ToCharArray()[0] != '{')
 			{
-				var json2 =  StringEncryption.DecryptString(json,unlockKey);
-				values = Json.Deserialize(json2) as Dictionary<string, object>;
+				var decryptedJson =  StringEncryption.DecryptString(json,unlockKey);
+				values = Json.Deserialize(decryptedJson) as Dictionary<string, object>;
 				// Undecryptable or non-object content leaves values null, so later lookups fail
 				// until the profile is replaced.
 				if(values == null){
@@ -367,10 +367,10 @@ public sealed class CharPrefs
     public void Reset()
     {
 		// Iterates a copy because removing from the dictionary while enumerating it would throw.
-		var val = new Dictionary<string,object>(values);
+		var copy = new Dictionary<string,object>(values);
 		
 		var m = TerrainLoader.Mode;
-		foreach(KeyValuePair<string,object> kvp in val)
+		foreach(KeyValuePair<string,object> kvp in copy)
 		{
 			if( m == WorldMode.Creative && kvp.Key.EndsWith("_creative")){
 				values.Remove(kvp.Key);

@@ -204,12 +204,12 @@ public class DownloadWorld : MonoBehaviour {
                 downloadStatusEnum = DownloadStatusEnum.Error_NetError;
                 return;
             }
-            DirectoryInfo dir1 = new DirectoryInfo(worldPath);
-            if (dir1.Exists)
+            DirectoryInfo worldDir = new DirectoryInfo(worldPath);
+            if (worldDir.Exists)
             {
-                dir1.Delete(true);
+                worldDir.Delete(true);
             }
-            dir1.Create();
+            worldDir.Create();
             Zipper.UnzipFolder(downloadFilePath, worldPath);
 
             downloadStatusEnum = DownloadStatusEnum.Success;
@@ -477,10 +477,10 @@ public class DownloadWorld : MonoBehaviour {
             IOUtils.moveFolder(Path.Combine(pathBasicStr, "worlds"), Path.Combine(pathBasicStr, "backup/worlds"));
             IOUtils.moveFolder(Path.Combine(pathBasicStr, "characters"), Path.Combine(pathBasicStr, "backup/characters"));
 
-            DirectoryInfo dir1 =new DirectoryInfo(pathBasicStr);
-            if (!dir1.Exists)
+            DirectoryInfo dataDir =new DirectoryInfo(pathBasicStr);
+            if (!dataDir.Exists)
             {
-                dir1.Create();
+                dataDir.Create();
             }
 
             Zipper.UnzipFolder(downloadFilePath, pathBasicStr);

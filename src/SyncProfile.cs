@@ -250,8 +250,8 @@ public class SyncProfile : MonoBehaviour
 			if (!Directory.Exists (pathWorlds) || !Directory.Exists (pathCharacters)) {
 				Notify.Notification ("存档不存在", Color.red, 2);
 			} else {
-				string[] directionsInfo = Directory.GetDirectories (pathWorlds);
-				if (directionsInfo.Length <= 0) {
+				string[] worldDirs = Directory.GetDirectories (pathWorlds);
+				if (worldDirs.Length <= 0) {
 					Notify.Notification ("存档不存在", Color.red, 2);
 					// No world folder means there is nothing to zip, so the upload never starts.
 					uploadStatus = UploadStatusEnum.Error_CompressError;

@@ -67,16 +67,16 @@ public class UIProfileStorage : MonoBehaviour {
 			
 			for(int i = 0; i < profileList.Count(); i++){
 				// Create a new icon for each profile
-				ProfileDisplay prefab = Instantiate(template) as ProfileDisplay;
+				ProfileDisplay display = Instantiate(template) as ProfileDisplay;
 				
-				prefab.OnClick += OnClickProfile;
-                prefab.OnDelete += OnClickDelete;
-				prefab.SetLabel(profileList[i]);
-				GameObject tmp = prefab.gameObject;
+				display.OnClick += OnClickProfile;
+                display.OnDelete += OnClickDelete;
+				display.SetLabel(profileList[i]);
+				GameObject slot = display.gameObject;
 				
-				slots.Add(tmp);
+				slots.Add(slot);
 				
-				Transform t = tmp.transform;
+				Transform t = slot.transform;
 				t.parent = trans;
 				t.localPosition = Vector3.zero;
 				t.localRotation = Quaternion.identity;
@@ -84,14 +84,14 @@ public class UIProfileStorage : MonoBehaviour {
 			}
 
             
-			ProfileDisplay newPrefab = Instantiate(newProfileTemplate) as ProfileDisplay;
-			newPrefab.OnClick += OnNewProfile;
+			ProfileDisplay newDisplay = Instantiate(newProfileTemplate) as ProfileDisplay;
+			newDisplay.OnClick += OnNewProfile;
 			
-			GameObject newtmp = newPrefab.gameObject;
+			GameObject newSlot = newDisplay.gameObject;
 			
-			slots.Add(newtmp);
+			slots.Add(newSlot);
 			
-			Transform newt = newtmp.transform;
+			Transform newt = newSlot.transform;
 			newt.parent = trans;
 			newt.localPosition = Vector3.zero;
 			newt.localRotation = Quaternion.identity;

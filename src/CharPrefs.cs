@@ -42,8 +42,8 @@ public sealed class CharPrefs
 			// Indexing the first character throws on an empty file.
 			if(json.ToCharArray()[0] != '{')
 			{
-				var json2 =  StringEncryption.DecryptString(json,unlockKey);
-				values = Json.Deserialize(json2) as Dictionary<string, object>;
+				var decryptedJson =  StringEncryption.DecryptString(json,unlockKey);
+				values = Json.Deserialize(decryptedJson) as Dictionary<string, object>;
 				// Undecryptable or non-object content leaves values null, so later lookups fail
 				// until the profile is replaced.
 				if(values == null){
@@ -241,11 +241,9 @@ public sealed class CharPrefs
         {
             // JSON deserialization yields long for whole numbers, so loaded values need narrowing;
             // values set this session are already int.
-            Type t = val.GetType();
-            if (t == typeof(long))
+            if (val.GetType() == typeof(long))
             {
-                long ll = (long)val;
-                return (int)ll;
+                return (int)(long)val;
             }
             else
             {
@@ -290,13 +288,11 @@ public sealed class CharPrefs
             }
             else
             {
-                Type t = val.GetType();
                 // Loaded floats come back as double, or as long when written without a decimal point;
                 // values set this session are already float.
-                if (t == typeof(double))
+                if (val.GetType() == typeof(double))
                 {
-                    double dd = (double)val;
-                    return (float)(dd);
+                    return (float)(double)val;
                 }
                 else
                     return Convert.ToSingle(val);
@@ -345,8 +341,7 @@ public sealed class CharPrefs
     }
     public string GetString(string key)
     {
-        string defaultValue = string.Empty;
-        return GetString(key, defaultValue);
+        return GetString(key, string.Empty);
     }
 
     /// <summary>
@@ -372,10 +367,10 @@ public sealed class CharPrefs
     public void Reset()
     {
 		// Iterates a copy because removing from the dictionary while enumerating it would throw.
-		var val = new Dictionary<string,object>(values);
+		var copy = new Dictionary<string,object>(values);
 		
 		var m = TerrainLoader.Mode;
-		foreach(KeyValuePair<string,object> kvp in val)
+		foreach(KeyValuePair<string,object> kvp in copy)
 		{
 			if( m == WorldMode.Creative && kvp.Key.EndsWith("_creative")){
 				values.Remove(kvp.Key);

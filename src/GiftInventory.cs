@@ -107,11 +107,11 @@ public class GiftInventory : BaseWindow
 
             // 1 means signed, -1 means a past day that was missed, and 0 means a day still to
             // come.
-            int state1 = 0;
+            int slotState = 0;
             if(dailySignInfo.Contains(nornalAwards[i].getDay().ToString())) {
-                state1 = 1;
+                slotState = 1;
             }else if(LDDailyAwards.currentNormalDay > nornalAwards[i].getDay()){
-                state1 = -1;
+                slotState = -1;
             }
 
             string dayState = string.Empty;
@@ -127,7 +127,7 @@ public class GiftInventory : BaseWindow
                 }
             }
 
-            award.Init(InvDatabase.CreateItem(gItem), nornalAwards[i].getIsTodayAward(), state1,nornalAwards[i].getDay() , dayState);
+            award.Init(InvDatabase.CreateItem(gItem), nornalAwards[i].getIsTodayAward(), slotState,nornalAwards[i].getDay() , dayState);
 
             normalAwardItemList.Add(award);
         }
@@ -226,16 +226,16 @@ public class GiftInventory : BaseWindow
     /// </summary>
     bool checkRecived(int state = 0)
     {
-        int a = 0;
+        int claimWeight = 0;
         if(LDUtil.instance.NewDay(giftKey) && state == 0) {
-            a += 2;
+            claimWeight += 2;
         }
 
         if(LDGameState.VIP && LDUtil.instance.NewDay(vipgiftKey) && state != 2) {
-            a += 3;
+            claimWeight += 3;
         }
 
-        if(a == 0) {
+        if(claimWeight == 0) {
             return false;
         }
         return true;
@@ -246,7 +246,7 @@ public class GiftInventory : BaseWindow
     /// </summary>
     bool checkBagCount()
     {
-        int a = 0;
+        int neededSlots = 0;
 
         int nomalPropCount = 0;
         int vipPropCount = 0;
@@ -268,13 +268,13 @@ public class GiftInventory : BaseWindow
         }
 
         if(LDUtil.instance.NewDay(giftKey)) {
-            a += nomalPropCount;
+            neededSlots += nomalPropCount;
         }
 
         if(LDGameState.VIP && LDUtil.instance.NewDay(vipgiftKey)) {
-            a += vipPropCount;
+            neededSlots += vipPropCount;
         }
-        return collector.EmptyCount() >= a;
+        return collector.EmptyCount() >= neededSlots;
     }
 
     private void CollectAwards()
@@ -312,7 +312,7 @@ public class GiftInventory : BaseWindow
         // is already done.
         if(LDUtil.instance.NewDay(giftKey)) {
 
-            int getCount = -1;
+            int signedDay = -1;
 
             for(int i = 0; i < normalAwardItemList.Count; i++) {
 
@@ -331,11 +331,11 @@ public class GiftInventory : BaseWindow
 
                 // Holds the day of the last award marked for today; if none is marked, -1 is
                 // written to the record.
-                getCount = normalAwardItemList[i].today;
+                signedDay = normalAwardItemList[i].today;
             }
 
             string dailySignInfo = playerPrefManager.getStringData(PlayerPrefEnums.PlayerPref_DailyRewardInfo,string.Empty);
-            dailySignInfo += "," + getCount;
+            dailySignInfo += "," + signedDay;
             playerPrefManager.saveStringData(PlayerPrefEnums.PlayerPref_DailyRewardInfo,
                 dailySignInfo.TrimStart(','));
 

@@ -13,8 +13,8 @@ public class PurchaseVipWindow : MonoBehaviour
 	
 	public void show()
 	{
-		string[] a = LDUtil.GetCurrentTime().AddDays(30).ToString().Split(' ');
-		TimeLabel.text = string.Format(T.UI("Your VIP is valid until [FF0000]{0}[-]"), a[0]);
+		string[] dateParts = LDUtil.GetCurrentTime().AddDays(30).ToString().Split(' ');
+		TimeLabel.text = string.Format(T.UI("Your VIP is valid until [FF0000]{0}[-]"), dateParts[0]);
 		gameObject.SetActive(true);
     }
 	

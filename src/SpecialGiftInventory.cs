@@ -115,10 +115,10 @@ public class SpecialGiftInventory : MonoBehaviour
 
                 for (int i = 0; i < awards.Count; i++)
                 {
-                    Dictionary<string, object> table2 = awards[i] as Dictionary<string, object>;
+                    Dictionary<string, object> awardTable = awards[i] as Dictionary<string, object>;
 
-                    string name = table2["name"].ToString();
-                    int amount = System.Convert.ToInt32(table2["amount"].ToString());
+                    string name = awardTable["name"].ToString();
+                    int amount = System.Convert.ToInt32(awardTable["amount"].ToString());
 
                     InvDatabase.GameItem gItem = new InvDatabase.GameItem();
                     gItem.name = name;
@@ -228,7 +228,7 @@ public class SpecialGiftInventory : MonoBehaviour
     
     bool checkBagCount()
     {
-        int a = 0;
+        int neededSlots = 0;
         int normalCount = 0;
         
         for (int i = 0; i < normalAwardItemList.Count; i++)
@@ -239,9 +239,9 @@ public class SpecialGiftInventory : MonoBehaviour
             }
         }
         
-            a += normalCount;
+            neededSlots += normalCount;
         // Diamonds need no slot, so only item awards are compared with the empty slot count.
-        return collector.EmptyCount() >= a;
+        return collector.EmptyCount() >= neededSlots;
     }
     
     public void closeGiftInventoryWindows()

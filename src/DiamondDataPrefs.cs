@@ -270,9 +270,9 @@ public sealed class DiamondDataPrefs
 		foreach (KeyValuePair<string, object> pair in values)
 		{
 			string key = pair.Key;
-			string v1 = key.Substring(0, 1);
-			string v2 = key.Substring(1);
-			sb.Append(v1).Append("_").Append(pair.Value).Append("_").Append(v2);
+			string category = key.Substring(0, 1);
+			string time = key.Substring(1);
+			sb.Append(category).Append("_").Append(pair.Value).Append("_").Append(time);
 			sb.Append(",");
 		} 
 

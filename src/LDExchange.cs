@@ -19,7 +19,7 @@ public class LDExchange : ExchangeBase
 	private	string time;
 	private	string Sign;
 	private string data;
-	private List<string[]> list;
+	private List<string[]> awardEntries;
 	private byte dat;
 	public InventoryCollector inventoryCollector;
 	private bool isBreak;
@@ -172,14 +172,14 @@ public class LDExchange : ExchangeBase
 
 		try {
 			List<object> awards = dic["Awards"] as List<object>;
-			list = new List<string[]>();
+			awardEntries = new List<string[]>();
 			foreach(object entry in awards) {
-				Dictionary<string, object> ddic = entry as Dictionary<string, object>;
-				string award = ddic["Award"].ToString();
+				Dictionary<string, object> awardTable = entry as Dictionary<string, object>;
+				string award = awardTable["Award"].ToString();
 				
 				Debug.Log(award);
 				string[] strArry = award.Split('|');
-				list.Add(strArry);
+				awardEntries.Add(strArry);
 			}
 			//将需要的数据传给名字方法来获取并加入背包
 			getItemName();
@@ -201,11 +201,11 @@ public class LDExchange : ExchangeBase
 	//获取名字然后加入背包
 	public void getItemName() {
 		ListgameItem.Clear();
-		for (int i =0 ;i<list.Count;i++) {
+		for (int i =0 ;i<awardEntries.Count;i++) {
 			InvDatabase.GameItem item = new InvDatabase.GameItem();
 			//从字典表中按照motoname缩写找到对应的中文名字
-			item.name = new DictionaryManager().localEnName[list[i][1]];
-			item.count = System.Convert.ToInt16(list[i][2]);
+			item.name = new DictionaryManager().localEnName[awardEntries[i][1]];
+			item.count = System.Convert.ToInt16(awardEntries[i][2]);
 			item.data = 0;
 			gameItem = InvDatabase.CreateItem(item);
 			gameItem.count *= gameItem.durability;
@@ -228,7 +228,7 @@ public class LDExchange : ExchangeBase
 		}
 
 		SetIcon();
-		list.Clear();
+		awardEntries.Clear();
 	}
 	
 	public void SetIcon()

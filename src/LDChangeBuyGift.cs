@@ -622,14 +622,14 @@ public class LDChangeBuyGift : MonoBehaviour
         }
 
         // On these two channels the one-tap label is overwritten with a fixed Chinese caption.
-        bool EnglishDollor = false;
+        bool isEgameOrMM = false;
         if (GameCommon.curQDType == EQDTYPE.ET_egame  ||
             GameCommon.curQDType == EQDTYPE.ET_MM )
         {
-            EnglishDollor = true;
+            isEgameOrMM = true;
 
         }
-        if (EnglishDollor)
+        if (isEgameOrMM)
         {
             OnePayLab.text = "购买";
         }

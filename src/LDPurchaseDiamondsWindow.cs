@@ -63,31 +63,31 @@ public class LDPurchaseDiamondsWindow : MonoBehaviour {
 		}
 		
 	}
-	private void HideOptionPay(GameObject go,string _str)
+	private void HideOptionPay(GameObject go,string caption)
 	{
 		go.GetComponent<BoxCollider>().enabled=false;
-		go.gameObject.GetComponentInChildren<UILabel>().text=_str;
+		go.gameObject.GetComponentInChildren<UILabel>().text=caption;
 	}
 	//首冲显示
-	private void showFirstPurchase(int count,bool _isShow)
+	private void showFirstPurchase(int index,bool _isShow)
 	{
-		FirstPurchase_Sprite[count].gameObject.SetActive(_isShow);
-		FirstPurchase_Des[count].gameObject.SetActive(_isShow);
+		FirstPurchase_Sprite[index].gameObject.SetActive(_isShow);
+		FirstPurchase_Des[index].gameObject.SetActive(_isShow);
 		if(!_isShow)
 		{
-			switch(count)
+			switch(index)
 			{
 			case 2:
-				FirstPurchase_Des[count].GetComponent<UILabel>().text="赠20钻石";	
-				FirstPurchase_Des[count].gameObject.SetActive(true);
+				FirstPurchase_Des[index].GetComponent<UILabel>().text="赠20钻石";	
+				FirstPurchase_Des[index].gameObject.SetActive(true);
 				break;
 			case 3:
-				FirstPurchase_Des[count].GetComponent<UILabel>().text="赠210钻石";	
-				FirstPurchase_Des[count].gameObject.SetActive(true);
+				FirstPurchase_Des[index].GetComponent<UILabel>().text="赠210钻石";	
+				FirstPurchase_Des[index].gameObject.SetActive(true);
 				break;
 			case 4:
-				FirstPurchase_Des[count].GetComponent<UILabel>().text="赠1275钻石";	
-				FirstPurchase_Des[count].gameObject.SetActive(true);
+				FirstPurchase_Des[index].GetComponent<UILabel>().text="赠1275钻石";	
+				FirstPurchase_Des[index].gameObject.SetActive(true);
 				break;
 			}
 		}

@@ -70,14 +70,14 @@ public class MenuBuyDiamond : MonoBehaviour {
             netPayBtn.gameObject.SetActive(true);
         }
 
-		bool isXiaoMi = false;
+		bool isEgameOrMM = false;
 
         // For these two channels the single button reads "购买".
         if (GameCommon.curQDType == EQDTYPE.ET_egame || GameCommon.curQDType == EQDTYPE.ET_MM)
         {
-            isXiaoMi = true;
+            isEgameOrMM = true;
         }
-        if (isXiaoMi)
+        if (isEgameOrMM)
         {
             OnePayLab.text = "购买";
         }

@@ -318,8 +318,8 @@ public class GiftInventory : BaseWindow
 
                 if(!normalAwardItemList[i].isTodayAward) continue;
                 if(normalAwardItemList[i].gameItem.name == "Diamond") {
-                    DiamondManager.Award((int)normalAwardItemList[i].gameItem.stackCount);
-                    DiamondDataPrefs.GetInstance().awardDiamond((int)normalAwardItemList[i].gameItem.stackCount, System.DateTime.Now.ToString());
+                    DiamondManager.Award(normalAwardItemList[i].gameItem.stackCount);
+                    DiamondDataPrefs.GetInstance().awardDiamond(normalAwardItemList[i].gameItem.stackCount, System.DateTime.Now.ToString());
                 } else {
                     if(collector.CanCollect(normalAwardItemList[i].gameItem)) {
                         collector.Collect(normalAwardItemList[i].gameItem);
@@ -349,8 +349,8 @@ public class GiftInventory : BaseWindow
             for(int i = 0; i < vipAwardItemList.Count; i++) {
                 if(!vipAwardItemList[i].isTodayAward) continue;
                 if(vipAwardItemList[i].gameItem.name == "Diamond") {
-                    DiamondManager.Award((int)vipAwardItemList[i].gameItem.stackCount);
-                    DiamondDataPrefs.GetInstance().awardDiamond((int)vipAwardItemList[i].gameItem.stackCount, System.DateTime.Now.ToString());
+                    DiamondManager.Award(vipAwardItemList[i].gameItem.stackCount);
+                    DiamondDataPrefs.GetInstance().awardDiamond(vipAwardItemList[i].gameItem.stackCount, System.DateTime.Now.ToString());
                 } else {
                     if(collector.CanCollect(vipAwardItemList[i].gameItem)) {
                         collector.Collect(vipAwardItemList[i].gameItem);

@@ -87,8 +87,7 @@ public class LDExchange : ExchangeBase
 		Debug.LogError(DuiHuanLabel.text);
 		isBreak = false;
 		Regex reg = new Regex("^[A-Za-z0-9]+$");
-		bool strbol = reg.IsMatch(GiftCode);
-		if (!strbol && GiftCode.Length!=0) {
+		if (!reg.IsMatch(GiftCode) && GiftCode.Length!=0) {
 			Notify.Notification("输入有非法字符!",Color.red,2);
 			isBreak = true;
 		}else

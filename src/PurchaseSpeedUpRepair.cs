@@ -13,7 +13,7 @@ public class PurchaseSpeedUpRepair : PurchaseSpeedUp
 	    if (variant!=null) variant.Activate();
 	    if (number!=null) {
 		    number.Activate();
-		    costPerMinute = (float)number.Value;
+		    costPerMinute = number.Value;
 		} else {
 			Debug.LogWarning("PURCHASE REPAIR: number experiment (null)");
 		}

@@ -62,7 +62,7 @@ public class DisplayCurrency : MonoBehaviour {
 			}
 		}
 		else {
-			if (incrementSpeed > -30) incrementSpeed = -30;
+			if (incrementSpeed > -minIncSpeed) incrementSpeed = -minIncSpeed;
 			
 			while (prevPoints > DiamondManager.value) {
 				TimeSpan diff = DateTime.Now - lastTime;	

@@ -540,8 +540,8 @@ public class LDChangeBuyGift : MonoBehaviour
         {
             // On this package type, a price above 30 is replaced with the 30-price data entry.
             // CurrentOrder was already set from the original Data.
-            if (System.Convert.ToDouble(Data.price) > System.Convert.ToDouble(30))
-                Data = GameCommon.getDataByRMB(30);
+            if (System.Convert.ToDouble(Data.price) > System.Convert.ToDouble(GameCommon.MessagePayMaxPrice))
+                Data = GameCommon.getDataByRMB(GameCommon.MessagePayMaxPrice);
             if (!isShowItems)
             {
                 OnePayBtn.functionName = messagePay;
@@ -580,7 +580,7 @@ public class LDChangeBuyGift : MonoBehaviour
         else if (GameCommon.quDaoID == PackageType.ThreeNet_And_QD)  //3D 渠道 有易接
         {
             // Prices above 30 are shown with only the one-tap button, wired to network pay.
-            if (System.Convert.ToInt16(Data.price) > 30)
+            if (System.Convert.ToInt16(Data.price) > GameCommon.MessagePayMaxPrice)
             {
                 messagePayBtn.gameObject.SetActive(false);
                 netPayBtn.gameObject.SetActive(false);

@@ -9,7 +9,7 @@ public class LDegameDef : MonoBehaviour {
 	void Start()
 	{
 		
-		string version= "13.0.4";
+		string version= GameCommon.versionName;
 		Des.text=
 			T.UI("Name of Game：Block Story\nStyle：RPG\nCompany：Cymevel Game\nGM Tele：0535-3941000\n");
 		if(GameCommon.curQDType==EQDTYPE.ET_egame)

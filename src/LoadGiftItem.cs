@@ -279,7 +279,7 @@ public class LoadGiftItem : MonoBehaviour
         InitGift(1);
         // Each bundle reads its price and real order id from its own GameCommon entry. The store
         // order uses that id, not the pay type.
-        GameCommon.MyCommonData comData = GameCommon.getDataByOrder(9);
+        GameCommon.MyCommonData comData = GameCommon.getDataByOrder((int)GameCommon.payType.XinShouLiBao);
         buyLabel.text = string.Format(T.UI("${0} Buy"), comData.price);
         label.text = "New Player GiftBox";
         orderId = comData.realOrderID;
@@ -292,7 +292,7 @@ public class LoadGiftItem : MonoBehaviour
     {
         BagTransform(false);
         InitGift(2);
-        GameCommon.MyCommonData comData = GameCommon.getDataByOrder(8);
+        GameCommon.MyCommonData comData = GameCommon.getDataByOrder((int)GameCommon.payType.YuanGuYiWu);
         buyLabel.text = string.Format(T.UI("${0} Buy"), comData.price);
         label.text = "Ancient Relics";
         orderId = comData.realOrderID;
@@ -305,7 +305,7 @@ public class LoadGiftItem : MonoBehaviour
     {
         BagTransform(false);
         InitGift(3);
-        GameCommon.MyCommonData comData = GameCommon.getDataByOrder(7);
+        GameCommon.MyCommonData comData = GameCommon.getDataByOrder((int)GameCommon.payType.ZhanShenBaoZang);
         buyLabel.text = string.Format(T.UI("${0} Buy"), comData.price);
         label.text = "Dusty Treasures";
         orderId = comData.realOrderID;
@@ -319,7 +319,7 @@ public class LoadGiftItem : MonoBehaviour
         // BagTransform(true) switches on state, so it has to run after state is assigned below.
         // Called earlier, it would lay out the previous bundle.
         InitGift(4);
-        GameCommon.MyCommonData comData = GameCommon.getDataByOrder(10);
+        GameCommon.MyCommonData comData = GameCommon.getDataByOrder((int)GameCommon.payType.ShunYiLiBao);
         buyLabel.text = string.Format(T.UI("${0} Buy"), comData.price);
         label.text = "Teleport GiftBox";
         orderId = comData.realOrderID;
@@ -332,7 +332,7 @@ public class LoadGiftItem : MonoBehaviour
     public void LoadGiftBag5()
     {
         InitGift(5);
-        GameCommon.MyCommonData comData = GameCommon.getDataByOrder(11);
+        GameCommon.MyCommonData comData = GameCommon.getDataByOrder((int)GameCommon.payType.GongJiangLiBao);
         buyLabel.text = string.Format(T.UI("${0} Buy"), comData.price);
         label.text = "Craftsman GiftBox";
         orderId = comData.realOrderID;
@@ -345,7 +345,7 @@ public class LoadGiftItem : MonoBehaviour
     public void LoadGiftBag6()
     {
         InitGift(6);
-        GameCommon.MyCommonData comData = GameCommon.getDataByOrder(12);
+        GameCommon.MyCommonData comData = GameCommon.getDataByOrder((int)GameCommon.payType.LangRenShuaGuaiXiang);
         buyLabel.text = string.Format(T.UI("${0} Buy"), comData.price);
         label.text = "Werewoolf Spawner";
         orderId = comData.realOrderID;
@@ -358,7 +358,7 @@ public class LoadGiftItem : MonoBehaviour
     public void LoadGiftBag7()
     {
         InitGift(7);
-        GameCommon.MyCommonData comData = GameCommon.getDataByOrder(13);
+        GameCommon.MyCommonData comData = GameCommon.getDataByOrder((int)GameCommon.payType.HeiLangRenShuaGuaiXiang);
         buyLabel.text = string.Format(T.UI("${0} Buy"), comData.price);
         label.text = "WerewoolfBlack Spawner";
         orderId = comData.realOrderID;
@@ -371,7 +371,7 @@ public class LoadGiftItem : MonoBehaviour
     public void LoadGiftBag8()
     {
         InitGift(8);
-        GameCommon.MyCommonData comData = GameCommon.getDataByOrder(14);
+        GameCommon.MyCommonData comData = GameCommon.getDataByOrder((int)GameCommon.payType.PoHuaiZhiWang);
         buyLabel.text = string.Format(T.UI("${0} Buy"), comData.price);
         label.text = T.UI("King of destruction spree");
         orderId = comData.realOrderID;

@@ -1721,8 +1721,6 @@ public class Inventory : MonoBehaviour
         NotRePurchaseVipWindow.SetActive(false);
 
         storeOpened = invItemStore.activeSelf;
-        bool b1 = petNameWindow.activeSelf;
-        bool b2 = petNameWindow2.activeSelf;
 
         InfoSlot.SetActive(true);
         _4399Dialog.SetActive(false);
@@ -1775,7 +1773,7 @@ public class Inventory : MonoBehaviour
         if (PlayerPrefs.GetInt("MapActive") != 0)
             mapPanel.SetActive(true);
 
-        if (!Quest.needShowHand && (bool)Hand_QuickSlots) Hand_QuickSlots.SetActive(false);
+        if (!Quest.needShowHand && Hand_QuickSlots) Hand_QuickSlots.SetActive(false);
 
         WindowManager.closeAll();
 
@@ -1844,8 +1842,6 @@ public class Inventory : MonoBehaviour
         {
             storeOpened = invItemStore.activeSelf;
         }
-        bool b1 = petNameWindow.activeSelf;
-        bool b2 = petNameWindow2.activeSelf;
 
         creativeNotifyPanel.SetActive(false);
         guiCamera.enabled = false;
@@ -2116,7 +2112,7 @@ public class Inventory : MonoBehaviour
             || p == RuntimePlatform.WindowsWebPlayer
             )
         {
-            Vector3 pos = (Vector3)UICustomCursor.current.Position;
+            Vector3 pos = UICustomCursor.current.Position;
             return new Vector3(pos.y/Screen.height, 1-pos.x/Screen.width);
         }
         else

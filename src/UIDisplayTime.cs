@@ -30,14 +30,11 @@ public class UIDisplayTime : MonoBehaviour
 		int num = (int)timeSpan.TotalHours;
 		if (num >= 1)
 		{
-			UILabel uILabel = label;
-			uILabel.text = uILabel.text + ((num >= 10) ? string.Empty : "0") + num + ":";
+			label.text = label.text + ((num >= 10) ? string.Empty : "0") + num + ":";
 		}
 		int minutes = timeSpan.Minutes;
-		UILabel uILabel2 = label;
-		uILabel2.text = uILabel2.text + ((minutes >= 10) ? string.Empty : "0") + minutes + ":";
+		label.text = label.text + ((minutes >= 10) ? string.Empty : "0") + minutes + ":";
 		int seconds = timeSpan.Seconds;
-		UILabel uILabel3 = label;
-		uILabel3.text = uILabel3.text + ((seconds >= 10) ? string.Empty : "0") + seconds;
+		label.text = label.text + ((seconds >= 10) ? string.Empty : "0") + seconds;
 	}
 }

@@ -31,14 +31,14 @@ public sealed partial class FilterHelper
     /// Both lists are used as regex patterns, so a metacharacter inside a listed word changes what
     /// it matches.
     /// </summary>
-    static string str;
+    static string UCstr;
     /// <summary>
     /// Fills both banned-word patterns once, before any member reads them.
     /// </summary>
     static FilterHelper()
     {
         TextAsset words = Resources.Load<TextAsset>("BannedWords");
-        CHstr = str = string.Join("|", words.text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
+        CHstr = UCstr = string.Join("|", words.text.Split(new char[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries));
     }
     //检查是否合格
     public static bool Checking(string temp, ref string returnStr)
@@ -93,8 +93,8 @@ public sealed partial class FilterHelper
         if (!_init)
         {
             //非法字符转数组
-            pattens = str.Split('|');
-            // The split happens once; a later change to str is not seen by this method.
+            pattens = UCstr.Split('|');
+            // The split happens once; a later change to UCstr is not seen by this method.
             _init = true;
         }
 
@@ -125,13 +125,13 @@ public sealed partial class FilterHelper
         }
         // Space positions are saved from the original string so they can be put back after
         // masking.
-        List<int> tempint = new List<int>();
+        List<int> spaceIndexes = new List<int>();
         int templength = temp.Length;
         for (int i = 0; i < templength; i++)
         {
             if (temp[i].Equals(' '))
             {
-                tempint.Add(i);
+                spaceIndexes.Add(i);
             }
         }
         temp = temp.Replace(" ", string.Empty);
@@ -161,12 +161,12 @@ public sealed partial class FilterHelper
                 }
             }
         }
-        for (int i = 0; i < tempint.Count; i++)
+        for (int i = 0; i < spaceIndexes.Count; i++)
         {
             // Positions are reinserted in ascending order, so each one lands where it was in the
             // original; for "a b c", positions 1 and 3 turn "abc" back into "a b c".
-            if (tempint[i] <= temp.Length)
-                temp = temp.Insert(tempint[i], " ");
+            if (spaceIndexes[i] <= temp.Length)
+                temp = temp.Insert(spaceIndexes[i], " ");
         }
         return true;
     }
@@ -174,10 +174,10 @@ public sealed partial class FilterHelper
     {
 
         
-        // These two channel types are checked against str; all others use CHstr.
+        // These two channel types are checked against UCstr; all others use CHstr.
         if (GameCommon.curQDType == EQDTYPE.ET_uc || GameCommon.curQDType == EQDTYPE.ET_wandoujia)
         {
-            Regex regex = new Regex(str);
+            Regex regex = new Regex(UCstr);
 
            m = regex.Match(temp);
         }

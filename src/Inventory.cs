@@ -236,30 +236,30 @@ public class Inventory : MonoBehaviour
         Vector3 pos = quickSlotModifier.transform.localPosition;
         quickSlotModifier.transform.localPosition = new Vector3(-37.5f*UITransform.Ratio, pos.y, pos.z);
 
-        Bounds b1 = quickSlotModifier.collider.bounds;
+        Bounds modifierBounds = quickSlotModifier.collider.bounds;
         float unlockX = 0;
         for (int x = 0; x < 5; x++)
         {
             GameObject slot = quickSlots[x];
-            Bounds b0 = slot.collider.bounds;
-            float extent = b0.extents.x*2;
+            Bounds slotBounds = slot.collider.bounds;
+            float extent = slotBounds.extents.x*2;
             extent *= 0.95f;
 
-            if (b0.min.x <= (b1.min.x-extent) || b0.max.x >= (b1.max.x+extent)) continue;
+            if (slotBounds.min.x <= (modifierBounds.min.x-extent) || slotBounds.max.x >= (modifierBounds.max.x+extent)) continue;
 
-            if (b0.min.x < b1.min.x)
+            if (slotBounds.min.x < modifierBounds.min.x)
             {
-                unlockX += Mathf.Clamp((b0.max.x - b1.min.x) / b0.extents.x, 0, 2);
+                unlockX += Mathf.Clamp((slotBounds.max.x - modifierBounds.min.x) / slotBounds.extents.x, 0, 2);
             }
-            else if (b0.max.x > b1.max.x)
+            else if (slotBounds.max.x > modifierBounds.max.x)
             {
-                unlockX += Mathf.Clamp((b1.max.x - b0.min.x) / b0.extents.x, 0, 2);
+                unlockX += Mathf.Clamp((modifierBounds.max.x - slotBounds.min.x) / slotBounds.extents.x, 0, 2);
             }
             else
             {
                 if (slot == quickSlots[0])
                 {
-                    unlockX += (b0.min.x - b1.min.x) / b0.extents.x;
+                    unlockX += (slotBounds.min.x - modifierBounds.min.x) / slotBounds.extents.x;
                 }
 
                 unlockX += 2;
@@ -897,9 +897,9 @@ public class Inventory : MonoBehaviour
             ShopToolsTables.SetActive(true);
             if (ShopToolsTables.activeSelf)
             {
-                UICheckbox bl = ShopToolsTables.transform.FindChild("Table/ControlSettingsButton").GetComponent<UICheckbox>();
-                UIButtonMessage bb = ShopToolsTables.transform.FindChild("Table/ControlSettingsButton").GetComponent<UIButtonMessage>();
-                if (bb != null && bl != null)
+                UICheckbox settingsCheckbox = ShopToolsTables.transform.FindChild("Table/ControlSettingsButton").GetComponent<UICheckbox>();
+                UIButtonMessage settingsButton = ShopToolsTables.transform.FindChild("Table/ControlSettingsButton").GetComponent<UIButtonMessage>();
+                if (settingsButton != null && settingsCheckbox != null)
                 {
                     if (fistShowView)
                     {
@@ -907,8 +907,8 @@ public class Inventory : MonoBehaviour
                     }
                     else
                     {
-                        bb.OnClick();
-                        bl.OnClick();
+                        settingsButton.OnClick();
+                        settingsCheckbox.OnClick();
                     }
                 }
             }

@@ -27,10 +27,10 @@ public class UIDisplayTime : MonoBehaviour
 		TimeSpan timeSpan = labelTime + new TimeSpan(0, 0, 1);
 		label.text = string.Empty;
 		// Hours are whole total hours, not the Hours component, so 26 hours shows 26:00:00.
-		int num = (int)timeSpan.TotalHours;
-		if (num >= 1)
+		int hours = (int)timeSpan.TotalHours;
+		if (hours >= 1)
 		{
-			label.text = label.text + ((num >= 10) ? string.Empty : "0") + num + ":";
+			label.text = label.text + ((hours >= 10) ? string.Empty : "0") + hours + ":";
 		}
 		int minutes = timeSpan.Minutes;
 		label.text = label.text + ((minutes >= 10) ? string.Empty : "0") + minutes + ":";

@@ -33,11 +33,11 @@ public class UIItemStorage : MonoBehaviour, IEnumerable<UIStorageSlot>
     /// </summary>
     public UIStorageSlot find(InvGameItem item)
     {
-        UIStorageSlot[] q = GetComponentsInChildren<UIStorageSlot>();
-        foreach (UIStorageSlot i in q)
+        UIStorageSlot[] uiSlots = GetComponentsInChildren<UIStorageSlot>();
+        foreach (UIStorageSlot slot in uiSlots)
         {
-            if (i.observedItem == item)
-                return i;
+            if (slot.observedItem == item)
+                return slot;
         }
         return null;
     }

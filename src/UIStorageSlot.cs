@@ -155,14 +155,14 @@ public class UIStorageSlot : UIItemSlot
 	void showQuestHand()
 	{
 		if (slot != null && slot.item != null) {
-			Quest qq = Quest.curQuest;
-			if (qq == null) {
+			Quest quest = Quest.curQuest;
+			if (quest == null) {
 				return;
 			}
-			if (!qq.title.Equals ("Tutorial")) {
+			if (!quest.title.Equals ("Tutorial")) {
 				return;
 			}
-			switch (qq.StepID) {
+			switch (quest.StepID) {
 			case "set_plank":
 				if (transform.parent.name.Equals ("CraftTable2x2")) {
 					// A plank in slot 0 moves the hint to the second quick-slot hand and a plank
@@ -176,8 +176,8 @@ public class UIStorageSlot : UIItemSlot
 						Inventory.Instance.Hand_QuickSlots.SetActive (true);
 						Inventory.Instance.Hand_QuickSlots2.SetActive (false);
 					} else {
-						qq.dragFromTo ("Plank", 1);
-						qq.dragFromTo2 ("Plank", 2);
+						quest.dragFromTo ("Plank", 1);
+						quest.dragFromTo2 ("Plank", 2);
 						Inventory.Instance.startLoopShowHand (true);
 					}
 				}
@@ -192,8 +192,8 @@ public class UIStorageSlot : UIItemSlot
 					Inventory.Instance.Hand_QuickSlots.SetActive (true);
 					Inventory.Instance.Hand_QuickSlots2.SetActive (false);
 				} else {
-					qq.dragFromTo ("Coal Ore", 1);
-					qq.dragFromTo2 ("Stick", 2);
+					quest.dragFromTo ("Coal Ore", 1);
+					quest.dragFromTo2 ("Stick", 2);
 					Inventory.Instance.startLoopShowHand (true);
 				}	
 				break;
@@ -204,25 +204,25 @@ public class UIStorageSlot : UIItemSlot
 						// replay only for ingredients whose flags are still set.
 						Quest.getObj = false;
 						if (Quest.getObj3) {
-							qq.dragFromTo3 ("Stone", 3);
+							quest.dragFromTo3 ("Stone", 3);
 						}
 						if (Quest.getObj2) {
-							qq.dragFromTo2 ("Stick", 3);
+							quest.dragFromTo2 ("Stick", 3);
 						}
 					} else if (slot.item.name.Equals ("Stone") && slot.index.Equals(3)) {
 						if (Quest.getObj) {
-							qq.dragFromTo ("Stone", 3);
+							quest.dragFromTo ("Stone", 3);
 						}
 						Quest.getObj3 = false;
 						if (Quest.getObj2) {
-							qq.dragFromTo2 ("Stick", 3);
+							quest.dragFromTo2 ("Stick", 3);
 						}
 					} else if (slot.item.name.Equals ("Stick") && slot.index.Equals(6)) {
 						if (Quest.getObj) {
-							qq.dragFromTo ("Stone", 3);
+							quest.dragFromTo ("Stone", 3);
 						}
 						if (Quest.getObj3) {
-							qq.dragFromTo3 ("Stone", 3);
+							quest.dragFromTo3 ("Stone", 3);
 						}
 						Quest.getObj2 = false;
 					} 

@@ -27,17 +27,14 @@ public class UIDisplayTime : MonoBehaviour
 		TimeSpan timeSpan = labelTime + new TimeSpan(0, 0, 1);
 		label.text = string.Empty;
 		// Hours are whole total hours, not the Hours component, so 26 hours shows 26:00:00.
-		int num = (int)timeSpan.TotalHours;
-		if (num >= 1)
+		int hours = (int)timeSpan.TotalHours;
+		if (hours >= 1)
 		{
-			UILabel uILabel = label;
-			uILabel.text = uILabel.text + ((num >= 10) ? string.Empty : "0") + num + ":";
+			label.text = label.text + ((hours >= 10) ? string.Empty : "0") + hours + ":";
 		}
 		int minutes = timeSpan.Minutes;
-		UILabel uILabel2 = label;
-		uILabel2.text = uILabel2.text + ((minutes >= 10) ? string.Empty : "0") + minutes + ":";
+		label.text = label.text + ((minutes >= 10) ? string.Empty : "0") + minutes + ":";
 		int seconds = timeSpan.Seconds;
-		UILabel uILabel3 = label;
-		uILabel3.text = uILabel3.text + ((seconds >= 10) ? string.Empty : "0") + seconds;
+		label.text = label.text + ((seconds >= 10) ? string.Empty : "0") + seconds;
 	}
 }

@@ -56,8 +56,8 @@ public class DisplayRecipe : MonoBehaviour
 		// found.
 		Transform tagPlayer = GameObject.FindGameObjectWithTag("Player").transform;
 
-		Transform icon = tagPlayer.FindChild("Inventory");
-		collector = icon.GetComponent<InventoryCollector>();
+		Transform inventory = tagPlayer.FindChild("Inventory");
+		collector = inventory.GetComponent<InventoryCollector>();
 		
 
 		
@@ -149,9 +149,9 @@ public class DisplayRecipe : MonoBehaviour
 		
 		if (titleLabel != null) 
 		{
-			var result2 = T.ItemNames(recipe.name, new object[0]);
-			Vector2 size = titleLabel.font.CalculatePrintedSize(result2, true, UIFont.SymbolStyle.Colored);
-			titleLabel.text = result2;
+			var title = T.ItemNames(recipe.name, new object[0]);
+			Vector2 size = titleLabel.font.CalculatePrintedSize(title, true, UIFont.SymbolStyle.Colored);
+			titleLabel.text = title;
 			// Shrinks the label width to the printed text width but never widens it beyond the
 			// current lineWidth.
 			titleLabel.lineWidth = Mathf.Min(Mathf.CeilToInt(size.x * titleLabel.transform.localScale.x), titleLabel.lineWidth);
@@ -166,9 +166,9 @@ public class DisplayRecipe : MonoBehaviour
 		}
 		
 		// Stays null without an inventory, which skips the stock check below.
-		Dictionary<string, int> dictionary = null;
+		Dictionary<string, int> stock = null;
 		if (inventory != null) {
-			dictionary = new Dictionary<string, int>();
+			stock = new Dictionary<string, int>();
 			for (int i = 0; i < rows; i++) {
 				for (int j = 0; j < columns; j++) {
 					// The grid drawn can be larger than the recipe's ingredient array;
@@ -176,8 +176,8 @@ public class DisplayRecipe : MonoBehaviour
 					if (i < recipe.ingredients.GetLength(0) && j < recipe.ingredients.GetLength(1)) {
 						var ingredient = recipe.ingredients[i, j];
 						// Each ingredient name is counted once even if it fills several cells.
-						if (ingredient != null && !dictionary.ContainsKey(ingredient.name)) {
-							dictionary[ingredient.name] = inventory.Count(ingredient.name, ingredient.data);
+						if (ingredient != null && !stock.ContainsKey(ingredient.name)) {
+							stock[ingredient.name] = inventory.Count(ingredient.name, ingredient.data);
 						}
 					}
 				}
@@ -186,10 +186,10 @@ public class DisplayRecipe : MonoBehaviour
 		for (int k = 0; k < rows; k++) {
 			for (int j = 0; j < columns; j++) {
 				// Cells are laid out row by row: row 1, column 2 with 3 columns is index 5.
-				int num = k * columns + j;
-				var recipeItemClick = buttons[num];
-				var icon = this.craftTableIcons[num];
-				if (!firstInits[num] && icon)
+				int cell = k * columns + j;
+				var recipeItemClick = buttons[cell];
+				var icon = this.craftTableIcons[cell];
+				if (!firstInits[cell] && icon)
 				{
 					Transform background = icon.transform.parent.FindChild("Background");
 					if (background != null)
@@ -211,62 +211,62 @@ public class DisplayRecipe : MonoBehaviour
 					iconObj.transform.localPosition = Vector3.zero;
 					icon.transform.parent = iconObj.transform;
 					icon.transform.localScale = scale;
-					firstInits[num] = true;
+					firstInits[cell] = true;
 				}
 				
 
 				
-				if (pinzhis[num])
-					DestroyObject(pinzhis[num].gameObject);
+				if (pinzhis[cell])
+					DestroyObject(pinzhis[cell].gameObject);
 				
-				var ruleExclusion = null as UISprite;
+				var indicator = null as UISprite;
 				if (craftTableIndicator.Length > 0) 
 				{
-					ruleExclusion = craftTableIndicator[num];
+					indicator = craftTableIndicator[cell];
 					// Every indicator starts hidden on each call.
-					ruleExclusion.enabled = false;
+					indicator.enabled = false;
 				}
 				int ingredientCount = 0;
-				InvGameItem ingredient2 = null;
+				InvGameItem ingredient = null;
 				if (k < recipe.ingredients.GetLength(0) && j < recipe.ingredients.GetLength(1)) {
-					ingredient2 = recipe.ingredients[k, j];
+					ingredient = recipe.ingredients[k, j];
 				}
-				if (ingredient2 == null) {
+				if (ingredient == null) {
 					icon.enabled = false;
-					if (ruleExclusion != null) {
-						ruleExclusion.enabled = false;
+					if (indicator != null) {
+						indicator.enabled = false;
 					}
-					craftTableCounts[num].text = string.Empty;
+					craftTableCounts[cell].text = string.Empty;
 				}else {
 					icon.enabled = true;
-					icon.atlas = ingredient2.baseItem.iconAtlas;
-					icon.spriteName = ingredient2.baseItem.iconName;
-					ingredientCount = ingredient2.count;
+					icon.atlas = ingredient.baseItem.iconAtlas;
+					icon.spriteName = ingredient.baseItem.iconName;
+					ingredientCount = ingredient.count;
 					icon.transform.parent.localScale = Vector3.one;
 					
-					pinzhis[num] = RotateSelf.AddBeiJingTu(ingredient2.baseItem, icon);
+					pinzhis[cell] = RotateSelf.AddBeiJingTu(ingredient.baseItem, icon);
 					
-					if (dictionary != null) {
-						var name = ingredient2.name;
+					if (stock != null) {
+						var name = ingredient.name;
 						// Counts down the stock shared by all cells with the same name, so later
 						// cells see what earlier cells used.
-						dictionary[name] -= ingredientCount;
+						stock[name] -= ingredientCount;
 						// Below zero, the inventory lacks some of this ingredient.
-						if (ruleExclusion != null && dictionary[name] < 0) {
-							ruleExclusion.enabled = true;
+						if (indicator != null && stock[name] < 0) {
+							indicator.enabled = true;
 						}
 					}
-					icon.color = ((ingredient2.baseItem.isRYB) ? Syravia.Terrain.renderer.RYBUtil.ToColor(ingredient2.data) : ingredient2.color);
-					if (ingredient2.name != "Energy") {
-						recipeItemClick.PassItem(ingredient2, icon.color, null, true);
+					icon.color = ((ingredient.baseItem.isRYB) ? Syravia.Terrain.renderer.RYBUtil.ToColor(ingredient.data) : ingredient.color);
+					if (ingredient.name != "Energy") {
+						recipeItemClick.PassItem(ingredient, icon.color, null, true);
 					} else {
 						// Energy is displayed as coal; 30 minutes at 18 per coal needs
 						// CeilToInt(1.67) = 2.
-						var ric = InvDatabase.CreateItem("Coal Ore", 0, 1);
-						recipeItemClick.PassItem(ric, icon.color, null, true);
+						var coal = InvDatabase.CreateItem("Coal Ore", 0, 1);
+						recipeItemClick.PassItem(coal, icon.color, null, true);
 						ingredientCount = Mathf.CeilToInt(recipe.minutes / this.coalEnergy);
 					}
-					craftTableCounts[num].text = ((ingredientCount > 1) ? ingredientCount.ToString() : string.Empty);
+					craftTableCounts[cell].text = ((ingredientCount > 1) ? ingredientCount.ToString() : string.Empty);
 				}
 			}
 		}

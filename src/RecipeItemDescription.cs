@@ -72,13 +72,13 @@ public class RecipeItemDescription : MonoBehaviour
 
             
             Vector3 oldScale = itemIcon.transform.localScale;
-            GameObject columnObj = new GameObject("Icon");
-            columnObj.transform.parent = itemIcon.transform.parent;
-            columnObj.transform.localScale = Vector3.one;
-            columnObj.transform.eulerAngles = Vector3.zero;
-            columnObj.transform.localPosition = Vector3.zero;
+            GameObject iconObj = new GameObject("Icon");
+            iconObj.transform.parent = itemIcon.transform.parent;
+            iconObj.transform.localScale = Vector3.one;
+            iconObj.transform.eulerAngles = Vector3.zero;
+            iconObj.transform.localPosition = Vector3.zero;
 
-            itemIcon.transform.parent = columnObj.transform;
+            itemIcon.transform.parent = iconObj.transform;
             itemIcon.transform.localScale = oldScale;
 
             

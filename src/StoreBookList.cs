@@ -34,21 +34,21 @@ public class StoreBookList : MonoBehaviour
     void Init()
     {
         ClearChildren();
-        int number = 0; 
+        int y = 0; 
 		int x = 0;
 		// colum counts buttons placed in the current row, starting at 1 and reset to 0 on wrap,
 		// then incremented after each button.
 		int colum = 1;
-        foreach (var i in Enum.GetValues(typeof(InvBaseItem.CreativeCategory)))
+        foreach (var category in Enum.GetValues(typeof(InvBaseItem.CreativeCategory)))
         {
-            if (i.ToString() == "Hide")
+            if (category.ToString() == "Hide")
             {
             }
             else
             {
                 GameObject go = (GameObject)GameObject.Instantiate(prefab);
                 go.transform.parent = gameObject.transform;
-                go.transform.localPosition = new Vector3(x, -number, 0);
+                go.transform.localPosition = new Vector3(x, -y, 0);
                 go.transform.localScale = new Vector3(1, 1, 1);
                 go.transform.localRotation= Quaternion.identity;
 				// With colums 2 and cpacing 30, buttons go to x 0, 30, then wrap to x 0 one
@@ -59,12 +59,12 @@ public class StoreBookList : MonoBehaviour
 				}else if(colums == colum)
 				{
 					x = 0;
-					number += padding;
+					y += padding;
 					colum = 0;
 				}
                 
                 UILabel label = go.GetComponentInChildren<UILabel>();
-                label.text = i.ToString();
+                label.text = category.ToString();
                 UICheckbox check = go.GetComponentInChildren<UICheckbox>();
                 check.radioButtonRoot = gameObject.transform;
                 // Only the first shown category starts checked and its goods are loaded at once.
@@ -74,12 +74,12 @@ public class StoreBookList : MonoBehaviour
 					UIAutoButtonKey autoKey = go.GetComponent<UIAutoButtonKey>();
 					autoKey.defaultSelected = true;
                     first = go;
-                    storeBook.LoadItems(i.ToString());
+                    storeBook.LoadItems(category.ToString());
                 }
                 UIRadioEvent radioEvent = go.GetComponentInChildren<UIRadioEvent>();
                 radioEvent.eventReceiver = gameObject;
                 radioEvent.functionName = "OnRadio";
-                radioEvent.value = i.ToString();
+                radioEvent.value = category.ToString();
 				colum ++;
                 checkedItem++;
             }

@@ -155,9 +155,9 @@ public class StoreItem : MonoBehaviour
             icon.enabled = true;
 
             // The count label is hidden for a single item.
-            int num = item.stackCount;
-            count.text = "X " + num;
-            count.enabled = (num > 1);
+            int stackCount = item.stackCount;
+            count.text = "X " + stackCount;
+            count.enabled = (stackCount > 1);
         }
         else
         {
@@ -178,8 +178,8 @@ public class StoreItem : MonoBehaviour
             icon.color = item.color;
             icon.enabled = true;
 
-            int num = item.stackCount;
-            count.text = num.ToString();
+            int stackCount = item.stackCount;
+            count.text = stackCount.ToString();
             count.enabled = true;
 
             if (item.name == "Diamond")

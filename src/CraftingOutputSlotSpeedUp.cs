@@ -307,12 +307,12 @@ public class CraftingOutputSlotSpeedUp : CraftingOutputSlot
 		DateTime latest = DateTime.MinValue;
 		int index;
 		
-		foreach (Notify.DelayedMessage i in messages)
+		foreach (Notify.DelayedMessage message in messages)
 		{
-			index = Notify.message.IndexOfValue(i);
+			index = Notify.message.IndexOfValue(message);
 			if (index >= 0 && index < Notify.message.Count)
 			{
-				KeyValuePair<DateTime, Notify.DelayedMessage> pair = Notify.message.ElementAt(Notify.message.IndexOfValue(i));
+				KeyValuePair<DateTime, Notify.DelayedMessage> pair = Notify.message.ElementAt(Notify.message.IndexOfValue(message));
 				if (pair.Key > latest)
 				{
 					latest = pair.Key;

@@ -94,10 +94,10 @@ public class RepairSlot : UIStorageSlot
     {
         consume = null;
         if (item != null)
-            foreach(ConsumableItem i in consumables)
-                if (item.name == i.name)
+            foreach(ConsumableItem consumable in consumables)
+                if (item.name == consumable.name)
                 {
-                    consume = i;
+                    consume = consumable;
                     break;
                 }
     }
@@ -406,9 +406,9 @@ public class RepairSlot : UIStorageSlot
             index = Notify.message.IndexOfValue(m);
             if (index < 0 || index >= Notify.message.Count)
                 continue;
-            var item = Notify.message.ElementAt(index);
-            if (item.Key > time)
-                time = item.Key;
+            var entry = Notify.message.ElementAt(index);
+            if (entry.Key > time)
+                time = entry.Key;
         }
         return time;
     }

@@ -9,8 +9,8 @@ public class IfTouch : MonoBehaviour
 	public GameObject bubbles;
 	public GameObject poison;
 
-	private float delta;
-	private float delta2;
+	private float fireTime;
+	private float poisonTime;
 
 	void Start () 
 	{
@@ -21,14 +21,14 @@ public class IfTouch : MonoBehaviour
 	
 	void Update ()
 	{
-		delta -= Time.deltaTime;
+		fireTime -= Time.deltaTime;
 		// Clamped at zero so the timers cannot go far negative between touches.
-		if (delta <= 0) delta = 0;
-		fire.SetActive(delta > 0);
+		if (fireTime <= 0) fireTime = 0;
+		fire.SetActive(fireTime > 0);
 
-		delta2 -= Time.deltaTime;
-		if (delta2 <= 0) delta2 = 0;
-		poison.SetActive(delta2 > 0);
+		poisonTime -= Time.deltaTime;
+		if (poisonTime <= 0) poisonTime = 0;
+		poison.SetActive(poisonTime > 0);
 	}
 
 	private void OnFire (Syravia.Terrain.chunk.Block block)
@@ -36,9 +36,9 @@ public class IfTouch : MonoBehaviour
 		// Acid and lava share the fire effect; cactus uses the poison effect.
 		if (block.type == Syravia.Terrain.chunk.BlockTypes.Acid || 
 				block.type == Syravia.Terrain.chunk.BlockTypes.Lava)
-				delta = 5;
+				fireTime = 5;
 		if (block.type == Syravia.Terrain.chunk.BlockTypes.Cactus)
-			delta2 = 5;
+			poisonTime = 5;
 	}
 
 	private void HeadEnterBlock(Block block)

@@ -8,7 +8,7 @@ public class LDBthirdViewControl : MonoBehaviour
 	
     public Transform rayEnd;
     public Transform rayOrigin;
-    private	float								d;
+    private	float								distance;
 	Syravia.Terrain.chunk.IWorld				world;
 	private static bool First;
 	public GameObject playerModel;
@@ -81,13 +81,13 @@ public class LDBthirdViewControl : MonoBehaviour
             transform.GetComponent<Camera>().enabled = true;
             // Stepping 1.5 back from the first solid block keeps the camera out of the wall; for a
             // hit at 3.0 the camera sits 1.5 behind.
-            d = (RayCastForSolid(rayOrigin.position, rayEnd.position) - 1.5f);
-            // After clamping to 0.3 to 4, the d > 4 branch below can never run.
-            d = Mathf.Clamp(d, .3f, 4f);
-			if(d > 4f){
+            distance = (RayCastForSolid(rayOrigin.position, rayEnd.position) - 1.5f);
+            // After clamping to 0.3 to 4, the distance > 4 branch below can never run.
+            distance = Mathf.Clamp(distance, .3f, 4f);
+			if(distance > 4f){
 				transform.localPosition = new Vector3(0, 0, -4f);
 			}else{
-				transform.localPosition = new Vector3(0, 0, d * (-1));
+				transform.localPosition = new Vector3(0, 0, distance * (-1));
 			}
 
         }
@@ -95,10 +95,10 @@ public class LDBthirdViewControl : MonoBehaviour
 
     }
 
-	void ChangeView(bool bo)
+	void ChangeView(bool thirdPerson)
 	{
 		// Passing true switches to third-person view.
-		first = !bo;
+		first = !thirdPerson;
 	}
     void OnDisable()
     {
@@ -108,7 +108,7 @@ public class LDBthirdViewControl : MonoBehaviour
     public float RayCastForSolid(Vector3 start, Vector3 end)
     {
         Vector3 ray = end - start;
-        float d2 = ray.sqrMagnitude;
+        float rayLength2 = ray.sqrMagnitude;
 
         foreach (RayTracer.Hit hit in RayTracer.trace(start, ray))
         {
@@ -119,7 +119,7 @@ public class LDBthirdViewControl : MonoBehaviour
             double dist2 = dx * dx + dy * dy + dz * dz;
             // Blocks beyond the ray's end count as no hit, and 100 then clamps to the 4-unit
             // maximum.
-            if (dist2 > d2)
+            if (dist2 > rayLength2)
                 return 100;
 
 			if(world == null){

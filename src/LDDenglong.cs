@@ -14,19 +14,19 @@ public class LDDenglong : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Places num pairs of clones on both sides of the original. Offset i is ScreenWidth*i/(num+2);
-	/// with num 3 and ScreenWidth 400, the offsets are 80, 160 and 240. denglong_clone must hold at
-	/// least 2*num entries. Even indices are right-side clones, odd indices are left-side clones.
+	/// Places count pairs of clones on both sides of the original. Offset i is ScreenWidth*i/(count+2);
+	/// with count 3 and ScreenWidth 400, the offsets are 80, 160 and 240. denglong_clone must hold at
+	/// least 2*count entries. Even indices are right-side clones, odd indices are left-side clones.
 	/// </summary>
-	void CloneDenglong(int num)
+	void CloneDenglong(int count)
 	{
 		Vector3 posRight = new Vector3(0,0,0);
 		Vector3 posLeft = new Vector3(0,0,0);
 
-		for(int i = 1; i <= num; i++)
+		for(int i = 1; i <= count; i++)
 		{
-			posRight = new Vector3(denglong.transform.localPosition.x + ScreenWidth * (i/(float)(num+2)), denglong.transform.localPosition.y, denglong.transform.localPosition.z);
-			posLeft = new Vector3(denglong.transform.localPosition.x - ScreenWidth * (i/(float)(num+2)), denglong.transform.localPosition.y, denglong.transform.localPosition.z);
+			posRight = new Vector3(denglong.transform.localPosition.x + ScreenWidth * (i/(float)(count+2)), denglong.transform.localPosition.y, denglong.transform.localPosition.z);
+			posLeft = new Vector3(denglong.transform.localPosition.x - ScreenWidth * (i/(float)(count+2)), denglong.transform.localPosition.y, denglong.transform.localPosition.z);
 
 			int idx = i - 1;
 			denglong_clone [idx * 2] = Instantiate (denglong, posRight, denglong.transform.rotation) as GameObject;

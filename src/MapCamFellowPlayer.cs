@@ -10,12 +10,12 @@ public class MapCamFellowPlayer : MonoBehaviour {
     public Transform p_forward;
     public UITexture tex;
     public RenderTexture rt;
-    TerrainLoader world;
+    TerrainLoader terrain;
 
     void Start()
     {
         player = GameObject.FindGameObjectWithTag("Player").transform;
-        world = GameObject.FindGameObjectWithTag("Terrain").GetComponent<TerrainLoader>();
+        terrain = GameObject.FindGameObjectWithTag("Terrain").GetComponent<TerrainLoader>();
         cam = GetComponent<Camera>();
         cam.aspect = 16f / 9;
         rt = new RenderTexture(128, 128, 2);
@@ -37,13 +37,13 @@ public class MapCamFellowPlayer : MonoBehaviour {
         Vector3 pp = player.position;
         int adjy;
 
-        Vector3i viB = Vector3i.Floor(pp);
+        Vector3i voxel = Vector3i.Floor(pp);
 
-        SurfaceProperties props = world.world.GetEnvironment(viB, out adjy);
-        chunk.Block b = world.world[viB];
+        SurfaceProperties props = terrain.world.GetEnvironment(voxel, out adjy);
+        chunk.Block b = terrain.world[voxel];
         Biome biome = props.biome;
         //洞穴环境
-        if (viB.Y - adjy < props.height - 10 && viB.Y - adjy > props.depth)
+        if (voxel.Y - adjy < props.height - 10 && voxel.Y - adjy > props.depth)
         {
             biome = Biome.Cave;
         }

@@ -102,23 +102,23 @@ public abstract class TerrainCharacterController : MonoBehaviour
 		
 		// Voxel range covered by the scaled box, inclusive at both ends; for example position y
 		// 10.3 with half-height 0.9 covers y 9 through 11.
-		Syravia.MathLib.Vector3i player = Syravia.MathLib.Vector3i.Floor(tr.position + collider.aabb.min);
-		Syravia.MathLib.Vector3i player2 = Syravia.MathLib.Vector3i.Floor(tr.position + collider.aabb.max);
+		Syravia.MathLib.Vector3i minVoxel = Syravia.MathLib.Vector3i.Floor(tr.position + collider.aabb.min);
+		Syravia.MathLib.Vector3i maxVoxel = Syravia.MathLib.Vector3i.Floor(tr.position + collider.aabb.max);
 		
 		// Hack to prevent character "dig" itself up
 		if (Math.Abs(deltaMove.x) <= float.Epsilon && Math.Abs(deltaMove.z) <= float.Epsilon){	
-			for (int i = player.X; i <= player2.X; ++i) {
-				for (int k = player.Y; k <= player2.Y; ++k) {
-					for (int j = player.Z; j <= player2.Z; ++j) {
+			for (int i = minVoxel.X; i <= maxVoxel.X; ++i) {
+				for (int k = minVoxel.Y; k <= maxVoxel.Y; ++k) {
+					for (int j = minVoxel.Z; j <= maxVoxel.Z; ++j) {
 						// The break leaves only the innermost loop, so the outer loops keep
 						// scanning and may set the same lift again.
 						if (terrain.world[i, k, j].IsSolid) { // found solid block counting wise collider bounds.
 							// Depth of the box bottom inside its lowest voxel row; for example a
 							// bottom at 9.4 gives 10 - 9.4 - 0.5 = 0.1, so a lift applies when the
 							// bottom sits in the lower half of that row.
-							float tw = (player.Y + 1) - (tr.position + collider.aabb.min).y;
-							tw -= 0.5f;
-							if (tw > 0 && deltaMove.y <= 0) 
+							float depth = (minVoxel.Y + 1) - (tr.position + collider.aabb.min).y;
+							depth -= 0.5f;
+							if (depth > 0 && deltaMove.y <= 0) 
 								deltaMove.y = 0.1f;
 							break;
 						}									

@@ -14,8 +14,8 @@ public class XinShouCun : StructureLoader
         fangwuList = new List<CompressedStructure>();
         foreach (StructurePlacement sp in fangwu.Placement)
         {
-            var dictionary_s = new Dictionary<TextAsset, CompressedStructure>();
-            fangwuList.Add(Load(dictionary_s, sp.structure));
+            var cache = new Dictionary<TextAsset, CompressedStructure>();
+            fangwuList.Add(Load(cache, sp.structure));
         }
         // Keys 0, 1 and 2 hold houses, trees and village; Awake runs once per instance, since a
         // second Add of the same key would throw.
@@ -24,16 +24,16 @@ public class XinShouCun : StructureLoader
         treesList = new List<CompressedStructure>();
         foreach (StructurePlacement sp in appleTrees.Placement)
         {
-            var dictionary_s = new Dictionary<TextAsset, CompressedStructure>();
-            treesList.Add(Load(dictionary_s, sp.structure));
+            var cache = new Dictionary<TextAsset, CompressedStructure>();
+            treesList.Add(Load(cache, sp.structure));
         }
         xinShoucunStruct.Add(1, treesList);
 
         villageList = new List<CompressedStructure>();
         foreach (StructurePlacement sp in village.Placement)
         {
-            var dictionary_s = new Dictionary<TextAsset, CompressedStructure>();
-            villageList.Add(Load(dictionary_s, sp.structure));
+            var cache = new Dictionary<TextAsset, CompressedStructure>();
+            villageList.Add(Load(cache, sp.structure));
         }
         xinShoucunStruct.Add(2, villageList);
     }

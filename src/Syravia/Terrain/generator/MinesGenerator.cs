@@ -80,7 +80,7 @@ namespace Syravia.Terrain.generator
 			int x2 = x1 + blocks.GetLength(0);
 			int y2 = y1 + blocks.GetLength(1);
 			int z2 = z1 + blocks.GetLength(2);
-			bool empty = false;
+			bool anyVisible = false;
 			// 获取持久化区块
 			ChunkPersistence.Iterator iterator = persisted.iterator();
 			// 放置结构
@@ -123,14 +123,14 @@ namespace Syravia.Terrain.generator
 						}
 						blocks[i,j,k] = b;
 						//如果是可见的方块
-						empty |= bt.visible;
+						anyVisible |= bt.visible;
 					}
 				}
 			}
 			//返回区块
 			return new Chunk(x1, y1, z1, blocks, this.staticRunLengthX.compress(), this.staticRunLengthZ.compress(), this.staticLightRunLengthX.compress(), spawners, persisted)
 				{
-					empty = !empty
+					empty = !anyVisible
 				};
 		}
 		//获取地形高度  图层中的高度
@@ -167,10 +167,10 @@ namespace Syravia.Terrain.generator
 		
 		private void PlaceStructure(int x1, int y1, int z1, int dx, int dz, int shift, int layer, Block[,,] blocks)
 		{
-			int a2 = 1 << shift;
-			int b2 = 1 << shift;
-			int cent_x = x1 + dx + (a2 >> 1);
-			int cent_z = z1 + dz + (b2 >> 1);
+			int sizeX = 1 << shift;
+			int sizeZ = 1 << shift;
+			int cent_x = x1 + dx + (sizeX >> 1);
+			int cent_z = z1 + dz + (sizeZ >> 1);
 			int hi_x = (x1 + dx) >> shift;
 			int hi_z = (z1 + dz) >> shift;
 			hi_x += (layer) * (131);
@@ -188,25 +188,25 @@ namespace Syravia.Terrain.generator
 				return;
 			}
 			int yoff = 0;
-			byte y = this.prng.Hash2dByte(hi_x ^ 137, hi_z ^ 137);
+			byte rotation = this.prng.Hash2dByte(hi_x ^ 137, hi_z ^ 137);
 			bool mirror = false;
 			bool invert = false;
-			Vector3i pa = structure.Transform((sbyte)y, mirror, invert, structure.min);
-			Vector3i pb = structure.Transform((sbyte)y, mirror, invert, structure.max);
+			Vector3i pa = structure.Transform((sbyte)rotation, mirror, invert, structure.min);
+			Vector3i pb = structure.Transform((sbyte)rotation, mirror, invert, structure.max);
 			Vector3i p_min = Vector3i.MinAxis(pa, pb);
 			Vector3i p_max = Vector3i.MaxAxis(pa, pb);
-			int j1 = (a2 >> 1) + p_min.X;
-			int j2 = (b2 >> 1) + p_min.Z;
-			int k1 = (a2 >> 1) - p_max.X;
-			int i2 = (b2 >> 1) - p_max.Z;
+			int lowRoomX = (sizeX >> 1) + p_min.X;
+			int lowRoomZ = (sizeZ >> 1) + p_min.Z;
+			int highRoomX = (sizeX >> 1) - p_max.X;
+			int highRoomZ = (sizeZ >> 1) - p_max.Z;
 			int jitterx = this.prng.Hash2dByte(hi_x ^ 67, hi_z ^ 67);
-			int jittery = this.prng.Hash2dByte(hi_x ^ 97, hi_z ^ 97);
-			jitterx = (((k1 + j1) * jitterx) >> 8) - j1;
-			jittery = (((i2 + j2) * jittery) >> 8) - j2;
-			int n1 = cent_x + jitterx;
-			int m = cent_z + jittery;
-			rootInfo = this.mapGenerator.GetArea(n1, m);
-			int n = rootInfo.height;
+			int jitterz = this.prng.Hash2dByte(hi_x ^ 97, hi_z ^ 97);
+			jitterx = (((highRoomX + lowRoomX) * jitterx) >> 8) - lowRoomX;
+			jitterz = (((highRoomZ + lowRoomZ) * jitterz) >> 8) - lowRoomZ;
+			int placeX = cent_x + jitterx;
+			int placeZ = cent_z + jitterz;
+			rootInfo = this.mapGenerator.GetArea(placeX, placeZ);
+			int placeY = rootInfo.height;
 			switch (biome)
 			{
 				case Biome.Cave:
@@ -216,7 +216,7 @@ namespace Syravia.Terrain.generator
 						return;
 					}
 					yoff = (this.prng.Hash2dByte(hi_x ^ 71, hi_z ^ 71) * depth) >> 8;
-					n = rootInfo.height - yoff - structure.max.Y - 1;
+					placeY = rootInfo.height - yoff - structure.max.Y - 1;
 					break;
 				case Biome.Ocean:
 				case Biome.Seahole:
@@ -224,7 +224,7 @@ namespace Syravia.Terrain.generator
 					{
 						return;
 					}
-					n = rootInfo.waterHeight;
+					placeY = rootInfo.waterHeight;
 					break;
 				case Biome.Crater:
 				case Biome.Volcano:
@@ -234,15 +234,15 @@ namespace Syravia.Terrain.generator
 					}
 					break;
 				default:
-					Block block = this.groundGenerator.GenerateBlock(n1, n - 1, m, ref rootInfo);
+					Block block = this.groundGenerator.GenerateBlock(placeX, placeY - 1, placeZ, ref rootInfo);
 					if (!block.IsSolid)
 					{
 						return;
 					}
 					break;
 			}
-			Vector3i shift_vector = new Vector3i(n1 - x1, n + this.yadj - y1, m - z1);
-			structure.Place(blocks, (sbyte)y, mirror, invert, shift_vector);
+			Vector3i shift_vector = new Vector3i(placeX - x1, placeY + this.yadj - y1, placeZ - z1);
+			structure.Place(blocks, (sbyte)rotation, mirror, invert, shift_vector);
 		}
 	}
 }

@@ -149,10 +149,8 @@ public class HiResScreenShots : MonoBehaviour
         filename = pathname + name;
         File.WriteAllBytes(filename, bytes);
 
-        string savedAt = filename;
-
         SA_Singleton<UM_Camera>.instance.SaveImageToGalalry(screenShot);
 
-        this.pictureWindow.Show(screenShot , savedAt);
+        this.pictureWindow.Show(screenShot , filename);
     }
 }

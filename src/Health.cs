@@ -43,7 +43,7 @@ public class Health : HealthBase
 	public UnityEngine.UI.Text	nameLabel;
 
 	protected GameObject			damageBar = null;
-	private	GameObject	damageParticlesPrefab;
+	private	GameObject	damageParticles;
 	private	float						barObjectSize = 400;
 	private	float						healthBarLength;
 	private	bool						killed;
@@ -110,22 +110,22 @@ public class Health : HealthBase
 
 		// Instantiated objects carry a "(Clone)" suffix, which is stripped so the name matches the
 		// enum and translation keys.
-		var tmp = name.Replace("(Clone)", string.Empty);
+		var mobName = name.Replace("(Clone)", string.Empty);
 
 		try
 		{
 			if (mobID == 0)
 			{
 				// Only derives the id from the name when none was set in the inspector.
-				mobID = (byte)Helper.ParseEnum<MOBTypes>(tmp);
+				mobID = (byte)Helper.ParseEnum<MOBTypes>(mobName);
 			}
 
-			nameLabel.text = T.Mobs(tmp);
+			nameLabel.text = T.Mobs(mobName);
 		}
 		catch (ArgumentException e)
 		{
 			Debug.LogWarning("Expected Warning:\n"+e.Message);
-			nameLabel.text = tmp;
+			nameLabel.text = mobName;
 			// mobID were assigned in editor
 		}
 	}
@@ -333,13 +333,13 @@ public class Health : HealthBase
 
 			if (curHealth <= 0)
 			{
-				PetHealth plrh = this as PetHealth;
+				PetHealth petHealth = this as PetHealth;
 
-				if (plrh != null)
+				if (petHealth != null)
 				{
 					// Phoenix pets turn into an egg instead of dying if the cooldown allows it;
 					// the usual death handling and rewards are skipped.
-					if (plrh.petType == PetNames.Type.PhenixPurple || plrh.petType == PetNames.Type.PhenixOrange)
+					if (petHealth.petType == PetNames.Type.PhenixPurple || petHealth.petType == PetNames.Type.PhenixOrange)
 					{
 						if (PhenixChangeEgg())
 						{
@@ -361,15 +361,15 @@ public class Health : HealthBase
 					BehaviourController controller = GetComponent<BehaviourController>();
 
 					// Only players and pets get rewards; other attackers are skipped.
-					foreach (HealthBase player in damagedBy.Keys)
+					foreach (HealthBase attacker in damagedBy.Keys)
 					{
-						if (player == null)
+						if (attacker == null)
 						{
 							continue;
 						}
-						if (!(player is PlayerHealth))
+						if (!(attacker is PlayerHealth))
 						{
-							if (!(player is PetHealth))
+							if (!(attacker is PetHealth))
 							{
 								continue;
 							}
@@ -378,7 +378,7 @@ public class Health : HealthBase
 						// Both values are negative. The divisor is the larger-magnitude of
 						// -maxHealth and totalDamage: with maxHealth 100 and totalDamage -60, -20
 						// from one attacker gives 0.2.
-						float precentage = damagedBy[player] / (-maxHealth < totalDamage ? -maxHealth : totalDamage);
+						float precentage = damagedBy[attacker] / (-maxHealth < totalDamage ? -maxHealth : totalDamage);
 
 						// Loot drops once any single attacker has more than 25 percent; the flag
 						// is not cleared again.
@@ -393,14 +393,14 @@ public class Health : HealthBase
 							// Experience is cast to int, so small shares round down to zero.
 							int gain = (int)(precentage * controller.experienceGain);
 
-							Experience exp = player.GetComponent<Experience>();
+							Experience exp = attacker.GetComponent<Experience>();
 							if (exp != null)
 							{
 								exp.AddjustCurrentExperience(gain);
 							}
 							else
 							{
-								PetExperience petexp = player.GetComponent<PetExperience>();
+								PetExperience petexp = attacker.GetComponent<PetExperience>();
 								if (petexp != null)
 								{
 									petexp.AddjustCurrentExperience(gain);
@@ -525,14 +525,14 @@ public class Health : HealthBase
 
 	public void AddEffectParticles(GameObject prefab)
 	{
-		damageParticlesPrefab = (GameObject)Instantiate(prefab, transform.position, transform.rotation);
-		damageParticlesPrefab.transform.parent = gameObject.transform;
+		damageParticles = (GameObject)Instantiate(prefab, transform.position, transform.rotation);
+		damageParticles.transform.parent = gameObject.transform;
 	}
 
 	public void ClearEffectParticles()
 	{
-		if (damageParticlesPrefab != null)
-			Destroy(damageParticlesPrefab);
+		if (damageParticles != null)
+			Destroy(damageParticles);
 	}
 
 	private bool	shouldDropLoot;
@@ -563,9 +563,9 @@ public class Health : HealthBase
 		Analytics.LogEvent("Kill Enemy", "type:"+name);
 	}
 
-	void	setName (int sName)
+	void	setName (int spawnerID)
 	{
-		SpawnerID = sName;
+		SpawnerID = spawnerID;
 	}
 
 	public	void	setID(byte id)
@@ -591,9 +591,9 @@ public class Health : HealthBase
 				}
 				// Random.Range with ints excludes the upper bound, so count 3 gives 1 or 2, and
 				// count 1 always gives 1.
-				int cou = UnityEngine.Random.Range(1, drop.count);
+				int dropCount = UnityEngine.Random.Range(1, drop.count);
 				var loot = (GameObject)Instantiate(drop.prefab, transform.position + UnityEngine.Random.insideUnitSphere * 0.3f, transform.rotation);
-				loot.SendMessage("SetCount", cou);
+				loot.SendMessage("SetCount", dropCount);
 				loot.SendMessage("SetPickup",true);
 			}
 		}
@@ -613,18 +613,18 @@ public class Health : HealthBase
 
 		if (string.IsNullOrEmpty(time))
 		{
-			GameObject obj = Instantiate(changeEggEffect, gameObject.transform.position + Vector3.up * 0.8f, Quaternion.identity) as GameObject;
-			PhenixChangeEgg chang = obj.GetComponent<PhenixChangeEgg>();
+			GameObject egg = Instantiate(changeEggEffect, gameObject.transform.position + Vector3.up * 0.8f, Quaternion.identity) as GameObject;
+			PhenixChangeEgg chang = egg.GetComponent<PhenixChangeEgg>();
 			chang.phenixPet = gameObject;
-			obj.SetActive(true);
+			egg.SetActive(true);
 			isChongSheng = true;
-			if (obj)
+			if (egg)
 			{
 				chang.StartCoroutine(chang.ChongSheng());
 			}
 
-			DateTime buyTime = DateTime.Now;
-			CharPrefs.Current().SetString(gameObject.name + "_changeEeg", buyTime.ToString());
+			DateTime changeTime = DateTime.Now;
+			CharPrefs.Current().SetString(gameObject.name + "_changeEeg", changeTime.ToString());
 			CharPrefs.Current().Save();
 
 			gameObject.SetActive(false);
@@ -638,18 +638,18 @@ public class Health : HealthBase
 		// hour or more.
 		if ((DateTime.Now - lastTime).Minutes > 15 || ((DateTime.Now - lastTime).Hours > 0 || (DateTime.Now - lastTime).Days > 0))
 		{
-			GameObject obj = Instantiate(changeEggEffect, gameObject.transform.position + Vector3.up * 0.8f, Quaternion.identity) as GameObject;
-			PhenixChangeEgg chang = obj.GetComponent<PhenixChangeEgg>();
+			GameObject egg = Instantiate(changeEggEffect, gameObject.transform.position + Vector3.up * 0.8f, Quaternion.identity) as GameObject;
+			PhenixChangeEgg chang = egg.GetComponent<PhenixChangeEgg>();
 			chang.phenixPet = gameObject;
-			obj.SetActive(true);
+			egg.SetActive(true);
 			isChongSheng = true;
-			if (obj)
+			if (egg)
 			{
 				chang.StartCoroutine(chang.ChongSheng());
 			}
 
-			DateTime buyTime = DateTime.Now;
-			CharPrefs.Current().SetString(gameObject.name + "_changeEeg", buyTime.ToString());
+			DateTime changeTime = DateTime.Now;
+			CharPrefs.Current().SetString(gameObject.name + "_changeEeg", changeTime.ToString());
 			CharPrefs.Current().Save();
 
 			gameObject.SetActive(false);

@@ -9,7 +9,7 @@ public class HealthLable : MonoBehaviour
 	public float upSpeed;
 	public UnityEngine.UI.Text lable;
 
-	private Transform player;
+	private Transform cameraTransform;
 	private Transform tr;
 	private Vector3 trUp;
 	public bool isPlay = false;
@@ -17,11 +17,11 @@ public class HealthLable : MonoBehaviour
 
 	void Awake()
 	{
-		GameObject obj = GameObject.FindGameObjectWithTag("Player");
-		if (obj != null)
+		GameObject playerObject = GameObject.FindGameObjectWithTag("Player");
+		if (playerObject != null)
 		{
 			// The Player tag is only checked; the label faces the main camera.
-			player = Camera.main.transform;
+			cameraTransform = Camera.main.transform;
 		}
 		tr = gameObject.transform;
 	}
@@ -34,9 +34,9 @@ public class HealthLable : MonoBehaviour
 			{
 				return;
 			}
-			if (rotate && player != null)
+			if (rotate && cameraTransform != null)
 			{
-				tr.forward = player.forward;
+				tr.forward = cameraTransform.forward;
 			}
 			trUp.y += Time.deltaTime * upSpeed;
 			tr.position = trUp;

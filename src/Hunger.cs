@@ -18,7 +18,7 @@ public class Hunger : MonoBehaviour {
 	
 	public GameObject hitLable;
 	private PetExperience exp;
-	private float hunger;
+	private float baseMaxHunger;
 	public float hungerDamage;
 	private SpeakBubbleControl speakControl;
 
@@ -49,9 +49,9 @@ public class Hunger : MonoBehaviour {
 			int lvl = CharPrefs.Current().GetInt(name + " Current Level", 0);
 			// The inspector maximum is kept as the level-0 base so later level-ups rescale from
 			// it, not from an already scaled value.
-			hunger = maxHunger;
+			baseMaxHunger = maxHunger;
 			// Each level adds 5% compounded, e.g. base 100 at level 10 gives about 162.9.
-			maxHunger = Mathf.Pow(1.05f, lvl) * hunger;
+			maxHunger = Mathf.Pow(1.05f, lvl) * baseMaxHunger;
 			// A saved value above the new maximum is clamped; with no saved value the pet starts
 			// full.
 			curHunger = Mathf.Min(CharPrefs.Current().GetFloat(name + " Hunger", maxHunger), maxHunger);
@@ -169,7 +169,7 @@ public class Hunger : MonoBehaviour {
 	public void UpdateMaxHunger()
 	{
 		// Levelling up also refills hunger completely.
-		maxHunger = Mathf.Pow(1.05f, exp.curLvl) * hunger;
+		maxHunger = Mathf.Pow(1.05f, exp.curLvl) * baseMaxHunger;
 		curHunger = maxHunger;
 		UpdateBars();
 	}
@@ -177,8 +177,8 @@ public class Hunger : MonoBehaviour {
 	private void Talk()
 	{
 		// Range excludes 30, so speech fires on about one call in thirty.
-		int mode = UnityEngine.Random.Range(0, 30);
-		if (speakControl != null && mode == 1)
+		int roll = UnityEngine.Random.Range(0, 30);
+		if (speakControl != null && roll == 1)
 		{
 			if (curHunger > maxHunger * 0.6f){
 				speakControl.HungerSpeak(0);

@@ -5,7 +5,7 @@ using System;
 
 public class NameColor : MonoBehaviour
 {
-	private UnityEngine.UI.Text name;
+	private UnityEngine.UI.Text nameText;
 	public Color angryNameColor;
 	private bool isWizard;
 	private Health _health;
@@ -13,7 +13,7 @@ public class NameColor : MonoBehaviour
 	
 	private void Start()
 	{
-		name=GetComponent<UnityEngine.UI.Text>();
+		nameText=GetComponent<UnityEngine.UI.Text>();
 		_health = GetComponentInParent<Health>();
         _BehaviourController = GetComponentInParent<BehaviourController>();
 		if(_health)
@@ -24,7 +24,7 @@ public class NameColor : MonoBehaviour
 	/// </summary>
 	private void ChangeNameColor()
 	{
-		name.color=Color.red;
+		nameText.color=Color.red;
 		if (!_health)
 			return;
         if (!_BehaviourController.IsPlayer())
@@ -38,8 +38,8 @@ public class NameColor : MonoBehaviour
 		{
             _health.RemoveAngry();
 				// Integer division gives 0 to 99, so the heal applies about 66% of the time.
-				float num=UnityEngine.Random.Range(0,10000)/100;
-				if(_health.curHealth >= _health.maxHealth * 0.66f && num > 33)
+				float roll=UnityEngine.Random.Range(0,10000)/100;
+				if(_health.curHealth >= _health.maxHealth * 0.66f && roll > 33)
 					_health.curHealth += _health.maxHealth * 0.2f;
 		}
 	}

@@ -51,19 +51,19 @@ public class PetExperience : MonoBehaviour
 		maxExp = CalculateMaxExp(curLvl);
 		controller.attackDamage = CharPrefs.Current().GetFloat(this.gameObject.name + " Attack", controller.attackDamage);
 		controller.fireball.demage = CharPrefs.Current().GetFloat(this.gameObject.name + " Fireball", controller.fireball.demage);
-		var currHealth = CharPrefs.Current().GetFloat(this.gameObject.name + " MaxHealth", health.maxHealth);
+		var savedMaxHealth = CharPrefs.Current().GetFloat(this.gameObject.name + " MaxHealth", health.maxHealth);
 		var currPetHealth = CharPrefs.Current().GetFloat(this.gameObject.name + " CurHealth", health.maxHealth);
 		
 		// Level is rebuilt from saved max health, since each level adds hpEachLvl; saved health
 		// wins over saved level.
-		int calculatedLevel = (int)((currHealth - health.maxHealth) / hpEachLvl);
+		int calculatedLevel = (int)((savedMaxHealth - health.maxHealth) / hpEachLvl);
 		if (curLvl != calculatedLevel)
 		{
 			Debug.LogWarning("PET EXP: Current level does not match calculated level", this.gameObject);
 			curLvl = calculatedLevel;
 		}
 
-		health.maxHealth = currHealth;
+		health.maxHealth = savedMaxHealth;
 		// A saved health of 1 or less is treated as dead and restored to full.
 		if (currPetHealth > 1f)
 			health.curHealth = currPetHealth;

@@ -129,10 +129,10 @@ public partial class MOBManagement : MonoBehaviour
     /// <returns>光照信息</returns>
     private Color32 toRGB( chunk.BlockLight light )
     {
-        Color temp = timeManager.realSun;
+        Color sun = timeManager.realSun;
         // Each channel is block light plus sun colour times sky light, scaled by 16. For example,
         // R = 3, sun r = 0.5 and S = 10 give (3 + 5) * 16 = 128. Sums of 16 or more give 255.
-        return new Color32( ( byte )Mathf.Min( ( light.R + temp.r * light.S ) * 16, 255 ), ( byte )Mathf.Min( ( light.G + temp.g * light.S ) * 16, 255 ), ( byte )Mathf.Min( ( light.B + temp.b * light.S ) * 16, 255 ), 255 );
+        return new Color32( ( byte )Mathf.Min( ( light.R + sun.r * light.S ) * 16, 255 ), ( byte )Mathf.Min( ( light.G + sun.g * light.S ) * 16, 255 ), ( byte )Mathf.Min( ( light.B + sun.b * light.S ) * 16, 255 ), 255 );
     }
     /// <summary>
     /// 生物控制
@@ -194,12 +194,12 @@ public partial class MOBManagement : MonoBehaviour
         //确保任务怪的存在
         if ( !renWuGuai )
         {
-            Vector3 position1 = player.position;
-            float tempy = position1.y;
-            position1.y = 0;
+            Vector3 playerPos = player.position;
+            float playerY = playerPos.y;
+            playerPos.y = 0;
             // 8100 is 90 squared. A player within 90 units horizontally of the origin, at a height
             // between -10 and 20, gets no spawns outside Wild mode unless renWuGuai is true.
-            if ( position1.sqrMagnitude < 8100f && TerrainLoader.GlobalPersistence.Mode != chunk.WorldMode.Wild && tempy > -10f && tempy < 20f )
+            if ( playerPos.sqrMagnitude < 8100f && TerrainLoader.GlobalPersistence.Mode != chunk.WorldMode.Wild && playerY > -10f && playerY < 20f )
             {
                 yield break;
             }
@@ -316,10 +316,10 @@ public partial class MOBManagement : MonoBehaviour
         }
 
         Vector3 position = player.position;
-        float tempy = position.y;
+        float playerY = position.y;
         // This throttle is like the one in Spawn, but it applies in every mode and only once there
         // are more than 10 children.
-        if ( tempy > -10f && tempy < 20f && position.sqrMagnitude < 8100f && transform.childCount > 10 )
+        if ( playerY > -10f && playerY < 20f && position.sqrMagnitude < 8100f && transform.childCount > 10 )
         {
             return;
         }
@@ -490,8 +490,8 @@ public partial class MOBManagement : MonoBehaviour
     /// <returns></returns>
     public GameObject closest( Vector3 position, Predicate<GameObject> predicate )
     {
-        GameObject obj = null;
-        float value = 0;
+        GameObject nearest = null;
+        float nearestDist2 = 0;
         for ( int i = 0; i < transform.childCount; i++ )
         {
             Transform child = transform.GetChild( i );
@@ -503,19 +503,19 @@ public partial class MOBManagement : MonoBehaviour
             if ( monster != null && monster.IsDead() ) {
                 continue;
             }
-            float val  = ( child.transform.position - position ).sqrMagnitude;          
+            float dist2  = ( child.transform.position - position ).sqrMagnitude;          
             // The predicate is tested only for candidates nearer than the current best. Children
             // without Health are also eligible. Returns null if nothing matches.
-            if( val < value || obj == null )
+            if( dist2 < nearestDist2 || nearest == null )
             {
               if ( !predicate(child.gameObject))
                    continue;
 
-              obj = child.gameObject;
-              value = val;
+              nearest = child.gameObject;
+              nearestDist2 = dist2;
             }
         }
-        return obj;
+        return nearest;
     }
 
     public void MaxMobsCount( int count )

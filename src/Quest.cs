@@ -65,10 +65,10 @@ public class Quest {
 			ParseSteps(questXml,true);
 		}else if(saved!="#end") {
 			//has not ended, nothing saved case will start the quest
-			bool hasSaved=string.IsNullOrEmpty(saved);
-			// hasSaved is true when nothing is saved. Dependencies load only on a fresh start or a
+			bool nothingSaved=string.IsNullOrEmpty(saved);
+			// Dependencies load only on a fresh start or a
 			// save of "#start"; a mid-quest save parses the steps without loading them.
-			ParseSteps(questXml,hasSaved || (!hasSaved && saved=="#start"));
+			ParseSteps(questXml,nothingSaved || (!nothingSaved && saved=="#start"));
 		}
 		//there is no end step, add a automatic one
 		if(!steps.ContainsKey("#end"))
@@ -267,17 +267,17 @@ public class Quest {
     /// </summary>
     public void AdvanceNext()
     {
-        bool p = false;
+        bool passedCurrent = false;
         foreach (KeyValuePair<string, QuestStep> kv in steps)
         {
-            if (p)
+            if (passedCurrent)
             {
                 Advance(kv.Value.id);
                 break;
             }
             if (kv.Value.id.Equals(currentStep.id))
             {
-                p = true;
+                passedCurrent = true;
             }
         }
     }
@@ -440,8 +440,8 @@ public class Quest {
         }
         else if (title.Equals("Mining Master") && StepID.Equals("ask_pickaxe"))
         {
-            GameObject tempInvPlayer = GameObject.FindGameObjectWithTag("Inventory");
-            InventoryCollector invColle = tempInvPlayer.GetComponent<InventoryCollector>();
+            GameObject inventoryObject = GameObject.FindGameObjectWithTag("Inventory");
+            InventoryCollector invColle = inventoryObject.GetComponent<InventoryCollector>();
             // This gives the player a crafted item for this step rather than pointing at one.
             invColle.Collect("Craft Table", 0, 1);
         }
@@ -518,11 +518,11 @@ public class Quest {
     /// </summary>
     public  void dragFromTo(string strObj,int pos=1)
     {
-        GameObject obj = Inventory.Instance.Hand_QuickSlots;
+        GameObject hand = Inventory.Instance.Hand_QuickSlots;
         hand_parent = Inventory.Instance.Hand_InvSlots.transform.parent;
 
 
-        List<ItemStorage> storage2 = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryCollector>().storage;
+        List<ItemStorage> storages = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryCollector>().storage;
 
 
         Vector3 infomation = new Vector3(-470, 0, 0);
@@ -530,7 +530,7 @@ public class Quest {
         getObj = false;
         int _index = 0;
         getObj = false;
-        foreach (ItemStorage itemStorage in storage2)
+        foreach (ItemStorage itemStorage in storages)
         {
             if (getObj == true)
             {
@@ -588,7 +588,7 @@ public class Quest {
                         // y=-75-130+50=-155.
                         infomation.x = -679 + 130 * ((getObjIndex - 4) % 5) + 50;
                         infomation.y = -75 - 130 * ((getObjIndex - 4) / 5) + 50;
-                        obj.transform.parent = Inventory.Instance.playerInvStorage.transform;
+                        hand.transform.parent = Inventory.Instance.playerInvStorage.transform;
                     }
 
                     break;
@@ -634,28 +634,28 @@ public class Quest {
             // to the new parent.
             if (_index == 1)
             {
-                obj.transform.parent = hand_parent;
-                obj.transform.localPosition = new Vector3(0, 0, 0);
-                obj.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
+                hand.transform.parent = hand_parent;
+                hand.transform.localPosition = new Vector3(0, 0, 0);
+                hand.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
 
             }
-            obj.SetActive(true);
+            hand.SetActive(true);
             if (_index == 2)
             {
-                obj.transform.localPosition = infomation;
+                hand.transform.localPosition = infomation;
             }
             switch (pos)
 			{
 				case 1:
-					obj.transform.parent = hecheng;
+					hand.transform.parent = hecheng;
 
 					break;
 				case 2:
-					obj.transform.parent = hecheng;
+					hand.transform.parent = hecheng;
 
 					break;
 				case 3:
-					obj.transform.parent = CraftTable;
+					hand.transform.parent = CraftTable;
 					break;
 				case 4:
 					break;
@@ -668,11 +668,11 @@ public class Quest {
             {
 				// pos 4 keeps the small 0.25 scale set above.
 				if(pos!=4)
-                	obj.transform.localScale = new Vector3(1, 1, 1);
+                	hand.transform.localScale = new Vector3(1, 1, 1);
                 // The tween starts at the reparented position offset by the slot position and ends
                 // at the target.
-                obj.GetComponent<TweenPosition>().from = obj.transform.localPosition + infomation;
-                obj.GetComponent<TweenPosition>().to = infomation2;
+                hand.GetComponent<TweenPosition>().from = hand.transform.localPosition + infomation;
+                hand.GetComponent<TweenPosition>().to = infomation2;
                 Inventory.Instance.quickSlots[getObjIndex].transform.FindChild("Frame").gameObject.SetActive(true);
                 // needHideFrame stays true until dragDown clears it.
                 needHideFrame = true;
@@ -694,24 +694,24 @@ public class Quest {
             {
                 if (pos == 4)
                 {
-                    obj.transform.parent = hecheng;
+                    hand.transform.parent = hecheng;
 
-                    infomation2 = obj.transform.localPosition;
+                    infomation2 = hand.transform.localPosition;
                     // For pos 4 in storage 2, the hand moves sideways to 95% of the screen width,
                     // in the local units of its new parent.
                     infomation2.x = Screen.width*0.95f;
                 }
-                obj.transform.localScale = new Vector3(1, 1, 1);
-                obj.GetComponent<TweenPosition>().from = obj.transform.localPosition;
-                obj.GetComponent<TweenPosition>().to = infomation2;
+                hand.transform.localScale = new Vector3(1, 1, 1);
+                hand.GetComponent<TweenPosition>().from = hand.transform.localPosition;
+                hand.GetComponent<TweenPosition>().to = infomation2;
                 GameObject apple = Inventory.Instance.throwApple;
                 
                     if (pos == 4)
                     {
-                        Vector3 infomation3 = obj.transform.localPosition;
+                        Vector3 infomation3 = hand.transform.localPosition;
                         infomation3.x -= 26;
                         infomation3.y += 26;
-                        apple.transform.parent = obj.transform.parent;
+                        apple.transform.parent = hand.transform.parent;
                         apple.SetActive(true);
                         apple.transform.localPosition = infomation3;
 
@@ -722,10 +722,10 @@ public class Quest {
         else
         {
             // When no matching item is found, the hand is hidden and reset to its resting scale.
-            obj.transform.parent = hand_parent;
-            obj.transform.localPosition = new Vector3(0, 0, 0);
-            obj.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
-            obj.SetActive(false);
+            hand.transform.parent = hand_parent;
+            hand.transform.localPosition = new Vector3(0, 0, 0);
+            hand.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
+            hand.SetActive(false);
         }
     }
 
@@ -737,16 +737,16 @@ public class Quest {
     /// </summary>
     public void dragFromTo2(string strObj, int pos = 2)
     {
-        GameObject obj2 = Inventory.Instance.Hand_QuickSlots2;
+        GameObject hand2 = Inventory.Instance.Hand_QuickSlots2;
 
 
 
-        List<ItemStorage> storage2 = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryCollector>().storage;
+        List<ItemStorage> storages = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryCollector>().storage;
 
         getObj2 = false;
         int _index = 0;
         Vector3 infomation = new Vector3(-470, 0, 0);
-        foreach (ItemStorage itemStorage in storage2)
+        foreach (ItemStorage itemStorage in storages)
         {
             if (getObj2 == true)
             {
@@ -788,7 +788,7 @@ public class Quest {
                         getObj2 = true;
                         infomation.x = -679 + 130 * ((getObjIndex2 - 4) % 5) + 50;
                         infomation.y = -75 - 130 * ((getObjIndex2 - 4) / 5) + 50;
-                        obj2.transform.parent = Inventory.Instance.playerInvStorage.transform;
+                        hand2.transform.parent = Inventory.Instance.playerInvStorage.transform;
                     }
 
                     break;
@@ -829,28 +829,28 @@ public class Quest {
             }
             if (_index == 1)
             {
-                obj2.transform.parent = hand_parent;
-                obj2.transform.localPosition = new Vector3(0, 0, 0);
-                obj2.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
+                hand2.transform.parent = hand_parent;
+                hand2.transform.localPosition = new Vector3(0, 0, 0);
+                hand2.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
 
             }
-            obj2.SetActive(true);
+            hand2.SetActive(true);
             if (_index == 2)
             {
-                obj2.transform.localPosition = infomation;
+                hand2.transform.localPosition = infomation;
             }
             switch (pos)
             {
                 case 1:
-                    obj2.transform.parent = hecheng;
+                    hand2.transform.parent = hecheng;
 
                     break;
                 case 2:
-                    obj2.transform.parent = hecheng;
+                    hand2.transform.parent = hecheng;
 
                     break;
                 case 3:
-                    obj2.transform.parent = CraftTable;
+                    hand2.transform.parent = CraftTable;
                     break;
                 default:
                     break;
@@ -859,25 +859,25 @@ public class Quest {
             }
             if (_index == 1)
             {
-                obj2.transform.localScale = new Vector3(1, 1, 1);
-                obj2.GetComponent<TweenPosition>().from = obj2.transform.localPosition + infomation;
-                obj2.GetComponent<TweenPosition>().to = infomation2;
+                hand2.transform.localScale = new Vector3(1, 1, 1);
+                hand2.GetComponent<TweenPosition>().from = hand2.transform.localPosition + infomation;
+                hand2.GetComponent<TweenPosition>().to = infomation2;
                 Inventory.Instance.quickSlots[getObjIndex2].transform.FindChild("Frame").gameObject.SetActive(true);
                 needHideFrame = true;
             }
             else
             {
-                obj2.transform.localScale = new Vector3(1, 1, 1);
-                obj2.GetComponent<TweenPosition>().from = obj2.transform.localPosition;
-                obj2.GetComponent<TweenPosition>().to = infomation2;
+                hand2.transform.localScale = new Vector3(1, 1, 1);
+                hand2.GetComponent<TweenPosition>().from = hand2.transform.localPosition;
+                hand2.GetComponent<TweenPosition>().to = infomation2;
             }
         }
         else
         {
-            obj2.transform.parent = hand_parent;
-            obj2.transform.localPosition = new Vector3(0, 0, 0);
-            obj2.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
-            obj2.SetActive(false);
+            hand2.transform.parent = hand_parent;
+            hand2.transform.localPosition = new Vector3(0, 0, 0);
+            hand2.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
+            hand2.SetActive(false);
         }
     }
 
@@ -886,16 +886,16 @@ public class Quest {
     /// </summary>
     public void dragFromTo3(string strObj, int pos = 3)
     {
-        GameObject obj3 = Inventory.Instance.Hand_QuickSlots3;
+        GameObject hand3 = Inventory.Instance.Hand_QuickSlots3;
 
 
 
-        List<ItemStorage> storage2 = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryCollector>().storage;
+        List<ItemStorage> storages = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryCollector>().storage;
 
         getObj3 = false;
         int _index = 0;
         Vector3 infomation = new Vector3(-470, 0, 0);
-        foreach (ItemStorage itemStorage in storage2)
+        foreach (ItemStorage itemStorage in storages)
         {
             if (getObj3 == true)
             {
@@ -937,7 +937,7 @@ public class Quest {
                         getObj3 = true;
                         infomation.x = -679 + 130 * ((getObjIndex3 - 4) % 5) + 50;
                         infomation.y = -75 - 130 * ((getObjIndex3 - 4) / 5) + 50;
-                        obj3.transform.parent = Inventory.Instance.playerInvStorage.transform;
+                        hand3.transform.parent = Inventory.Instance.playerInvStorage.transform;
                     }
 
                     break;
@@ -971,51 +971,51 @@ public class Quest {
             }
             if (_index == 1)
             {
-                obj3.transform.parent = hand_parent;
-                obj3.transform.localPosition = new Vector3(0, 0, 0);
-                obj3.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
+                hand3.transform.parent = hand_parent;
+                hand3.transform.localPosition = new Vector3(0, 0, 0);
+                hand3.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
 
             }
-            obj3.SetActive(true);
+            hand3.SetActive(true);
             if (_index == 2)
             {
-                obj3.transform.localPosition = infomation;
+                hand3.transform.localPosition = infomation;
             }
             switch (pos)
             {
                 case 1:
-                    obj3.transform.parent = hecheng;
+                    hand3.transform.parent = hecheng;
                     break;
                 case 2:
-                    obj3.transform.parent = hecheng;
+                    hand3.transform.parent = hecheng;
           
                     break;
                 case 3:
-                    obj3.transform.parent = CraftTable;
+                    hand3.transform.parent = CraftTable;
                     break;
           
             }
             if (_index == 1)
             {
-                obj3.transform.localScale = new Vector3(1, 1, 1);
-                obj3.GetComponent<TweenPosition>().from = obj3.transform.localPosition + infomation;
-                obj3.GetComponent<TweenPosition>().to = infomation2;
+                hand3.transform.localScale = new Vector3(1, 1, 1);
+                hand3.GetComponent<TweenPosition>().from = hand3.transform.localPosition + infomation;
+                hand3.GetComponent<TweenPosition>().to = infomation2;
                 Inventory.Instance.quickSlots[getObjIndex3].transform.FindChild("Frame").gameObject.SetActive(true);
                 needHideFrame = true;
             }
             else
             {
-                obj3.transform.localScale = new Vector3(1, 1, 1);
-                obj3.GetComponent<TweenPosition>().from = obj3.transform.localPosition;
-                obj3.GetComponent<TweenPosition>().to = infomation2;
+                hand3.transform.localScale = new Vector3(1, 1, 1);
+                hand3.GetComponent<TweenPosition>().from = hand3.transform.localPosition;
+                hand3.GetComponent<TweenPosition>().to = infomation2;
             }
         }
         else
         {
-            obj3.transform.parent = hand_parent;
-            obj3.transform.localPosition = new Vector3(0, 0, 0);
-            obj3.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
-            obj3.SetActive(false);
+            hand3.transform.parent = hand_parent;
+            hand3.transform.localPosition = new Vector3(0, 0, 0);
+            hand3.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
+            hand3.SetActive(false);
         }
     }
     /// <summary>
@@ -1025,16 +1025,16 @@ public class Quest {
     public void dragDown()
     {
         needHideFrame = false;
-        int tempInt = Inventory.Instance.quickSlots.Count;
-        if (getObjIndex != -1 && getObjIndex < tempInt && Inventory.Instance.quickSlots[getObjIndex].transform.FindChild("Frame").gameObject != null)
+        int quickSlotCount = Inventory.Instance.quickSlots.Count;
+        if (getObjIndex != -1 && getObjIndex < quickSlotCount && Inventory.Instance.quickSlots[getObjIndex].transform.FindChild("Frame").gameObject != null)
         {
             Inventory.Instance.quickSlots[getObjIndex].transform.FindChild("Frame").gameObject.SetActive(false);
         }
-        if (getObjIndex2 != -1 && getObjIndex2 < tempInt && Inventory.Instance.quickSlots[getObjIndex2].transform.FindChild("Frame").gameObject != null)
+        if (getObjIndex2 != -1 && getObjIndex2 < quickSlotCount && Inventory.Instance.quickSlots[getObjIndex2].transform.FindChild("Frame").gameObject != null)
         {
             Inventory.Instance.quickSlots[getObjIndex2].transform.FindChild("Frame").gameObject.SetActive(false);
         }
-        if (getObjIndex3 != -1 && getObjIndex3 < tempInt && Inventory.Instance.quickSlots[getObjIndex3].transform.FindChild("Frame").gameObject != null)
+        if (getObjIndex3 != -1 && getObjIndex3 < quickSlotCount && Inventory.Instance.quickSlots[getObjIndex3].transform.FindChild("Frame").gameObject != null)
         {
             Inventory.Instance.quickSlots[getObjIndex3].transform.FindChild("Frame").gameObject.SetActive(false);
         }
@@ -1044,23 +1044,23 @@ public class Quest {
         questItem1 = "nothing";
         questItem2 = "nothing";
         questItem3 = "nothing";
-        GameObject obj = Inventory.Instance.Hand_QuickSlots;
+        GameObject hand = Inventory.Instance.Hand_QuickSlots;
         // This uses hand_parent as last set by dragFromTo. It is null if dragFromTo never ran on
         // this quest.
-        obj.transform.parent = hand_parent;
-        obj.transform.localPosition = new Vector3(0, 0, 0);
-        obj.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
-        obj.SetActive(false);
-        GameObject obj2 = Inventory.Instance.Hand_QuickSlots2;
-        obj2.transform.parent = hand_parent;
-        obj2.transform.localPosition = new Vector3(0, 0, 0);
-        obj2.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
-        obj2.SetActive(false);
-        GameObject obj3 = Inventory.Instance.Hand_QuickSlots3;
-        obj3.transform.parent = hand_parent;
-        obj3.transform.localPosition = new Vector3(0, 0, 0);
-        obj3.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
-        obj3.SetActive(false);
+        hand.transform.parent = hand_parent;
+        hand.transform.localPosition = new Vector3(0, 0, 0);
+        hand.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
+        hand.SetActive(false);
+        GameObject hand2 = Inventory.Instance.Hand_QuickSlots2;
+        hand2.transform.parent = hand_parent;
+        hand2.transform.localPosition = new Vector3(0, 0, 0);
+        hand2.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
+        hand2.SetActive(false);
+        GameObject hand3 = Inventory.Instance.Hand_QuickSlots3;
+        hand3.transform.parent = hand_parent;
+        hand3.transform.localPosition = new Vector3(0, 0, 0);
+        hand3.transform.localScale = new Vector3(0.25f, 0.25f, 0.5f);
+        hand3.SetActive(false);
     }
 
     private void createCoal() {
@@ -1072,20 +1072,20 @@ public class Quest {
 
             Syravia.Terrain.chunk.Block nb = new Syravia.Terrain.chunk.Block(Syravia.Terrain.chunk.BlockTypes.CoalOre);
 
-            GameObject temp = GameObject.FindWithTag("Player");
+            GameObject player = GameObject.FindWithTag("Player");
             Vector3i v3=Vector3i.Zero;
             // Coal goes 10 blocks out on each of the four axes, starting one block below the
             // player.
-            v3 = new Vector3i((int)temp.transform.position.x + 10, (int)temp.transform.position.y - 1, (int)temp.transform.position.z);
+            v3 = new Vector3i((int)player.transform.position.x + 10, (int)player.transform.position.y - 1, (int)player.transform.position.z);
             _createCoal(v3, nb, world);
 
-            v3 = new Vector3i((int)temp.transform.position.x, (int)temp.transform.position.y - 1, (int)temp.transform.position.z + 10);
+            v3 = new Vector3i((int)player.transform.position.x, (int)player.transform.position.y - 1, (int)player.transform.position.z + 10);
             _createCoal(v3, nb, world);
 
-            v3 = new Vector3i((int)temp.transform.position.x - 10, (int)temp.transform.position.y - 1, (int)temp.transform.position.z);
+            v3 = new Vector3i((int)player.transform.position.x - 10, (int)player.transform.position.y - 1, (int)player.transform.position.z);
             _createCoal(v3, nb, world);
 
-            v3 = new Vector3i((int)temp.transform.position.x, (int)temp.transform.position.y - 1, (int)temp.transform.position.z - 10);
+            v3 = new Vector3i((int)player.transform.position.x, (int)player.transform.position.y - 1, (int)player.transform.position.z - 10);
             _createCoal(v3, nb, world);
             
 

@@ -446,7 +446,7 @@ public class Health : HealthBase
 				{
 					curHealth = 0;
 				}
-				barObject.value = (float)curHealth / (float)maxHealth;
+				barObject.value = curHealth / maxHealth;
 				hpLabel.text = Mathf.FloorToInt(curHealth) + "/" + Mathf.FloorToInt(maxHealth);
 
 				if (damageBar != null)

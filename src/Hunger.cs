@@ -147,7 +147,7 @@ public class Hunger : MonoBehaviour {
 		if (hungerBarObject != null && hungerBarIcon != null) {
 
 			// Fraction of the bar still full, from 0 to 1.
-			hungerDamage = (float) curHunger / maxHunger;
+			hungerDamage = curHunger / maxHunger;
 			hungerBarObject.value = hungerDamage;
 			if (hungerBarLength > 0) {
 				hungerBarObject.value = hungerDamage;

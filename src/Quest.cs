@@ -1125,8 +1125,7 @@ public class Quest {
 	public bool IsComplete() {
 		// A quest counts as complete only while its current step is "#end"; Restart makes it
 		// incomplete again.
-		bool isComp = StepComplete ("#end");
-		return isComp;
+		return StepComplete ("#end");
 	}
     //Verify a specific step event if current step is defferent
 	public bool StepComplete(string id) {

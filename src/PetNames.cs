@@ -27,9 +27,9 @@ public class PetNames : MonoBehaviour
 	public static Type current = Type.Dragon;
 
 	/// <summary>
-	/// Size must match the number of types before Length, currently 12.
+	/// One name for each type before Length.
 	/// </summary>
-	private static string[] petNames = new String[12];
+	private static string[] petNames = new String[(int)Type.Length];
 
 	public GameObject mobManager;
 
